@@ -1,0 +1,10 @@
+using UnityEngine;
+using Code.Actor;
+
+namespace Com.Game.State
+{
+    public class ThrowProtectState : StateElement
+    {
+
+    }
+}

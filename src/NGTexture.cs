@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class NGTexture : MonoBehaviour {
+
+    public NGTexture()
+    {
+
+    }
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
