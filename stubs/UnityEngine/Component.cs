@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.Component and UnityEngine.Behaviour: the owner object, its transform, lookups and enabled.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A part of a GameObject.
+    /// </summary>
+    public class Component : Object
+    {
+        internal GameObject m_gameObject;
+
+        public GameObject gameObject { get { CheckAlive(); return m_gameObject; } }
+
+        public Transform transform { get { CheckAlive(); return m_gameObject.transform; } }
+
+        public override string name
+        {
+            get { CheckAlive(); return m_gameObject.name; }
+            set { CheckAlive(); m_gameObject.name = value; }
+        }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
+
+        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
+
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
+        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public Component GetComponentInChildren(Type t) { return gameObject.GetComponentInChildren(t); }
+        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public Component[] GetComponentsInChildren(Type t) { return gameObject.GetComponentsInChildren(t); }
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return gameObject.GetComponentsInChildren(t, includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public Component GetComponentInParent(Type t) { return gameObject.GetComponentInParent(t); }
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
+        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
+        public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
+        public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, value, options); }
+        public void SendMessageUpwards(string methodName) { gameObject.SendMessageUpwards(methodName); }
+        public void SendMessageUpwards(string methodName, object value) { gameObject.SendMessageUpwards(methodName, value); }
+    }
+
+    /// <summary>
+    /// A component that can be switched on and off.
+    /// </summary>
+    public class Behaviour : Component
+    {
+        internal bool m_enabled = true;
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set
+            {
+                if (m_enabled == value) return;
+                m_enabled = value;
+                MonoBehaviour mb = this as MonoBehaviour;
+                if (mb != null && !m_destroyed) mb.Refresh();
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_enabled && !m_destroyed && m_gameObject.activeInHierarchy; } }
+    }
+}
