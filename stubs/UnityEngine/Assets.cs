@@ -87,27 +87,55 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
+        Color32[] m_pixels;
+
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
 
         /// <summary>
-        /// A texture of the image file's size (read from a PNG header; 1x1 for other formats).
+        /// The colour at (x, y), y counted from the bottom row; outside the image it repeats or clamps by wrapMode.
+        /// </summary>
+        public Color GetPixel(int x, int y)
+        {
+            if (m_pixels == null || m_width <= 0 || m_height <= 0) return new Color(0f, 0f, 0f, 0f);
+            if (wrapMode == TextureWrapMode.Clamp)
+            {
+                x = Mathf.Clamp(x, 0, m_width - 1);
+                y = Mathf.Clamp(y, 0, m_height - 1);
+            }
+            else
+            {
+                x = ((x % m_width) + m_width) % m_width;
+                y = ((y % m_height) + m_height) % m_height;
+            }
+            return m_pixels[y * m_width + x];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= m_width || y >= m_height) return;
+            if (m_pixels == null) m_pixels = new Color32[m_width * m_height];
+            m_pixels[y * m_width + x] = color;
+        }
+
+        /// <summary>
+        /// A texture from an image file: PNG files are decoded (8-bit, not interlaced); other formats give a 1x1 texture.
         /// </summary>
         internal static Texture2D FromFile(string file)
         {
-            int w = 1;
-            int h = 1;
-            byte[] head = new byte[24];
-            using (FileStream fs = File.OpenRead(file))
+            byte[] data = File.ReadAllBytes(file);
+            Texture2D tex;
+            Color32[] pixels = PngReader.Read(data, out int w, out int h);
+            if (pixels != null)
             {
-                int n = fs.Read(head, 0, 24);
-                if (n == 24 && head[0] == 0x89 && head[1] == (byte)'P' && head[2] == (byte)'N' && head[3] == (byte)'G')
-                {
-                    w = (head[16] << 24) | (head[17] << 16) | (head[18] << 8) | head[19];
-                    h = (head[20] << 24) | (head[21] << 16) | (head[22] << 8) | head[23];
-                }
+                tex = new Texture2D(w, h);
+                tex.m_pixels = pixels;
             }
-            return new Texture2D(w, h);
+            else
+            {
+                tex = new Texture2D(w > 0 ? w : 1, h > 0 ? h : 1);
+            }
+            return tex;
         }
     }
 
@@ -155,11 +183,75 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A font asset; glyphs are not rasterised (no renderer).
+    /// Placement of one glyph in a font's texture.
+    /// </summary>
+    public struct CharacterInfo
+    {
+        public int index;
+        public Rect uv;
+        public Rect vert;
+        public float width;
+        public int size;
+        public FontStyle style;
+        public bool flipped;
+    }
+
+    /// <summary>
+    /// A dynamic font. Glyphs are not rasterised (no renderer): a requested glyph gets a box one em wide for
+    /// East Asian wide characters and about half an em for others.
     /// </summary>
     public class Font : Object
     {
+        public delegate void FontTextureRebuildCallback();
+
+        readonly System.Collections.Generic.HashSet<string> m_requested = new System.Collections.Generic.HashSet<string>();
+
+        public Font() { }
+
+        public Font(string name) { rawName = name; }
+
         public Material material { get; set; }
+
+        public FontTextureRebuildCallback textureRebuildCallback { get; set; }
+
+        static string Key(char ch, int size, FontStyle style) { return ch + "|" + size + "|" + (int)style; }
+
+        public void RequestCharactersInTexture(string characters, int size, FontStyle style)
+        {
+            if (characters == null) return;
+            foreach (char ch in characters) m_requested.Add(Key(ch, size, style));
+        }
+
+        public void RequestCharactersInTexture(string characters, int size) { RequestCharactersInTexture(characters, size, FontStyle.Normal); }
+        public void RequestCharactersInTexture(string characters) { RequestCharactersInTexture(characters, 0, FontStyle.Normal); }
+
+        /// <summary>The glyph's metrics; false when it was not requested into the texture first.</summary>
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
+        {
+            info = new CharacterInfo();
+            if (!m_requested.Contains(Key(ch, size, style))) return false;
+            int em = size > 0 ? size : 16;
+            float w = IsWide(ch) ? em : (ch == ' ' ? Mathf.Round(em * 0.3f) : Mathf.Round(em * 0.55f));
+            info.index = ch;
+            info.size = size;
+            info.style = style;
+            info.width = w;
+            info.vert = new Rect(0f, Mathf.Round(em * 0.8f), w, -em);
+            info.uv = new Rect(0f, 0f, 0f, 0f);
+            info.flipped = false;
+            return true;
+        }
+
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
+        public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
+
+        public bool HasCharacter(char c) { return c >= ' '; }
+
+        static bool IsWide(char c)
+        {
+            return (c >= 0x1100 && c <= 0x115F) || (c >= 0x2E80 && c <= 0xA4CF) || (c >= 0xAC00 && c <= 0xD7A3)
+                || (c >= 0xF900 && c <= 0xFAFF) || (c >= 0xFE30 && c <= 0xFE4F) || (c >= 0xFF00 && c <= 0xFF60) || (c >= 0xFFE0 && c <= 0xFFE6);
+        }
     }
 
     /// <summary>

@@ -28,6 +28,13 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
+        /// <summary>Shortcuts to a component of the same object (null when it has none).</summary>
+        public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
+        public Camera camera { get { return gameObject.GetComponent<Camera>(); } }
+        public Renderer renderer { get { return gameObject.GetComponent<Renderer>(); } }
+        public AudioSource audio { get { return gameObject.GetComponent<AudioSource>(); } }
+        public ParticleSystem particleSystem { get { return gameObject.GetComponent<ParticleSystem>(); } }
+
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }

@@ -154,6 +154,9 @@ namespace UnityEngine
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
 
+        /// <summary>Half the size (the older name of the box's half extents).</summary>
+        public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
+
         /// <summary>World box that holds the collider's box as the transform places, turns and scales it.</summary>
         public override Bounds bounds
         {

@@ -316,7 +316,7 @@ namespace UnityEngine
                     if (mb.m_awoken && !mb.m_destroyed) Messages.Call(mb, "OnDestroy");
                 }
                 if (go.m_destroyed) return;
-                Transform t = go.transform;
+                Transform t = go.transformRaw;
                 if (t.m_parent != null) t.m_parent.m_children.Remove(t);
                 t.m_parent = null;
                 MarkDestroyed(go);
@@ -352,7 +352,8 @@ namespace UnityEngine
 
         static void MarkDestroyed(GameObject go)
         {
-            foreach (Transform child in go.transform.m_children.ToArray()) MarkDestroyed(child.m_gameObject);
+            if (go.m_destroyed) return;
+            foreach (Transform child in go.transformRaw.m_children.ToArray()) MarkDestroyed(child.m_gameObject);
             foreach (Component c in go.m_components)
             {
                 MonoBehaviour mb = c as MonoBehaviour;

@@ -40,6 +40,8 @@ namespace UnityEngine
 
         public Transform transform { get { CheckAlive(); return m_transform; } }
 
+        internal Transform transformRaw { get { return m_transform; } }
+
         public GameObject gameObject { get { return this; } }
 
         public int layer
@@ -63,6 +65,13 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string tag) { return m_tag == tag; }
+
+        /// <summary>Shortcuts to a component of this object (null when it has none).</summary>
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         public bool activeSelf { get { return m_activeSelf; } }
 

@@ -5,7 +5,8 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
-        F = 102
+        F = 102,
+        F1 = 282
     }
 
     public enum TouchPhase
