@@ -1,0 +1,7 @@
+namespace Com.Game.Spell
+{
+    public class BaseSpell
+    {
+        public BaseSpell(string name) { }
+    }
+}
