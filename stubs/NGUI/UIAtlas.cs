@@ -152,6 +152,20 @@ public class UIAtlas : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Replaces the sprite list and the material at once.
+	/// </summary>
+	public void ReplaceDirect(List<Sprite> list, Material mat)
+	{
+		if (mReplacement != null)
+		{
+			mReplacement.ReplaceDirect(list, mat);
+			return;
+		}
+		sprites = (list != null) ? list : new List<Sprite>();
+		mMaterial = mat;
+	}
+
+	/// <summary>
 	/// The sprite with that name, or null.
 	/// </summary>
 	public Sprite GetSprite(string name)

@@ -8,7 +8,8 @@ using UnityEngine;
 /// Shows <see cref="text"/>. Layout rule (in units of the font's line height): a full-width
 /// character (CJK and other wide scripts) is 1 wide, any other character 0.5; a line is 1 high.
 /// Lines break at '\n' and, where <see cref="lineWidth"/> (pixels) is set, before the word (or, for
-/// a word that does not fit alone, the character) that would pass it.
+/// a word that does not fit alone, the character) that would pass it. <see cref="wordSpacing"/>
+/// pixels are added after each space and <see cref="lineSpacing"/> pixels between lines.
 /// </summary>
 public class UILabel : UIWidget
 {
@@ -16,6 +17,8 @@ public class UILabel : UIWidget
 	[SerializeField] string mText = "";
 	[SerializeField] int mLineWidth = 0;
 	[SerializeField] int mMaxLineCount = 0;
+	[SerializeField] int mWordSpacing = 0;
+	[SerializeField] int mLineSpacing = 0;
 
 	[System.NonSerialized] string mProcessedText;
 	[System.NonSerialized] Vector2 mSize = Vector2.zero;
@@ -80,6 +83,46 @@ public class UILabel : UIWidget
 				MarkAsChanged();
 			}
 		}
+	}
+
+	/// <summary>
+	/// Extra pixels after each space.
+	/// </summary>
+	public int wordSpacing
+	{
+		get { return mWordSpacing; }
+		set
+		{
+			if (mWordSpacing != value)
+			{
+				mWordSpacing = value;
+				MarkAsChanged();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Extra pixels between lines.
+	/// </summary>
+	public int lineSpacing
+	{
+		get { return mLineSpacing; }
+		set
+		{
+			if (mLineSpacing != value)
+			{
+				mLineSpacing = value;
+				MarkAsChanged();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Width of the laid-out text in line heights.
+	/// </summary>
+	public float GetLocalSizeX()
+	{
+		return relativeSize.x;
 	}
 
 	/// <summary>
@@ -166,10 +209,21 @@ public class UILabel : UIWidget
 		return (c >= '\u1100' && (c <= '\u115F' || (c >= '\u2E80' && c <= '\uA4CF') || (c >= '\uAC00' && c <= '\uD7A3') || (c >= '\uF900' && c <= '\uFAFF') || (c >= '\uFE30' && c <= '\uFE4F') || (c >= '\uFF00' && c <= '\uFF60') || (c >= '\uFFE0' && c <= '\uFFE6'))) ? 1f : 0.5f;
 	}
 
-	static float Width(string s, int start, int end)
+	float Width(string s, int start, int end)
 	{
 		float w = 0f;
-		for (int i = start; i < end; ++i) w += CharWidth(s[i]);
+		for (int i = start; i < end; ++i) w += Advance(s[i]);
+		return w;
+	}
+
+	/// <summary>
+	/// Advance of one character in line heights, word spacing included.
+	/// </summary>
+	float Advance(char c)
+	{
+		float w = CharWidth(c);
+		float scaleX = cachedTransform.localScale.x;
+		if (c == ' ' && mWordSpacing != 0 && scaleX > 0f) w += mWordSpacing / scaleX;
 		return w;
 	}
 
@@ -200,7 +254,7 @@ public class UILabel : UIWidget
 				for (int i = 0; i < para.Length; ++i)
 				{
 					char c = para[i];
-					float cw = CharWidth(c);
+					float cw = Advance(c);
 					if (w + cw > limit && i > lineStart && c != ' ')
 					{
 						int cut = (lastSpace > lineStart) ? lastSpace : i;
@@ -228,6 +282,9 @@ public class UILabel : UIWidget
 		}
 		processed = sb.ToString();
 		lines = result.Count;
-		return new Vector2(widest, lines);
+		float scaleY = cachedTransform.localScale.y;
+		float height = lines;
+		if (lines > 1 && mLineSpacing != 0 && scaleY > 0f) height += (lines - 1) * mLineSpacing / scaleY;
+		return new Vector2(widest, height);
 	}
 }

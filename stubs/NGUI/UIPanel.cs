@@ -24,6 +24,21 @@ public class UIPanel : MonoBehaviour
 	[SerializeField] Vector4 mClipRange = Vector4.zero;
 	[SerializeField] Vector2 mClipSoftness = new Vector2(40f, 40f);
 
+	/// <summary>
+	/// Sorting layer of the panel (lower first).
+	/// </summary>
+	public int sortLayerIndex = 0;
+
+	/// <summary>
+	/// Order of the panel within its sorting layer (lower first).
+	/// </summary>
+	public int depth = 0;
+
+	/// <summary>
+	/// The component that supplies a replaced atlas for this panel's widgets.
+	/// </summary>
+	public Component replacement;
+
 	[System.NonSerialized] List<UIWidget> mWidgets = new List<UIWidget>();
 	[System.NonSerialized] Transform mTrans;
 	[System.NonSerialized] bool mChanged;
@@ -98,6 +113,16 @@ public class UIPanel : MonoBehaviour
 		w.ownerPanel = this;
 		if (!mWidgets.Contains(w)) mWidgets.Add(w);
 		mChanged = true;
+	}
+
+	/// <summary>
+	/// Moves a widget under this panel's transform and into this panel.
+	/// </summary>
+	public void AddWidgetToPanel(UIWidget w)
+	{
+		if (w == null) return;
+		w.cachedTransform.parent = cachedTransform;
+		AddWidget(w);
 	}
 
 	/// <summary>

@@ -43,6 +43,18 @@ public class UIRoot : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Width of the UI in its own pixels: the active height times the screen's aspect.
+	/// </summary>
+	public int activeWidth
+	{
+		get
+		{
+			int h = Mathf.Max(2, Screen.height);
+			return Mathf.RoundToInt(activeHeight * (float)Screen.width / h);
+		}
+	}
+
+	/// <summary>
 	/// UI pixels per screen pixel for a screen of that height.
 	/// </summary>
 	public float GetPixelSizeAdjustment(int height)

@@ -42,13 +42,16 @@ public class UISprite : UIWidget
 
 	[SerializeField] List<string> mFrames = new List<string>();
 	[SerializeField] float mLength = 1f;
-	[SerializeField] WrapMode mWrap = WrapMode.Loop;
+	[SerializeField] WrapMode mWrap = WrapMode.Default;
+	[SerializeField] float mSpeed = 1f;
 
 	[SerializeField] Vector3 mPixelScale = Vector3.one;
 
 	[System.NonSerialized] UIAtlas.Sprite mSprite;
 	[System.NonSerialized] bool mIsPlaying;
 	[System.NonSerialized] float mTime;
+	[System.NonSerialized] int mCurrentFrame;
+	[System.NonSerialized] int mPass;
 
 	public UIAtlas atlas
 	{
@@ -209,6 +212,39 @@ public class UISprite : UIWidget
 	// ---- frame animation ----
 
 	/// <summary>
+	/// Called with the pass number each time a looping animation starts over.
+	/// </summary>
+	public event System.Action<int> OnTickEvent;
+
+	/// <summary>
+	/// Called when an animation that does not loop has played through.
+	/// </summary>
+	public System.Action OnCompleteEvent;
+
+	/// <summary>
+	/// Whether the object is set inactive when an animation that does not loop has played through.
+	/// </summary>
+	public bool autoHide = false;
+
+	/// <summary>
+	/// Whether the sprite is drawn mirrored left to right (drawing state only).
+	/// </summary>
+	public bool isInvert = false;
+
+	/// <summary>
+	/// Offset the sprite is drawn at from its position (drawing state only).
+	/// </summary>
+	public Vector3 offset = Vector3.zero;
+
+	/// <summary>
+	/// World-space box of the sprite.
+	/// </summary>
+	public Bounds bounds
+	{
+		get { return GetGlobalBounds(); }
+	}
+
+	/// <summary>
 	/// Whether the sprite has animation frames.
 	/// </summary>
 	public bool isAnima
@@ -225,7 +261,23 @@ public class UISprite : UIWidget
 	}
 
 	/// <summary>
-	/// Seconds played since the last GotoAndPlay/GotoAndStop; it keeps growing past the length.
+	/// Number of animation frames.
+	/// </summary>
+	public int totalFrames
+	{
+		get { return (mFrames != null) ? mFrames.Count : 0; }
+	}
+
+	/// <summary>
+	/// Index of the frame shown.
+	/// </summary>
+	public int currentFrame
+	{
+		get { return mCurrentFrame; }
+	}
+
+	/// <summary>
+	/// Seconds played; it runs on past the length (and below 0 at a negative speed).
 	/// </summary>
 	public float time
 	{
@@ -247,8 +299,18 @@ public class UISprite : UIWidget
 	}
 
 	/// <summary>
-	/// What happens past the length: Loop and Default start over, PingPong runs back, Once stops
-	/// playing on the last frame, Clamp and ClampForever hold the last frame.
+	/// Rate time runs at while playing; negative plays backwards.
+	/// </summary>
+	public float speed
+	{
+		get { return mSpeed; }
+		set { mSpeed = value; }
+	}
+
+	/// <summary>
+	/// What happens past the length: Loop starts over (a tick each pass), PingPong runs back and
+	/// forth, Default and Once stop playing (complete), Clamp and ClampForever hold the last frame
+	/// while time runs on.
 	/// </summary>
 	public WrapMode wrap
 	{
@@ -257,10 +319,10 @@ public class UISprite : UIWidget
 	}
 
 	/// <summary>
-	/// Looks up the frames of an animation: atlas sprites named <paramref name="name"/> followed by
-	/// a frame number (optionally after '_' or '-'), in number order. Returns whether any were found.
+	/// The frames of an animation: atlas sprites named <paramref name="name"/> followed by a frame
+	/// number (optionally after '_', '-' or ' '), in number order.
 	/// </summary>
-	public bool TryFindAnimation(string name)
+	public string[] FindAnimationList(string name)
 	{
 		List<KeyValuePair<int, string>> found = new List<KeyValuePair<int, string>>();
 		if (mAtlas != null && !string.IsNullOrEmpty(name))
@@ -271,7 +333,7 @@ public class UISprite : UIWidget
 				string n = list[i].name;
 				if (n == null || n.Length <= name.Length || !n.StartsWith(name)) continue;
 				string rest = n.Substring(name.Length);
-				if (rest[0] == '_' || rest[0] == '-') rest = rest.Substring(1);
+				if (rest[0] == '_' || rest[0] == '-' || rest[0] == ' ') rest = rest.Substring(1);
 				int index;
 				if (rest.Length > 0 && char.IsDigit(rest[0]) && int.TryParse(rest, out index))
 				{
@@ -280,29 +342,69 @@ public class UISprite : UIWidget
 			}
 		}
 		found.Sort((a, b) => a.Key.CompareTo(b.Key));
-		mFrames = new List<string>();
-		for (int i = 0; i < found.Count; ++i) mFrames.Add(found[i].Value);
-		return mFrames.Count > 0;
+		string[] frames = new string[found.Count];
+		for (int i = 0; i < found.Count; ++i) frames[i] = found[i].Value;
+		return frames;
 	}
 
 	/// <summary>
-	/// Jumps to a time and plays on from there.
+	/// Takes the frames of the named animation; returns whether any were found.
 	/// </summary>
-	public void GotoAndPlay(float time)
+	public bool TryFindAnimation(string name)
 	{
-		mTime = time;
+		string[] frames = FindAnimationList(name);
+		SetAnimationDirect(frames);
+		return frames.Length > 0;
+	}
+
+	/// <summary>
+	/// Takes these frames as the animation.
+	/// </summary>
+	public void SetAnimationDirect(string[] frames)
+	{
+		mFrames = (frames != null) ? new List<string>(frames) : new List<string>();
+		mCurrentFrame = 0;
+		ApplyFrame();
+	}
+
+	/// <summary>
+	/// Drops the animation frames; the sprite keeps the name it shows.
+	/// </summary>
+	public void ClearAnimation()
+	{
+		mFrames = new List<string>();
+		mIsPlaying = false;
+		mCurrentFrame = 0;
+	}
+
+	/// <summary>
+	/// Jumps to a frame and plays on from there.
+	/// </summary>
+	public void GotoAndPlay(int frame)
+	{
+		mTime = FrameTime(frame);
+		mPass = 0;
 		mIsPlaying = true;
 		ApplyFrame();
 	}
 
 	/// <summary>
-	/// Jumps to a time and stays there.
+	/// Jumps to a frame and stays there.
 	/// </summary>
-	public void GotoAndStop(float time)
+	public void GotoAndStop(int frame)
 	{
-		mTime = time;
+		mTime = FrameTime(frame);
+		mPass = 0;
 		mIsPlaying = false;
 		ApplyFrame();
+	}
+
+	/// <summary>
+	/// Plays on from the current time.
+	/// </summary>
+	public void Play()
+	{
+		mIsPlaying = true;
 	}
 
 	/// <summary>
@@ -313,12 +415,60 @@ public class UISprite : UIWidget
 		mIsPlaying = false;
 	}
 
+	/// <summary>
+	/// Stops on the frame at that fraction (0..1) of the animation.
+	/// </summary>
+	public void StopOnTime(float progress)
+	{
+		mIsPlaying = false;
+		mTime = Mathf.Clamp01(progress) * mLength;
+		ApplyFrame();
+	}
+
+	/// <summary>
+	/// Turns the object on.
+	/// </summary>
+	public void ActiveGo()
+	{
+		cachedGameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// Turns the object off.
+	/// </summary>
+	public void InActiveGo()
+	{
+		cachedGameObject.SetActive(false);
+	}
+
 	protected virtual void Update()
 	{
-		if (!mIsPlaying) return;
-		mTime += Time.deltaTime;
-		if (mWrap == WrapMode.Once && mTime >= mLength) mIsPlaying = false;
+		if (!mIsPlaying || !isAnima) return;
+		mTime += Time.deltaTime * mSpeed;
+
+		if (mWrap == WrapMode.Loop && mLength > 0f)
+		{
+			int pass = Mathf.FloorToInt(mTime / mLength);
+			if (pass != mPass)
+			{
+				mPass = pass;
+				if (OnTickEvent != null) OnTickEvent(pass);
+			}
+		}
 		ApplyFrame();
+
+		if ((mWrap == WrapMode.Once || mWrap == WrapMode.Default) && (mTime > mLength || mTime < 0f))
+		{
+			mIsPlaying = false;
+			if (OnCompleteEvent != null) OnCompleteEvent();
+			if (autoHide && !mIsPlaying) cachedGameObject.SetActive(false);
+		}
+	}
+
+	float FrameTime(int frame)
+	{
+		int count = totalFrames;
+		return (count > 0) ? mLength * frame / count : 0f;
 	}
 
 	/// <summary>
@@ -329,23 +479,23 @@ public class UISprite : UIWidget
 		if (!isAnima) return;
 		int count = mFrames.Count;
 		float t = (mLength > 0f) ? mTime / mLength : 1f;
+		int step = Mathf.FloorToInt(t * count);
 		int index;
-		if (mWrap == WrapMode.Loop || mWrap == WrapMode.Default)
+		if (mWrap == WrapMode.Loop)
 		{
-			index = Mathf.FloorToInt(t * count) % count;
-			if (index < 0) index += count;
+			index = ((step % count) + count) % count;
 		}
 		else if (mWrap == WrapMode.PingPong)
 		{
-			int step = Mathf.FloorToInt(t * count);
 			int cycle = Mathf.Max(1, count * 2 - 2);
 			step = ((step % cycle) + cycle) % cycle;
 			index = (step < count) ? step : cycle - step;
 		}
 		else
 		{
-			index = Mathf.Clamp(Mathf.FloorToInt(t * count), 0, count - 1);
+			index = Mathf.Clamp(step, 0, count - 1);
 		}
+		mCurrentFrame = index;
 		spriteName = mFrames[index];
 	}
 }

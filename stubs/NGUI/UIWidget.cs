@@ -171,6 +171,14 @@ public abstract class UIWidget : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Same as <see cref="cachedGameObject"/>.
+	/// </summary>
+	public GameObject cacheGameObject
+	{
+		get { return cachedGameObject; }
+	}
+
+	/// <summary>
 	/// The panel as set, without looking one up.
 	/// </summary>
 	internal UIPanel ownerPanel
