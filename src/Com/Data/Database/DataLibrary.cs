@@ -5,6 +5,7 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Xml;
 using System;
+using Code.Tool;
 
 
 namespace Com.Data.Database
