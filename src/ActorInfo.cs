@@ -1,4 +1,3 @@
-using Com.Game.Define;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Extensions;
 using Com.Game.Spell;
 using Com.Data.Database;
 

@@ -3,12 +3,7 @@ namespace Com.Game.Spell
 	using System;
 	using System.Text;
 	using UnityEngine;
-	using Com.Game.Utils;
-	using Com.Game.Module;
-	using Code.Character;
 	using Com.Data.Database;
-	using Code.Tutorial;
-	using Com.Game.Module.Tutorial;
 	
 	/// <summary>
 	/// Base rune. Subclasses look up their table entries with FindParam, roll them with RandomArr,

@@ -2,7 +2,6 @@ namespace Com.Game.Spell
 {
 	using System.Text;
 	using Com.Data.Database;
-	using Com.Game.Module;
 	using UnityEngine;
 	
 	/// <summary>

@@ -3,12 +3,7 @@ using System.Text;
 namespace Com.Game.Spell
 {
 	using Com.Data.Database;
-	using Com.Game.Module;
-	using Com.Game.Module.Play;
 	using Code.Actor;
-	using Code.Character;
-	using Code.Card;
-	using Com.Game.Utils;
 
 	/// <summary>
 	/// Vortex count is read as a fixed table integer. Freeze duration is rolled, so gold status

@@ -1,14 +1,8 @@
-using Code.Character;
-using Com.Game.Utils;
-using Com.Game.Module;
 using Code.Actor;
 
 namespace Com.Game.Spell
 {
-	using Code.Card;
 	using Com.Data.Database;
-	using Com.Game.Core;
-	using Com.Game.Module.Play;
 
 	/// <summary>
 	/// The cooldown reduction scales with how many qualifying cloud actors are active when the

@@ -1,11 +1,5 @@
 using System;
 using System.Text;
-using Com.Game.Data;
-using Com.Game.Module;
-using Com.Game.Manager;
-using Com.Game.Define;
-using Com.Game.Utils;
-using Com.Game.Tower;
 
 namespace Com.Game.Spell
 {
