@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Com.Data.Database;
 using Code.Actor;
-using Sole;
 
 public static class GameTools
 {

@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Com.Game;
-using Com.Game.DataStructure;
 using Com.Game.State;
-using Com.Data.Database.DataStruct;
 
 using LeapMotion2 = Com.Motion.LeapLibrary;
 using System;
 using Com.Motion;
-using Com.Game.Action;
 using Com.Game.Effect;
 
 namespace Code.Actor

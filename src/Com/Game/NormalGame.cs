@@ -1,6 +1,5 @@
 using UnityEngine;
 using Code;
-using Game.UI.HUD;
 using System.Runtime.CompilerServices;
 using Com.Game.State;
 
