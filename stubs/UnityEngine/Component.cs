@@ -26,40 +26,23 @@ namespace UnityEngine
             set { gameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
-
         /// <summary>Shortcuts to a component of the same object (null when it has none).</summary>
         public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
         public Camera camera { get { return gameObject.GetComponent<Camera>(); } }
-        public Renderer renderer { get { return gameObject.GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return gameObject.GetComponent<AudioSource>(); } }
-        public ParticleSystem particleSystem { get { return gameObject.GetComponent<ParticleSystem>(); } }
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public Component GetComponentInChildren(Type t) { return gameObject.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public Component[] GetComponentsInChildren(Type t) { return gameObject.GetComponentsInChildren(t); }
         public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return gameObject.GetComponentsInChildren(t, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type t) { return gameObject.GetComponentInParent(t); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
-        public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObject.SendMessageUpwards(methodName, value, options); }
-        public void SendMessageUpwards(string methodName) { gameObject.SendMessageUpwards(methodName); }
-        public void SendMessageUpwards(string methodName, object value) { gameObject.SendMessageUpwards(methodName, value); }
     }
 
     /// <summary>

@@ -35,7 +35,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_keysPrev = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> s_keysUp = new HashSet<KeyCode>();
         internal static Touch[] s_touches = new Touch[0];
         internal static Vector3 s_acceleration;
 
@@ -55,7 +54,6 @@ namespace UnityEngine
             Application.s_dataPath = dataPath;
             Application.s_streamingAssetsPath = streamingAssetsPath;
             Application.s_persistentDataPath = persistentDataPath;
-            Application.s_temporaryCachePath = System.IO.Path.Combine(persistentDataPath, "cache");
             s_resourcesPath = resourcesPath;
             if (!string.IsNullOrEmpty(persistentDataPath)) System.IO.Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Reload();
@@ -122,7 +120,6 @@ namespace UnityEngine
             s_keys.Clear();
             s_keysPrev.Clear();
             s_keysDown.Clear();
-            s_keysUp.Clear();
             s_touches = new Touch[0];
             s_acceleration = Vector3.zero;
             Application.s_loadedLevelName = string.Empty;
@@ -197,9 +194,7 @@ namespace UnityEngine
                 s_mousePrev[i] = s_mouse[i];
             }
             s_keysDown.Clear();
-            s_keysUp.Clear();
             foreach (KeyCode k in s_keys) if (!s_keysPrev.Contains(k)) s_keysDown.Add(k);
-            foreach (KeyCode k in s_keysPrev) if (!s_keys.Contains(k)) s_keysUp.Add(k);
             s_keysPrev.Clear();
             s_keysPrev.UnionWith(s_keys);
         }

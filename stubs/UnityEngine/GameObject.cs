@@ -69,9 +69,6 @@ namespace UnityEngine
         /// <summary>Shortcuts to a component of this object (null when it has none).</summary>
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         public bool activeSelf { get { return m_activeSelf; } }
 
@@ -88,13 +85,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("use activeSelf/activeInHierarchy and SetActive")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         /// <summary>
         /// Activates or deactivates the object; its behaviours get Awake/OnEnable or OnDisable as their state changes.
         /// </summary>
@@ -103,14 +93,6 @@ namespace UnityEngine
             CheckAlive();
             if (m_activeSelf == value) return;
             m_activeSelf = value;
-            RefreshTree();
-        }
-
-        [Obsolete("use SetActive on each object")]
-        public void SetActiveRecursively(bool state)
-        {
-            m_activeSelf = state;
-            for (int i = 0; i < m_transform.childCount; i++) m_transform.GetChild(i).gameObject.SetActiveRecursively(state);
             RefreshTree();
         }
 
@@ -175,12 +157,6 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(string className)
-        {
-            Type t = EngineHost.FindType(className);
-            return t != null ? AddComponent(t) : null;
-        }
-
         public Component GetComponent(Type type)
         {
             foreach (Component c in m_components)
@@ -193,30 +169,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return (T)(object)GetComponent(typeof(T));
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && c.GetType().Name == type) return c;
-            }
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            }
-            return ToArray<Component>(list, type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return (T[])(object)ToArray<Component>(CollectComponents(typeof(T), false, false), typeof(T));
         }
 
         public Component GetComponentInChildren(Type type)
@@ -248,22 +200,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.activeInHierarchy) continue;
-                Component c = t.m_gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
         }
 
         internal List<Component> CollectComponents(Type type, bool children, bool includeInactive)
@@ -319,48 +255,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, Messages.NoArgument, options); }
 
         /// <summary>
-        /// Calls the method of that name on every behaviour of this object and of its active children.
-        /// </summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            CheckAlive();
-            bool received = false;
-            foreach (Component c in CollectComponents(typeof(MonoBehaviour), true, false))
-            {
-                if (c.m_destroyed) continue;
-                if (Messages.Send((MonoBehaviour)c, methodName, parameter, true)) received = true;
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, Messages.NoArgument, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, Messages.NoArgument, options); }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                foreach (Component c in t.m_gameObject.m_components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && !mb.m_destroyed && Messages.Send(mb, methodName, value, true)) received = true;
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, Messages.NoArgument, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        /// <summary>
         /// An active object by name, or by path ("a/b") from a root object.
         /// </summary>
         public static GameObject Find(string name)
@@ -390,46 +284,11 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineHost.LiveGameObjects())
-            {
-                if (go.activeInHierarchy && go.m_tag == tag) list.Add(go);
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            return new GameObject(type.ToString());
-        }
     }
 
     public enum SendMessageOptions
     {
         RequireReceiver = 0,
         DontRequireReceiver = 1
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
-        F = 102,
         F1 = 282
     }
 
@@ -13,9 +12,7 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Stationary = 2
     }
 
     /// <summary>
@@ -23,16 +20,14 @@ namespace UnityEngine
     /// </summary>
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     /// <summary>
-    /// Keys, mouse, touches and tilt as the host has set them through EngineHost.
+    /// Keys, mouse, touches and tilt as the host has set them through EngineHost. "Down" and "Up" hold for the one
+    /// frame in which the state changed.
     /// </summary>
     public static class Input
     {
@@ -42,13 +37,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return EngineHost.s_mouseUp[button]; }
         public static bool GetKey(KeyCode key) { return EngineHost.s_keysPrev.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return EngineHost.s_keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return EngineHost.s_keysUp.Contains(key); }
-        public static bool anyKey { get { return EngineHost.s_keysPrev.Count > 0 || EngineHost.s_mousePrev[0]; } }
-        public static bool anyKeyDown { get { return EngineHost.s_keysDown.Count > 0 || EngineHost.s_mouseDown[0]; } }
         public static int touchCount { get { return EngineHost.s_touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])EngineHost.s_touches.Clone(); } }
         public static Touch GetTouch(int index) { return EngineHost.s_touches[index]; }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 acceleration { get { return EngineHost.s_acceleration; } }
     }
 }

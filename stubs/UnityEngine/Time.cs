@@ -9,20 +9,12 @@ namespace UnityEngine
         static float s_time;
         static float s_deltaTime;
         static float s_unscaledTime;
-        static float s_unscaledDeltaTime;
         static float s_timeScale = 1f;
         static int s_frameCount;
-        static float s_levelLoadTime;
 
         public static float time { get { return s_time; } }
         public static float deltaTime { get { return s_deltaTime; } }
-        public static float unscaledTime { get { return s_unscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return s_time; } }
         public static float realtimeSinceStartup { get { return s_unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
         public static int frameCount { get { return s_frameCount; } }
 
         public static float timeScale
@@ -34,7 +26,6 @@ namespace UnityEngine
         internal static void Advance(float frameTime)
         {
             s_frameCount++;
-            s_unscaledDeltaTime = frameTime;
             s_unscaledTime += frameTime;
             s_deltaTime = frameTime * s_timeScale;
             s_time += s_deltaTime;
@@ -45,10 +36,8 @@ namespace UnityEngine
             s_time = 0f;
             s_deltaTime = 0f;
             s_unscaledTime = 0f;
-            s_unscaledDeltaTime = 0f;
             s_timeScale = 1f;
             s_frameCount = 0;
-            s_levelLoadTime = 0f;
         }
     }
 }
