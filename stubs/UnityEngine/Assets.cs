@@ -35,87 +35,38 @@ namespace UnityEngine
         public override string ToString() { return text; }
     }
 
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
-    }
-
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
     /// <summary>
-    /// An image; only its size is kept (nothing is drawn).
+    /// An image; only its size (and a decoded PNG's pixels) is kept: nothing is drawn.
     /// </summary>
     public class Texture : Object
     {
         internal int m_width;
         internal int m_height;
 
-        public virtual int width { get { return m_width; } set { m_width = value; } }
-        public virtual int height { get { return m_height; } set { m_height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
+        public int width { get { return m_width; } }
+        public int height { get { return m_height; } }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
+        Color32[] m_pixels;
+
+        internal Texture2D(int width, int height)
         {
             m_width = width;
             m_height = height;
             EngineHost.RegisterAsset(this);
         }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
-        {
-            this.format = format;
-        }
-
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-
-        Color32[] m_pixels;
-
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-
         /// <summary>
-        /// The colour at (x, y), y counted from the bottom row; outside the image it repeats or clamps by wrapMode.
+        /// The colour at (x, y), y counted from the bottom row; outside the image it repeats.
         /// </summary>
         public Color GetPixel(int x, int y)
         {
             if (m_pixels == null || m_width <= 0 || m_height <= 0) return new Color(0f, 0f, 0f, 0f);
-            if (wrapMode == TextureWrapMode.Clamp)
-            {
-                x = Mathf.Clamp(x, 0, m_width - 1);
-                y = Mathf.Clamp(y, 0, m_height - 1);
-            }
-            else
-            {
-                x = ((x % m_width) + m_width) % m_width;
-                y = ((y % m_height) + m_height) % m_height;
-            }
+            x = ((x % m_width) + m_width) % m_width;
+            y = ((y % m_height) + m_height) % m_height;
             return m_pixels[y * m_width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_width || y >= m_height) return;
-            if (m_pixels == null) m_pixels = new Color32[m_width * m_height];
-            m_pixels[y * m_width + x] = color;
         }
 
         /// <summary>
@@ -124,17 +75,9 @@ namespace UnityEngine
         internal static Texture2D FromFile(string file)
         {
             byte[] data = File.ReadAllBytes(file);
-            Texture2D tex;
             Color32[] pixels = PngReader.Read(data, out int w, out int h);
-            if (pixels != null)
-            {
-                tex = new Texture2D(w, h);
-                tex.m_pixels = pixels;
-            }
-            else
-            {
-                tex = new Texture2D(w > 0 ? w : 1, h > 0 ? h : 1);
-            }
+            Texture2D tex = new Texture2D(pixels != null ? w : 1, pixels != null ? h : 1);
+            tex.m_pixels = pixels;
             return tex;
         }
     }
@@ -160,26 +103,12 @@ namespace UnityEngine
         public Material(Shader shader)
         {
             this.shader = shader;
-            rawName = string.Empty;
-            EngineHost.RegisterAsset(this);
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            color = source.color;
-            renderQueue = source.renderQueue;
-            rawName = source.rawName;
             EngineHost.RegisterAsset(this);
         }
 
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
         public int renderQueue { get; set; } = 3000;
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
     }
 
     /// <summary>
@@ -187,12 +116,9 @@ namespace UnityEngine
     /// </summary>
     public struct CharacterInfo
     {
-        public int index;
         public Rect uv;
         public Rect vert;
         public float width;
-        public int size;
-        public FontStyle style;
         public bool flipped;
     }
 
@@ -205,10 +131,6 @@ namespace UnityEngine
         public delegate void FontTextureRebuildCallback();
 
         readonly System.Collections.Generic.HashSet<string> m_requested = new System.Collections.Generic.HashSet<string>();
-
-        public Font() { }
-
-        public Font(string name) { rawName = name; }
 
         public Material material { get; set; }
 
@@ -223,7 +145,6 @@ namespace UnityEngine
         }
 
         public void RequestCharactersInTexture(string characters, int size) { RequestCharactersInTexture(characters, size, FontStyle.Normal); }
-        public void RequestCharactersInTexture(string characters) { RequestCharactersInTexture(characters, 0, FontStyle.Normal); }
 
         /// <summary>The glyph's metrics; false when it was not requested into the texture first.</summary>
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
@@ -232,9 +153,6 @@ namespace UnityEngine
             if (!m_requested.Contains(Key(ch, size, style))) return false;
             int em = size > 0 ? size : 16;
             float w = IsWide(ch) ? em : (ch == ' ' ? Mathf.Round(em * 0.3f) : Mathf.Round(em * 0.55f));
-            info.index = ch;
-            info.size = size;
-            info.style = style;
             info.width = w;
             info.vert = new Rect(0f, Mathf.Round(em * 0.8f), w, -em);
             info.uv = new Rect(0f, 0f, 0f, 0f);
@@ -243,9 +161,6 @@ namespace UnityEngine
         }
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
-        public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
-
-        public bool HasCharacter(char c) { return c >= ' '; }
 
         static bool IsWide(char c)
         {
@@ -255,11 +170,10 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A sound; there is no sound device, only its name and length.
+    /// A sound; there is no sound device, only its name.
     /// </summary>
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
     /// <summary>
@@ -272,16 +186,17 @@ namespace UnityEngine
             EngineHost.RegisterAsset(this);
         }
 
-        public static ScriptableObject CreateInstance(Type type)
+        internal static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.rawName = string.Empty;
+            Serializer.FillDefaults(so);
             ScriptMessages.CallPlain(so, "Awake");
             ScriptMessages.CallPlain(so, "OnEnable");
             return so;
         }
 
-        public static T CreateInstance<T>() where T : ScriptableObject
+        internal static T CreateInstance<T>() where T : ScriptableObject
         {
             return (T)CreateInstance(typeof(T));
         }

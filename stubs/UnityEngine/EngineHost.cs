@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<Object> s_assets = new List<Object>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<Exception> s_exceptions = new List<Exception>();
         static bool s_inFrame;
 
@@ -269,22 +269,24 @@ namespace UnityEngine
 
         // ---- Destroy ----
 
-        internal static void QueueDestroy(Object obj, float delay)
+        /// <summary>
+        /// Destroy: a game object or component goes at the end of the frame; an asset outside a frame goes now.
+        /// </summary>
+        internal static void QueueDestroy(Object obj)
         {
-            if (!s_inFrame && delay <= 0f && !(obj is GameObject) && !(obj is Component))
+            if (!s_inFrame && !(obj is GameObject) && !(obj is Component))
             {
                 DestroyNow(obj);
                 return;
             }
-            s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+            if (!s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
         }
 
         static void ProcessDestroyQueue()
         {
-            float now = Time.time;
-            List<KeyValuePair<Object, float>> due = s_destroyQueue.FindAll(kv => kv.Value <= now);
-            s_destroyQueue.RemoveAll(kv => kv.Value <= now);
-            foreach (KeyValuePair<Object, float> kv in due) DestroyNow(kv.Key);
+            List<Object> due = new List<Object>(s_destroyQueue);
+            s_destroyQueue.Clear();
+            foreach (Object o in due) DestroyNow(o);
         }
 
         /// <summary>

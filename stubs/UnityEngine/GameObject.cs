@@ -122,6 +122,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
+            Serializer.FillDefaults(c);
             m_components.Add(c);
             EngineHost.Register(c);
             return c;
@@ -141,10 +142,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform)) return null;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = AddComponentRaw(componentType);
             MonoBehaviour mb = c as MonoBehaviour;

@@ -15,8 +15,6 @@ namespace UnityEngine
         internal bool m_running;
         internal bool m_started;
 
-        public bool useGUILayout { get; set; } = true;
-
         /// <summary>
         /// Sends Awake (first time the object is active) and OnEnable/OnDisable as the running state changes.
         /// </summary>

@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get { return m_hideFlags; } set { m_hideFlags = value; } }
 
-        public int GetInstanceID() { return m_instanceId; }
-
         internal void CheckAlive()
         {
             if (m_destroyed)
@@ -84,25 +82,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Removes the object at the end of the frame (after t seconds when given).
+        /// Removes the object at the end of the frame.
         /// </summary>
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            EngineHost.QueueDestroy(obj, t);
+            EngineHost.QueueDestroy(obj);
         }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (IsNull(obj)) return;
             EngineHost.DestroyNow(obj);
         }
-
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
         /// <summary>
         /// Marks the object's root as kept when a level loads.
@@ -115,66 +107,21 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
         }
 
+        /// <summary>
+        /// The first live, active object of the type (a component of an active object, enabled or not).
+        /// </summary>
         public static Object FindObjectOfType(Type type)
         {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        /// <summary>
-        /// Every live, active object of the type (components of active objects, enabled or not).
-        /// The array has the element type asked for.
-        /// </summary>
-        public static Object[] FindObjectsOfType(Type type)
-        {
             List<Object> found = EngineHost.FindAll(type, false);
-            Array arr = Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
-            return (Object[])arr;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return (T[])FindObjectsOfType(typeof(T));
+            return found.Count > 0 ? found[0] : null;
         }
 
         public static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return Cloner.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+            return Cloner.Clone(original);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return Cloner.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
     }
 
     [Flags]
@@ -183,11 +130,6 @@ namespace UnityEngine
         None = 0,
         HideInHierarchy = 1,
         HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -205,7 +147,7 @@ namespace UnityEngine
     /// </summary>
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original)
         {
             Component comp = original as Component;
             GameObject go = original as GameObject;
@@ -218,16 +160,6 @@ namespace UnityEngine
             List<Component> newComponents = new List<Component>();
             GameObject copy = CopyTree(go, map, newComponents);
             copy.rawName = go.rawName + "(Clone)";
-            Transform t = copy.transform;
-            if (parent != null)
-            {
-                t.SetParentRaw(parent);
-            }
-            if (placed)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
             for (int i = 0; i < newComponents.Count; i += 2)
             {
                 CopyFields(newComponents[i], newComponents[i + 1], map);
@@ -344,6 +276,51 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+    }
+
+    /// <summary>
+    /// The engine's serializer as it prepares a new script object: serialized fields (public or [SerializeField]) never
+    /// hold null for what it can store; strings become empty, arrays and lists empty, serializable classes new objects.
+    /// References to engine objects stay null.
+    /// </summary>
+    internal static class Serializer
+    {
+        const int MaxDepth = 7;
+
+        internal static void FillDefaults(object target)
+        {
+            Fill(target, 0);
+        }
+
+        static void Fill(object target, int depth)
+        {
+            if (depth > MaxDepth) return;
+            for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) break;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), true)) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    if (f.FieldType.IsValueType || f.GetValue(target) != null) continue;
+                    object value = Create(f.FieldType, depth);
+                    if (value != null) f.SetValue(target, value);
+                }
+            }
+        }
+
+        static object Create(Type type, int depth)
+        {
+            if (type == typeof(string)) return string.Empty;
+            if (typeof(Object).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
+            if (type.IsArray) return type.GetArrayRank() == 1 ? Array.CreateInstance(type.GetElementType(), 0) : null;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (type.IsGenericType || !type.IsDefined(typeof(SerializableAttribute), false)) return null;
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            object o = Activator.CreateInstance(type, true);
+            if (type.Assembly != typeof(Object).Assembly) Fill(o, depth + 1);
+            return o;
         }
     }
 }

@@ -67,22 +67,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> list = new List<Object>();
-            string dir = Path.Combine(EngineHost.s_resourcesPath, path);
-            if (Directory.Exists(dir))
-            {
-                foreach (string file in Directory.GetFiles(dir))
-                {
-                    string rel = path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file);
-                    Object o = Load(rel, systemTypeInstance);
-                    if (o != null && !list.Contains(o)) list.Add(o);
-                }
-            }
-            return list.ToArray();
-        }
-
         /// <summary>
         /// Forgets a loaded asset: the next Load reads it again.
         /// </summary>
@@ -120,7 +104,5 @@ namespace UnityEngine
     /// </summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
     }
 }
