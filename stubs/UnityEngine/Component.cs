@@ -63,7 +63,5 @@ namespace UnityEngine
                 if (mb != null && !m_destroyed) mb.Refresh();
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_enabled && !m_destroyed && m_gameObject.activeInHierarchy; } }
     }
 }

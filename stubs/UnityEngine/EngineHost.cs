@@ -257,16 +257,6 @@ namespace UnityEngine
             return list;
         }
 
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
-                if (t != null) return t;
-            }
-            return null;
-        }
-
         // ---- Destroy ----
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace UnityEngine
             set { m_tag = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag) { return m_tag == tag; }
+        internal bool CompareTag(string tag) { return m_tag == tag; }
 
         /// <summary>Shortcuts to a component of this object (null when it has none).</summary>
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -281,7 +281,6 @@ namespace UnityEngine
             }
             return null;
         }
-
     }
 
     public enum SendMessageOptions

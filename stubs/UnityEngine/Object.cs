@@ -121,7 +121,6 @@ namespace UnityEngine
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             return Cloner.Clone(original);
         }
-
     }
 
     [Flags]

@@ -127,7 +127,7 @@ namespace UnityEngine
         /// <summary>
         /// Moves this object under another; keeps its world place when worldPositionStays.
         /// </summary>
-        public void SetParent(Transform parent, bool worldPositionStays)
+        internal void SetParent(Transform parent, bool worldPositionStays)
         {
             CheckAlive();
             for (Transform t = parent; t != null; t = t.m_parent)
@@ -152,8 +152,6 @@ namespace UnityEngine
             }
             if (wasActive != m_gameObject.activeInHierarchy) m_gameObject.RefreshTree();
         }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         internal void SetParentRaw(Transform parent)
         {
