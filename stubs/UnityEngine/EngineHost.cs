@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<Object> s_assets = new List<Object>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
-        static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<Exception> s_exceptions = new List<Exception>();
         static bool s_inFrame;
 
@@ -35,7 +35,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_keysPrev = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> s_keysUp = new HashSet<KeyCode>();
         internal static Touch[] s_touches = new Touch[0];
         internal static Vector3 s_acceleration;
 
@@ -55,7 +54,6 @@ namespace UnityEngine
             Application.s_dataPath = dataPath;
             Application.s_streamingAssetsPath = streamingAssetsPath;
             Application.s_persistentDataPath = persistentDataPath;
-            Application.s_temporaryCachePath = System.IO.Path.Combine(persistentDataPath, "cache");
             s_resourcesPath = resourcesPath;
             if (!string.IsNullOrEmpty(persistentDataPath)) System.IO.Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Reload();
@@ -122,7 +120,6 @@ namespace UnityEngine
             s_keys.Clear();
             s_keysPrev.Clear();
             s_keysDown.Clear();
-            s_keysUp.Clear();
             s_touches = new Touch[0];
             s_acceleration = Vector3.zero;
             Application.s_loadedLevelName = string.Empty;
@@ -197,9 +194,7 @@ namespace UnityEngine
                 s_mousePrev[i] = s_mouse[i];
             }
             s_keysDown.Clear();
-            s_keysUp.Clear();
             foreach (KeyCode k in s_keys) if (!s_keysPrev.Contains(k)) s_keysDown.Add(k);
-            foreach (KeyCode k in s_keysPrev) if (!s_keys.Contains(k)) s_keysUp.Add(k);
             s_keysPrev.Clear();
             s_keysPrev.UnionWith(s_keys);
         }
@@ -262,34 +257,26 @@ namespace UnityEngine
             return list;
         }
 
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
-                if (t != null) return t;
-            }
-            return null;
-        }
-
         // ---- Destroy ----
 
-        internal static void QueueDestroy(Object obj, float delay)
+        /// <summary>
+        /// Destroy: a game object or component goes at the end of the frame; an asset outside a frame goes now.
+        /// </summary>
+        internal static void QueueDestroy(Object obj)
         {
-            if (!s_inFrame && delay <= 0f && !(obj is GameObject) && !(obj is Component))
+            if (!s_inFrame && !(obj is GameObject) && !(obj is Component))
             {
                 DestroyNow(obj);
                 return;
             }
-            s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+            if (!s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
         }
 
         static void ProcessDestroyQueue()
         {
-            float now = Time.time;
-            List<KeyValuePair<Object, float>> due = s_destroyQueue.FindAll(kv => kv.Value <= now);
-            s_destroyQueue.RemoveAll(kv => kv.Value <= now);
-            foreach (KeyValuePair<Object, float> kv in due) DestroyNow(kv.Key);
+            List<Object> due = new List<Object>(s_destroyQueue);
+            s_destroyQueue.Clear();
+            foreach (Object o in due) DestroyNow(o);
         }
 
         /// <summary>
