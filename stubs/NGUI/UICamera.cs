@@ -8,7 +8,8 @@ using UnityEngine;
 /// Put on a camera to let its objects receive input. The first enabled UICamera handles the input
 /// for all of them: cameras are asked in order of depth (highest first), and an object answers
 /// when it is active, has an enabled BoxCollider on a layer the camera sees, and the pointer lies
-/// within the collider's bounds; the one nearest the camera wins.
+/// within the collider's bounds (and within the clip area of its panel, where that clips); the one
+/// nearest the camera wins.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
@@ -138,6 +139,9 @@ public class UICamera : MonoBehaviour
 				if ((cam.cullingMask & (1 << col.gameObject.layer)) == 0) continue;
 				Bounds b = col.bounds;
 				if (world.x < b.min.x || world.x > b.max.x || world.y < b.min.y || world.y > b.max.y) continue;
+				// A clipped panel hides (and so blocks input to) what lies outside its clip area.
+				UIPanel panel = UIPanel.Find(col.transform);
+				if (panel != null && panel.clipping != UIPanel.Clipping.None && !panel.IsVisible(new Vector3(world.x, world.y, b.center.z))) continue;
 				float dist = Vector3.Dot(b.center - camTrans.position, camTrans.forward);
 				if (dist < bestDist)
 				{
