@@ -14,7 +14,7 @@ public class UIAtlas : MonoBehaviour
 	[System.Serializable]
 	public class Sprite
 	{
-		public string name = "Unity Bug";
+		public string name;
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 		public bool rotated = false;

@@ -153,7 +153,7 @@ public class UISprite : UIWidget
 		set
 		{
 			mPixelScale = value;
-			MakePixelPerfect();
+			ApplyPixelSize(false);
 		}
 	}
 
@@ -182,6 +182,15 @@ public class UISprite : UIWidget
 	public override void MakePixelPerfect()
 	{
 		base.MakePixelPerfect();
+		ApplyPixelSize(true);
+	}
+
+	/// <summary>
+	/// Scales a simple or filled sprite to its size in pixels times <see cref="pixelScale"/>;
+	/// with <paramref name="roundOthers"/>, rounds the scale of any other.
+	/// </summary>
+	void ApplyPixelSize(bool roundOthers)
+	{
 		Vector3 scale = cachedTransform.localScale;
 		UIAtlas.Sprite sp = GetAtlasSprite();
 		Type t = type;
@@ -200,10 +209,14 @@ public class UISprite : UIWidget
 			scale.x = Mathf.RoundToInt(outer.width * pixel) * mPixelScale.x;
 			scale.y = Mathf.RoundToInt(outer.height * pixel) * mPixelScale.y;
 		}
-		else
+		else if (roundOthers)
 		{
 			scale.x = Mathf.RoundToInt(scale.x);
 			scale.y = Mathf.RoundToInt(scale.y);
+		}
+		else
+		{
+			return;
 		}
 		scale.z = 1f;
 		cachedTransform.localScale = scale;

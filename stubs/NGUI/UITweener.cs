@@ -157,7 +157,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		if (val < 0.363636f)
 		{
-			val = 7.5685f * val * val;
+			val = 7.5625f * val * val;
 		}
 		else if (val < 0.727272f)
 		{
