@@ -74,9 +74,9 @@ namespace Holoville.HOTween
         }
 
         /// <summary>
-        /// Sets the callback fired at p_callbackType; it receives a TweenEvent holding p_callbackParms.
+        /// Sets the callback with parameters fired at p_callbackType (see TweenerCallbacks.ApplyCallback).
         /// </summary>
-        public void ApplyCallback(CallbackType p_callbackType, TweenDelegate.TweenCallbackWParms p_callback, params object[] p_callbackParms)
+        internal void SetCallback(CallbackType p_callbackType, TweenDelegate.TweenCallbackWParms p_callback, object[] p_callbackParms)
         {
             if (p_callbackType == CallbackType.OnComplete)
             {
@@ -197,6 +197,21 @@ namespace Holoville.HOTween
             {
                 p_callbackWParms(new TweenEvent(this, p_parms));
             }
+        }
+    }
+
+    /// <summary>
+    /// The ApplyCallback form whose callback receives a TweenEvent. It is an extension so that a
+    /// parameterless anonymous method (delegate { ... }) binds to the plain TweenCallback form alone.
+    /// </summary>
+    public static class TweenerCallbacks
+    {
+        /// <summary>
+        /// Sets the callback fired at p_callbackType; it receives a TweenEvent holding p_callbackParms.
+        /// </summary>
+        public static void ApplyCallback(this Tweener p_tweener, CallbackType p_callbackType, TweenDelegate.TweenCallbackWParms p_callback, params object[] p_callbackParms)
+        {
+            p_tweener.SetCallback(p_callbackType, p_callback, p_callbackParms);
         }
     }
 }
