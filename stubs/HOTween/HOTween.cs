@@ -137,14 +137,25 @@ namespace Holoville.HOTween
     }
 
     /// <summary>
-    /// The hidden component whose Update advances all tweens each frame.
+    /// The hidden component whose Update advances all tweens each frame: by Time.deltaTime, and the
+    /// timescale-independent ones by the real time gone since the last frame.
     /// </summary>
     internal class HOTweenRunner : MonoBehaviour
     {
+        private float m_lastRealtime;
+
+        private void Awake()
+        {
+            m_lastRealtime = Time.realtimeSinceStartup;
+        }
+
         private void Update()
         {
+            float realtime = Time.realtimeSinceStartup;
+            float realDelta = realtime - m_lastRealtime;
+            m_lastRealtime = realtime;
             HOTween.Step(UpdateType.Update, Time.deltaTime);
-            HOTween.Step(UpdateType.TimeScaleIndependentUpdate, Time.unscaledDeltaTime);
+            HOTween.Step(UpdateType.TimeScaleIndependentUpdate, realDelta);
         }
     }
 }
