@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using Com.Tween.eTween;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The base infrastructure: data library, AES, the two tween kits, state machine, timer, pools.
+    /// </summary>
+    public class InfraTests : EngineTest
+    {
+        public InfraTests()
+        {
+            // The engine's real-time clock starts again at each reset; the Timer's static clock is
+            // set back to it, as the game does on resuming.
+            Timer.Reset();
+            Timer.ResumeApplication();
+        }
+
+        [Fact]
+        public void AesRoundTripsSaveData()
+        {
+            // The keys the game loads from Resources/Data/, made by the project's own key maker.
+            string resources = Path.Combine(PersistentPath, "Resources");
+            Directory.CreateDirectory(Path.Combine(resources, "Data"));
+            EngineHost.Configure(Path.Combine(resources, "Data"), SourcePath, PersistentPath, resources);
+            AES.CreateKeyProvider();
+            AES.LoadKeyProviderFromResources("Data/");
+
+            string save = "<Player><money>1200</money><level>7</level></Player>";
+            byte[] cipher = AES.Encrypt(save);
+
+            Assert.NotEqual(System.Text.Encoding.UTF8.GetBytes(save), cipher);
+            Assert.Equal(save, AES.Decrypt(cipher));
+        }
+
+        [Fact]
+        public void ETweenMovesAValueOverFrames()
+        {
+            Transform target = new GameObject("target").transform;
+            eTween.To<TransformFilter>(target, "localPosition.x", 1f, 10f, new Ease.Easing(Ease.linear), 0f);
+
+            EngineHost.Run(16);
+            Assert.InRange(target.localPosition.x, 3f, 7f);
+
+            EngineHost.Run(30);
+            Assert.Equal(10f, target.localPosition.x, 4);
+        }
+
+        [Fact]
+        public void StatemachineEntersEachStateOnce()
+        {
+            GameObject go = new GameObject("machine");
+            TestStatemachine test = go.AddComponent<TestStatemachine>();
+            test.guitext = go.AddComponent<GUIText>();
+
+            EngineHost.Run(5);
+            Assert.Equal("Enter State\n", test.guitext.text);
+
+            // Leaving for the other state and coming back enters it again.
+            test.statemachine.EnterSingleState(test.ON_UPDATE_STATE);
+            EngineHost.Run(3);
+            Assert.Equal("Enter State\n", test.guitext.text);
+            test.statemachine.EnterSingleState(test.ON_ENTER_STATE);
+            EngineHost.Run(3);
+            Assert.Equal("Enter State\nEnter State\n", test.guitext.text);
+        }
+
+        [Fact]
+        public void TimerCallsAfterItsDelay()
+        {
+            int calls = 0;
+            Timer.Call(0.5f, () => calls++);
+
+            EngineHost.Run(10);
+            Assert.Equal(0, calls);
+            EngineHost.Run(10);
+            Assert.Equal(1, calls);
+        }
+
+        [Fact]
+        public void PoolHandsBackWhatItGot()
+        {
+            GameObject item = new GameObject("item");
+            item.SetActive(true);
+
+            PoolKit.ResPool("Other/Item").Return(item);
+            Assert.False(item.activeSelf);
+
+            GameObject spawned = PoolKit.ResPool("Other/Item").SpawnGameObject();
+            Assert.Same(item, spawned);
+            Assert.Equal(HideFlags.None, spawned.hideFlags);
+            Assert.Equal(0, PoolKit.ResPool("Other/Item").poolNum);
+        }
+    }
+}
