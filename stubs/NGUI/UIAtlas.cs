@@ -14,7 +14,7 @@ public class UIAtlas : MonoBehaviour
 	[System.Serializable]
 	public class Sprite
 	{
-		public string name = "Unity Bug";
+		public string name;
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 		public bool rotated = false;
@@ -149,6 +149,20 @@ public class UIAtlas : MonoBehaviour
 			if (rep == this) rep = null;
 			mReplacement = rep;
 		}
+	}
+
+	/// <summary>
+	/// Replaces the sprite list and the material at once.
+	/// </summary>
+	public void ReplaceDirect(List<Sprite> list, Material mat)
+	{
+		if (mReplacement != null)
+		{
+			mReplacement.ReplaceDirect(list, mat);
+			return;
+		}
+		sprites = (list != null) ? list : new List<Sprite>();
+		mMaterial = mat;
 	}
 
 	/// <summary>
