@@ -74,6 +74,12 @@ namespace Code.Actor
         protected float mGhostAlpha = 1f;
         protected Bounds mCacheBounds;
         protected ActorDead mActorDead;
+        protected UISprite mSlowDownSprite;
+
+        /// <summary>
+        /// Alpha of a ghost actor.
+        /// </summary>
+        public const float GHOST_ALPHA = 0.5f;
 
         private ActorStatement mActorStatement;
         private ActorActionQueue mActionQueue;
@@ -238,41 +244,25 @@ namespace Code.Actor
             }
         }
 
-        public ActorActionQueue actionQueue
+        /// <summary>
+        /// Tints the actor with the colour for the source; duration 0 holds it for this frame
+        /// only, so effects call it every frame they tint.
+        /// </summary>
+        public void SetColorAction(object source, float duration, Color color)
         {
-            get
+            if (mActionQueue == null)
             {
-                if (mActionQueue == null)
-                {
-                    mActionQueue = new ActorActionQueue(this);
-                }
-                return mActionQueue;
+                mActionQueue = new ActorActionQueue(this);
             }
-        }
-
-        /// <summary>
-        /// Tints the actor with the colour while the source holds it; the newest one wins.
-        /// </summary>
-        public ActorColorQueue DoColor(object source, Color color)
-        {
-            ActorColorQueue action = actionQueue.DoAction<ActorColorQueue>(source);
-            action.Do(color);
-            return action;
-        }
-
-        /// <summary>
-        /// Tints the actor with the colour for duration seconds.
-        /// </summary>
-        public ActorColorQueue DoColor(object source, Color color, float duration)
-        {
-            ActorColorQueue action = actionQueue.DoAction<ActorColorQueue>(source, duration);
-            action.Do(color);
-            return action;
+            mActionQueue.DoAction<ActorColorQueue>(source, duration).Do(color);
         }
 
         public void StopActorAction()
         {
-            actionQueue.Clear();
+            if (mActionQueue != null)
+            {
+                mActionQueue.Clear();
+            }
             SetColorDirect(Color.white);
         }
 
@@ -340,6 +330,16 @@ namespace Code.Actor
         public virtual bool isCanFreezeBySpell
         {
             get { return true; }
+        }
+
+        public float minX
+        {
+            get { return position.x - paddingLeft; }
+        }
+
+        public float maxX
+        {
+            get { return position.x + paddingRight; }
         }
 
         public float maxY
@@ -410,6 +410,55 @@ namespace Code.Actor
 
         public virtual void ActorMovtion()
         {
+        }
+
+        /// <summary>
+        /// Slowed down: the slow-down sign shows at slowDownSpriePivot while it is set.
+        /// </summary>
+        public bool isSlowDown
+        {
+            get { return mSlowDownSprite != null && mSlowDownSprite.enabled; }
+            set
+            {
+                if (value)
+                {
+                    if (mSlowDownSprite == null)
+                    {
+                        mSlowDownSprite = GameTools.CreateSlowDownSprite(cacheTransform);
+                    }
+                    mSlowDownSprite.enabled = true;
+                    mSlowDownSprite.alpha = mGhostAlpha;
+                    GameTools.Move(mSlowDownSprite.cachedTransform, (Vector2)slowDownSpriePivot);
+                }
+                else if (mSlowDownSprite != null)
+                {
+                    GameTools.ReturnSlowDownSprite(mSlowDownSprite);
+                    mSlowDownSprite = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Pulled into the black hole: the actor shrinks on its way to the hole and dies there.
+        /// </summary>
+        public void MoveToBlackHole()
+        {
+            if (!isLiving)
+                return;
+            BlackHoleParam param = BlackHoleHelper.GetBlackHoleParam(cacheTransform);
+            param.time += Timer.deltaTime;
+            float progress = param.time / param.length;
+            if (progress >= 1f)
+            {
+                DeadNow();
+                return;
+            }
+            float scale = Com.Motion.LeapLibrary.Ease.InQuint(1f, 0.001f, progress);
+            cacheTransform.localScale = new Vector3(scale, scale, 1f);
+            Vector3 pos = param.start + param.vector * param.distance * progress;
+            position.x = pos.x;
+            position.y = pos.y;
+            GameTools.Move(cacheTransform, (Vector2)pos);
         }
 
         /// <summary>
@@ -508,6 +557,11 @@ namespace Code.Actor
             mAlreadyStickHit = false;
             if (mActionQueue != null)
             {
+                // Untinted unless a colour action holds this frame.
+                if (mColor != Color.white)
+                {
+                    SetColorDirect(Color.white);
+                }
                 mActionQueue.Update();
             }
             if (mActorDead != null)
@@ -523,18 +577,17 @@ namespace Code.Actor
         }
 
         /// <summary>
-        /// Fades the actor while the ghost shock helper shakes the scene.
+        /// A ghost (the stealth floor makes the other floors ghosts, a hidden balloon holds a
+        /// GhostState) fades to half alpha and back, about 4 alpha a second.
         /// </summary>
         protected virtual void UpdateGhostState()
         {
-            float alpha = 1f;
-            if (Singleton<GhostShockHelper>.IN.isShocking)
+            bool isGhost = actorStatement.Contains<GhostState>() || (this is Tower && cacheRuntimeGame.isNiZongTowerEffect);
+            float target = isGhost ? GHOST_ALPHA : 1f;
+            if (mGhostAlpha != target)
             {
-                alpha = Singleton<GhostShockHelper>.IN.shockCurce.Evaluate(Singleton<GhostShockHelper>.IN.progress);
-            }
-            if (alpha != mGhostAlpha)
-            {
-                mGhostAlpha = alpha;
+                float step = 4f * Timer.deltaTime;
+                mGhostAlpha = mGhostAlpha < target ? Mathf.Min(target, mGhostAlpha + step) : Mathf.Max(target, mGhostAlpha - step);
                 SetColorDirect(mColor);
             }
         }
@@ -623,7 +676,7 @@ namespace Code.Actor
         }
         #endregion
 
-        protected virtual void OnDrawGizmos()
+        public virtual void OnDrawGizmos()
         {
             Gizmos.color = Color.red;
             Bounds b = cacheBounds;
@@ -693,6 +746,9 @@ namespace Code.Actor
             }
             ActorStateController.KillState(this);
             mActorStatement = null;
+            isSlowDown = false;
+            BlackHoleHelper.RemoveBlackHoleParam(cacheTransform);
+            cacheTransform.localScale = Vector3.one;
             if (mLifeUI != null)
             {
                 mLifeUI.Dispose();

@@ -104,6 +104,15 @@ namespace Code.Actor
             get { return cacheTransform.position; }
         }
 
+        /// <summary>
+        /// On the left half of the world (x of 0 counts as left); the floors on each side aim at
+        /// the magic on theirs.
+        /// </summary>
+        public bool isHitOnLeft
+        {
+            get { return position.x <= 0f; }
+        }
+
         public float life
         {
             get { return mLife; }
@@ -301,6 +310,28 @@ namespace Code.Actor
             NActorInfoUI.StopInfo(this);
             ActorSelectorUI.Hide(this);
             PoolKit.ResPool(POOL_FOLDER + spell.name).Return(cacheGameObject);
+        }
+
+        /// <summary>
+        /// Pulled into the black hole: the magic shrinks on its way to the hole and stops there.
+        /// </summary>
+        public void MoveToBlackHole()
+        {
+            if (!mIsPlaying)
+                return;
+            BlackHoleParam param = BlackHoleHelper.GetBlackHoleParam(cacheTransform);
+            param.time += Timer.deltaTime;
+            float progress = param.time / param.length;
+            if (progress >= 1f)
+            {
+                BlackHoleHelper.RemoveBlackHoleParam(cacheTransform);
+                cacheTransform.localScale = Vector3.one;
+                Stop();
+                return;
+            }
+            float scale = Com.Motion.LeapLibrary.Ease.InQuint(1f, 0.001f, progress);
+            cacheTransform.localScale = new Vector3(scale, scale, 1f);
+            GameTools.Move(cacheTransform, (Vector2)(param.start + param.vector * param.distance * progress));
         }
 
         public bool HitTest(Vector3 pos, Vector3 extends)

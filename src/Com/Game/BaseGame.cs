@@ -77,6 +77,10 @@ namespace Com.Game
         public bool isSpellReadyPhase { get; set; }
         public bool isSpellBookActive { get; set; }
         public bool isSunShineDraging { get; set; }
+        /// <summary>
+        /// The sun is shaded and cannot be dragged.
+        /// </summary>
+        public bool isSunShaded { get; set; }
         public bool isBurningSoul { get; set; }
         public bool isIcyTouch { get; set; }
         public bool isNiZongTowerEffect { get; set; }
@@ -107,7 +111,7 @@ namespace Com.Game
             {
                 Camera camera = Singleton<GameObjectReference>.IN.cameraController.cacheCamera;
                 float height = camera.orthographicSize * 2f;
-                return new Bounds(camera.transform.position, new Vector3(height * camera.aspect, height, 0f));
+                return new Bounds(camera.transform.position, new Vector3(height * Screen.width / Screen.height, height, 0f));
             }
         }
         #endregion

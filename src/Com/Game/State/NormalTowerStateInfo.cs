@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using TowerType = Code.Actor.Tower_Normal.TowerType;
 
 namespace Com.Game.State
 {
