@@ -64,7 +64,7 @@ namespace UnityEngine
             set { m_tag = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag) { return m_tag == tag; }
+        internal bool CompareTag(string tag) { return m_tag == tag; }
 
         /// <summary>Shortcuts to a component of this object (null when it has none).</summary>
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -122,6 +122,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
+            Serializer.FillDefaults(c);
             m_components.Add(c);
             EngineHost.Register(c);
             return c;
@@ -141,10 +142,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform)) return null;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = AddComponentRaw(componentType);
             MonoBehaviour mb = c as MonoBehaviour;
@@ -283,7 +281,6 @@ namespace UnityEngine
             }
             return null;
         }
-
     }
 
     public enum SendMessageOptions
