@@ -146,11 +146,11 @@ namespace UnityEngine
     internal static class Messages
     {
         internal static readonly object NoArgument = new object();
-        static readonly Dictionary<string, MethodInfo> s_cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_cache = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static MethodInfo Find(Type type, string name, int parameterCount)
         {
-            string key = type.AssemblyQualifiedName + "|" + name + "|" + parameterCount;
+            (Type, string, int) key = (type, name, parameterCount);
             MethodInfo found;
             if (s_cache.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -199,7 +199,8 @@ namespace UnityEngine
                     Type p = m.GetParameters()[0].ParameterType;
                     if (value != null && !p.IsInstanceOfType(value))
                     {
-                        throw new ArgumentException("Object of type '" + value.GetType() + "' cannot be converted to type '" + p + "'.");
+                        Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": the parameter is a " + p.Name + ", not a " + value.GetType().Name);
+                        return true;
                     }
                     args = new object[] { value };
                 }
