@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Com.Tween.eTween;
 using UnityEngine;
 using Xunit;
+using TweenKit = Com.Tween.TweenKit.TweenKit;
 
 namespace Game.Tests
 {
@@ -34,6 +36,22 @@ namespace Game.Tests
 
             Assert.NotEqual(System.Text.Encoding.UTF8.GetBytes(save), cipher);
             Assert.Equal(save, AES.Decrypt(cipher));
+        }
+
+        [Fact]
+        public void TweenKitMovesAValueOverFrames()
+        {
+            // The kit keeps its instance in a static for the life of the program; the engine
+            // reset between tests has destroyed the manager that updated it.
+            typeof(TweenKit).GetField("mInst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Transform target = new GameObject("target").transform;
+            TweenKit.NewTween(target, "localPositionX").Move(0f, 10f).ConfigProperty(1f);
+
+            EngineHost.Run(16);
+            Assert.InRange(target.localPosition.x, 3f, 7f);
+
+            EngineHost.Run(30);
+            Assert.Equal(10f, target.localPosition.x, 4);
         }
 
         [Fact]

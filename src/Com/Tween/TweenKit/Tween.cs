@@ -683,6 +683,14 @@ namespace Com.Tween.TweenKit
         {
             return Move(startParam, endParam, relative, TweenKit.inst.wappers.FindWapper<T>());
         }
+        public Tween Move<T>(object startParam, object endParam) where T : Wapper
+        {
+            return Move<T>(startParam, endParam, false);
+        }
+        public Tween Move(object startParam, object endParam)
+        {
+            return Move(startParam, endParam, false);
+        }
         public Tween Move(object startParam, object endParam, bool relative)
         {
             return Move(startParam, endParam, relative, null);
@@ -708,6 +716,10 @@ namespace Com.Tween.TweenKit
         public Tween To<T>(object endParam, bool relative) where T : Wapper
         {
             return To(endParam, relative, TweenKit.inst.wappers.FindWapper<T>());
+        }
+        public Tween To(object endParam)
+        {
+            return To(endParam, false);
         }
         public Tween To(object endParam, bool relative)
         {
