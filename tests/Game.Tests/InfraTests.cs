@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Com.Data.Database;
 using Com.Tween.eTween;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,33 @@ namespace Game.Tests
             // set back to it, as the game does on resuming.
             Timer.Reset();
             Timer.ResumeApplication();
+        }
+
+        [Fact]
+        public void DataLibraryFindsAParamByPathInItsSavedFile()
+        {
+            string streaming = Path.Combine(PersistentPath, "StreamingAssets");
+            Directory.CreateDirectory(streaming);
+            EngineHost.Configure(SourcePath, streaming, PersistentPath, Path.Combine(SourcePath, "Resources"));
+            DLParam damage = new DLParam("damage");
+            damage.Write(12);
+            DLObject arrow = new DLObject("Arrow");
+            arrow.Add(damage);
+            DLGroup tower = new DLGroup("Tower");
+            tower.AddObject(arrow);
+            DLFile file = new DLFile();
+            file.setting = new DataLibrarySetting();
+            file.AddSection(tower);
+
+            DataLibrary library = new GameObject("library").AddComponent<DataLibrary>();
+            library.file = file;
+            library.Save();
+            Assert.True(File.Exists(Path.Combine(streaming, "defalut.xml")));
+
+            // With no file in memory the library reads the saved one back.
+            library.file = null;
+            Assert.Equal(12, library.FindParam("Tower.Arrow.damage").intValue);
+            Assert.NotSame(file, library.file);
         }
 
         [Fact]
@@ -96,6 +124,47 @@ namespace Game.Tests
             Assert.Equal(0, calls);
             EngineHost.Run(10);
             Assert.Equal(1, calls);
+        }
+
+        [Fact]
+        public void PausedTimerHoldsGameTimeButStillCalls()
+        {
+            object menu = new object();
+            int calls = 0;
+            Timer.Pause(menu);
+            Timer.Call(0.2f, () => calls++);
+
+            EngineHost.Run(10);
+            Assert.Equal(0f, Timer.deltaTime);
+            Assert.Equal(1, calls);
+
+            Timer.Resume(menu);
+            EngineHost.Run(1);
+            Assert.Equal(EngineHost.frameTime, Timer.deltaTime, 4);
+        }
+
+        [Fact]
+        public void DataLibraryRejectsAPathItCannotResolve()
+        {
+            DataLibrary library = new GameObject("library").AddComponent<DataLibrary>();
+            DLGroup tower = new DLGroup("Tower");
+            tower.AddObject(new DLObject("Arrow"));
+            library.file = new DLFile();
+            library.file.AddSection(tower);
+
+            Assert.Throws<NullReferenceException>(() => library.FindParam("Tower.Cannon.damage"));
+            Assert.Throws<NullReferenceException>(() => library.FindParam("Tower.Arrow.range"));
+        }
+
+        [Fact]
+        public void PoolKeepsAReturnedObjectOnce()
+        {
+            GameObject item = new GameObject("item");
+            PoolUnit pool = PoolKit.ResPool("Other/Item");
+            pool.Return(item);
+            pool.Return(item);
+
+            Assert.Equal(1, pool.poolNum);
         }
 
         [Fact]
