@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Com.Game.Spell;
 using Com.Data.Database;
+using Code.Tool;
 
 namespace Com.Game
 {
