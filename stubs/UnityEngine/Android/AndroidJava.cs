@@ -46,7 +46,7 @@ namespace UnityEngine
     /// <summary>
     /// A Java object, handed on to its C# stand-in.
     /// </summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal Type m_class;
         internal object m_instance;
@@ -54,22 +54,6 @@ namespace UnityEngine
 
         internal AndroidJavaObject()
         {
-        }
-
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            m_className = className;
-            m_class = JavaClassRegistry.Find(className);
-            object[] a = Unwrap(args);
-            foreach (ConstructorInfo c in m_class.GetConstructors())
-            {
-                if (c.GetParameters().Length == a.Length)
-                {
-                    m_instance = c.Invoke(a);
-                    return;
-                }
-            }
-            throw new AndroidJavaException("java.lang.NoSuchMethodError: no constructor of " + className + " takes " + a.Length + " arguments");
         }
 
         internal static AndroidJavaObject Wrap(object instance)
@@ -139,15 +123,9 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Invoke(false, methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { return Convert<T>(Invoke(false, methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { Invoke(true, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Invoke(true, methodName, args)); }
-        public T Get<T>(string fieldName) { return Convert<T>(Field(false, fieldName)); }
         public T GetStatic<T>(string fieldName) { return Convert<T>(Field(true, fieldName)); }
-
-        public void Dispose()
-        {
-        }
     }
 
     /// <summary>
