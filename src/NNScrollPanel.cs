@@ -1,4 +1,5 @@
 using System;
+using Code.Tool;
 using System.Collections.Generic;
 using UnityEngine;
 

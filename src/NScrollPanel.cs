@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using Code.Tool;
 
 /// <summary>
 /// 滚动元素的容器
@@ -295,7 +296,7 @@ public class NScrollPanel : MonoBehaviour
         if (count > 0)
         {
             NScrollItem item = m_itemPools[count - 1];
-            item.AddToPanel(panel);
+            item.AddToPanel(this.panel);
             // Reset clears the item's old node link before the caller binds the new node.
             item.Reset();
             m_itemPools.RemoveAt(count - 1);

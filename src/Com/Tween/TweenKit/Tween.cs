@@ -683,7 +683,7 @@ namespace Com.Tween.TweenKit
         {
             return Move(startParam, endParam, relative, TweenKit.inst.wappers.FindWapper<T>());
         }
-        public Tween Move(object startParam, object endParam, bool relative)
+        public Tween Move(object startParam, object endParam, bool relative = false)
         {
             return Move(startParam, endParam, relative, null);
         }
