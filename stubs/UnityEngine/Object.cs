@@ -117,7 +117,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Every live, active object of the type; the array has the element type asked for.
+        /// Every live, active object of the type (components of active objects, enabled or not).
         /// </summary>
         public static Object[] FindObjectsOfType(Type type)
         {
