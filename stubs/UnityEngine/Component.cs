@@ -32,6 +32,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public Component GetComponentInChildren(Type t) { return gameObject.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public Component[] GetComponentsInChildren(Type t) { return gameObject.GetComponentsInChildren(t); }

@@ -169,6 +169,16 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
+        /// <summary>The first live component whose class has this name.</summary>
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_components)
+            {
+                if (!c.m_destroyed && c.GetType().Name == type) return c;
+            }
+            return null;
+        }
+
         public Component GetComponentInChildren(Type type)
         {
             List<Component> list = CollectComponents(type, true, false);

@@ -12,7 +12,9 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
     }
 
     /// <summary>

@@ -116,6 +116,18 @@ namespace UnityEngine
             return found.Count > 0 ? found[0] : null;
         }
 
+        /// <summary>
+        /// Every live, active object of the type (components of active objects, enabled or not). The array has the
+        /// element type asked for.
+        /// </summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = EngineHost.FindAll(type, false);
+            Array arr = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+            return (Object[])arr;
+        }
+
         public static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
