@@ -117,7 +117,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Every live, active object of the type (components of active objects, enabled or not).
+        /// Every live, active object of the type (components of active objects, enabled or not). The array has the
+        /// element type asked for.
         /// </summary>
         public static Object[] FindObjectsOfType(Type type)
         {
