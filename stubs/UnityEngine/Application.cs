@@ -28,6 +28,20 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        /// <summary>
+        /// Loads a level of the build (as the host listed them with EngineHost.AddLevel) at the end of the frame: every
+        /// object not kept with DontDestroyOnLoad is destroyed, then the level's objects are made.
+        /// </summary>
+        public static void LoadLevel(string name)
+        {
+            EngineHost.RequestLevel(EngineHost.LevelIndex(name), name);
+        }
+
+        public static void LoadLevel(int index)
+        {
+            EngineHost.RequestLevel(index, index.ToString());
+        }
+
         /// <summary>There is no browser to hand the address to: it is printed.</summary>
         public static void OpenURL(string url)
         {

@@ -20,7 +20,8 @@ namespace UnityEngine
             get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
         }
 
-        float Aspect { get { Rect p = PixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
+        /// <summary>Width over height of the camera's part of the screen.</summary>
+        public float aspect { get { Rect p = PixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -44,7 +45,7 @@ namespace UnityEngine
             Rect p = PixelRect;
             float nx = (position.x - p.x) / p.width * 2f - 1f;
             float ny = (position.y - p.y) / p.height * 2f - 1f;
-            return CameraToWorld.MultiplyPoint3x4(new Vector3(nx * orthographicSize * Aspect, ny * orthographicSize, position.z));
+            return CameraToWorld.MultiplyPoint3x4(new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, position.z));
         }
 
         /// <summary>The screen pixel of a world point; z is its distance in front of the camera.</summary>
@@ -52,7 +53,7 @@ namespace UnityEngine
         {
             Vector3 c = CameraToWorld.inverse.MultiplyPoint3x4(position);
             Rect p = PixelRect;
-            float nx = c.x / (orthographicSize * Aspect);
+            float nx = c.x / (orthographicSize * aspect);
             float ny = c.y / orthographicSize;
             return new Vector3(p.x + (nx + 1f) * 0.5f * p.width, p.y + (ny + 1f) * 0.5f * p.height, c.z);
         }

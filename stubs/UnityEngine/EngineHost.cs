@@ -23,6 +23,8 @@ namespace UnityEngine
         static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<Exception> s_exceptions = new List<Exception>();
         static bool s_inFrame;
+        static readonly List<KeyValuePair<string, Action>> s_levels = new List<KeyValuePair<string, Action>>();
+        static int s_pendingLevel = -1;
 
         internal static string s_resourcesPath = string.Empty;
 
@@ -72,6 +74,56 @@ namespace UnityEngine
         /// <summary>The name Application.loadedLevelName reports.</summary>
         public static string loadedLevelName { get { return Application.s_loadedLevelName; } set { Application.s_loadedLevelName = value ?? string.Empty; } }
 
+        /// <summary>
+        /// Adds a level to the build (index = order added; a name added again keeps its index): build makes the
+        /// level's root objects when Application.LoadLevel loads it. The scenes themselves are not in the checkout,
+        /// so the host describes them.
+        /// </summary>
+        public static void AddLevel(string name, Action build)
+        {
+            int i = LevelIndex(name);
+            if (i >= 0) s_levels[i] = new KeyValuePair<string, Action>(name, build);
+            else s_levels.Add(new KeyValuePair<string, Action>(name, build));
+        }
+
+        /// <summary>
+        /// Loads a level now (the host's first level): as Application.LoadLevel, without waiting for a frame end.
+        /// </summary>
+        public static void LoadLevel(string name)
+        {
+            RequestLevel(LevelIndex(name), name);
+            if (s_inFrame) return;
+            LoadPendingLevel();
+        }
+
+        internal static int LevelIndex(string name)
+        {
+            return s_levels.FindIndex(kv => kv.Key == name);
+        }
+
+        internal static void RequestLevel(int index, string shownName)
+        {
+            if (index < 0 || index >= s_levels.Count)
+            {
+                Debug.LogError("Level '" + shownName + "' (" + index + ") couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            s_pendingLevel = index;
+        }
+
+        static void LoadPendingLevel()
+        {
+            if (s_pendingLevel < 0) return;
+            KeyValuePair<string, Action> level = s_levels[s_pendingLevel];
+            s_pendingLevel = -1;
+            foreach (GameObject go in LiveGameObjects())
+            {
+                if (!go.m_destroyed && go.transformRaw.m_parent == null && !go.m_dontDestroyOnLoad) DestroyNow(go);
+            }
+            Application.s_loadedLevelName = level.Key;
+            if (level.Value != null) level.Value();
+        }
+
         public static void SetScreenSize(int width, int height)
         {
             Screen.s_width = width;
@@ -100,7 +152,8 @@ namespace UnityEngine
         public static void SetAcceleration(Vector3 acceleration) { s_acceleration = acceleration; }
 
         /// <summary>
-        /// Destroys every object without running a frame; clears time, input, coroutines, invokes and the level name.
+        /// Destroys every object without running a frame; clears time, input, coroutines, invokes, the levels and the
+        /// level name.
         /// </summary>
         public static void Reset()
         {
@@ -123,6 +176,8 @@ namespace UnityEngine
             s_touches = new Touch[0];
             s_acceleration = Vector3.zero;
             Application.s_loadedLevelName = string.Empty;
+            s_levels.Clear();
+            s_pendingLevel = -1;
             Application.s_quitRequested = false;
             Application.s_logCallback = null;
             Resources.ClearCache();
@@ -165,6 +220,7 @@ namespace UnityEngine
             GUI.RunOnGUI(Behaviours);
             RunCoroutines(true);
             ProcessDestroyQueue();
+            LoadPendingLevel();
             s_behaviours.RemoveAll(b => b.m_destroyed);
             s_inFrame = false;
         }
