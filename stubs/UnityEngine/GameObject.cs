@@ -240,13 +240,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls the method of that name on every behaviour of this object.
+        /// Calls the method of that name on every behaviour of this object (enabled or not); an inactive object
+        /// receives nothing.
         /// </summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             CheckAlive();
             bool received = false;
-            foreach (Component c in m_components.ToArray())
+            foreach (Component c in activeInHierarchy ? m_components.ToArray() : new Component[0])
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.m_destroyed) continue;

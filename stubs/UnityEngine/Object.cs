@@ -171,6 +171,9 @@ namespace UnityEngine
             List<Component> newComponents = new List<Component>();
             GameObject copy = CopyTree(go, map, newComponents);
             copy.rawName = go.rawName + "(Clone)";
+            // The copy is a root object where the original stood in the world.
+            copy.transformRaw.localPosition = go.transformRaw.position;
+            copy.transformRaw.localRotation = go.transformRaw.rotation;
             for (int i = 0; i < newComponents.Count; i += 2)
             {
                 CopyFields(newComponents[i], newComponents[i + 1], map);

@@ -39,15 +39,17 @@ namespace UnityEngine
             string key = path.Replace('\\', '/').ToLowerInvariant() + "|" + systemTypeInstance.FullName;
             Object cached;
             if (s_cache.TryGetValue(key, out cached) && cached) return cached;
-            string baseFile = Path.Combine(EngineHost.s_resourcesPath, path.Replace('\\', '/'));
-            string dir = Path.GetDirectoryName(baseFile);
-            string stem = Path.GetFileName(baseFile);
-            if (!Directory.Exists(dir)) return null;
-            List<string> candidates = new List<string>(Directory.GetFiles(dir, stem + ".*"));
+            string[] parts = path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return null;
+            string dir = EngineHost.s_resourcesPath;
+            for (int i = 0; i < parts.Length - 1 && dir != null; i++) dir = FindEntry(Directory.Exists(dir) ? Directory.GetDirectories(dir) : new string[0], parts[i]);
+            if (dir == null || !Directory.Exists(dir)) return null;
+            string stem = parts[parts.Length - 1];
+            List<string> candidates = new List<string>(Directory.GetFiles(dir));
             candidates.Sort(StringComparer.Ordinal);
             foreach (string file in candidates)
             {
-                if (Path.GetFileNameWithoutExtension(file) != stem) continue;
+                if (!string.Equals(Path.GetFileNameWithoutExtension(file), stem, StringComparison.OrdinalIgnoreCase)) continue;
                 string ext = Path.GetExtension(file).ToLowerInvariant();
                 Object asset = null;
                 if (Array.IndexOf(s_textExtensions, ext) >= 0)
@@ -63,6 +65,18 @@ namespace UnityEngine
                 EngineHost.RegisterAsset(asset);
                 s_cache[key] = asset;
                 return asset;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The entry named so (names compare without case, as the engine's asset paths do).
+        /// </summary>
+        static string FindEntry(string[] entries, string name)
+        {
+            foreach (string e in entries)
+            {
+                if (string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase)) return e;
             }
             return null;
         }
