@@ -114,7 +114,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static Vector3 gravity { get { return new Vector3(0f, -9.81f, 0f); } }
     }
 
     /// <summary>
@@ -122,16 +122,23 @@ namespace UnityEngine
     /// </summary>
     public class AudioSource : Behaviour
     {
+        float m_volume = 1f;
+
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
 
+        /// <summary>Kept between 0 and 1, as the engine keeps it.</summary>
+        public float volume
+        {
+            get { return m_volume; }
+            set { m_volume = Mathf.Clamp01(value); }
+        }
+
+        /// <summary>Plays the clip (without a clip nothing plays).</summary>
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
