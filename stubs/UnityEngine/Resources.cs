@@ -39,15 +39,17 @@ namespace UnityEngine
             string key = path.Replace('\\', '/').ToLowerInvariant() + "|" + systemTypeInstance.FullName;
             Object cached;
             if (s_cache.TryGetValue(key, out cached) && cached) return cached;
-            string baseFile = Path.Combine(EngineHost.s_resourcesPath, path.Replace('\\', '/'));
-            string dir = Path.GetDirectoryName(baseFile);
-            string stem = Path.GetFileName(baseFile);
-            if (!Directory.Exists(dir)) return null;
-            List<string> candidates = new List<string>(Directory.GetFiles(dir, stem + ".*"));
+            string[] parts = path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return null;
+            string dir = EngineHost.s_resourcesPath;
+            for (int i = 0; i < parts.Length - 1 && dir != null; i++) dir = FindEntry(Directory.Exists(dir) ? Directory.GetDirectories(dir) : new string[0], parts[i]);
+            if (dir == null || !Directory.Exists(dir)) return null;
+            string stem = parts[parts.Length - 1];
+            List<string> candidates = new List<string>(Directory.GetFiles(dir));
             candidates.Sort(StringComparer.Ordinal);
             foreach (string file in candidates)
             {
-                if (Path.GetFileNameWithoutExtension(file) != stem) continue;
+                if (!string.Equals(Path.GetFileNameWithoutExtension(file), stem, StringComparison.OrdinalIgnoreCase)) continue;
                 string ext = Path.GetExtension(file).ToLowerInvariant();
                 Object asset = null;
                 if (Array.IndexOf(s_textExtensions, ext) >= 0)
@@ -67,20 +69,16 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        /// <summary>
+        /// The entry named so (names compare without case, as the engine's asset paths do).
+        /// </summary>
+        static string FindEntry(string[] entries, string name)
         {
-            List<Object> list = new List<Object>();
-            string dir = Path.Combine(EngineHost.s_resourcesPath, path);
-            if (Directory.Exists(dir))
+            foreach (string e in entries)
             {
-                foreach (string file in Directory.GetFiles(dir))
-                {
-                    string rel = path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file);
-                    Object o = Load(rel, systemTypeInstance);
-                    if (o != null && !list.Contains(o)) list.Add(o);
-                }
+                if (string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase)) return e;
             }
-            return list.ToArray();
+            return null;
         }
 
         /// <summary>
@@ -120,7 +118,5 @@ namespace UnityEngine
     /// </summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
     }
 }
