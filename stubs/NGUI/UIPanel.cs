@@ -42,6 +42,9 @@ public class UIPanel : MonoBehaviour
 	[System.NonSerialized] List<UIWidget> mWidgets = new List<UIWidget>();
 	[System.NonSerialized] Transform mTrans;
 	[System.NonSerialized] bool mChanged;
+	[System.NonSerialized] BetterList<Vector3> mVerts = new BetterList<Vector3>();
+	[System.NonSerialized] BetterList<Vector2> mUvs = new BetterList<Vector2>();
+	[System.NonSerialized] BetterList<Color32> mCols = new BetterList<Color32>();
 
 	/// <summary>
 	/// Alpha of the whole panel, clamped to 0..1; each widget's shown alpha is its own times this.
@@ -170,6 +173,25 @@ public class UIPanel : MonoBehaviour
 			trans = trans.parent;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Rebuilds the geometry of each of its active widgets that changed, as the panel does before
+	/// drawing (the geometry itself is thrown away: there is no renderer).
+	/// </summary>
+	void LateUpdate()
+	{
+		UIWidget[] list = mWidgets.ToArray();
+		for (int i = 0; i < list.Length; ++i)
+		{
+			UIWidget w = list[i];
+			if (w == null || !w.enabled || !w.gameObject.activeInHierarchy) continue;
+			mVerts.Clear();
+			mUvs.Clear();
+			mCols.Clear();
+			w.UpdateGeometry(mVerts, mUvs, mCols);
+		}
+		mChanged = false;
 	}
 
 	void OnDestroy()

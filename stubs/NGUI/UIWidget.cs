@@ -305,6 +305,23 @@ public abstract class UIWidget : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Rebuilds the widget's geometry into the buffers when it changed or <see cref="OnUpdate"/>
+	/// asks for it (a widget without material has none); returns whether it was rebuilt. The panel
+	/// calls this each frame; the buffers are not drawn.
+	/// </summary>
+	public bool UpdateGeometry(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
+	{
+		if (material == null) return false;
+		if (OnUpdate() || mChanged)
+		{
+			mChanged = false;
+			OnFill(verts, uvs, cols);
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
 	/// Fills the geometry buffers; nothing is drawn here, so the base adds nothing.
 	/// </summary>
 	public virtual void OnFill(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)

@@ -1,0 +1,269 @@
+using System.Reflection;
+using Com.Tween.TweenKit;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game's widget layer on the NGUI stand-in: buttons and input tokens, scroll panel, panel
+    /// layers, tweens of widgets and panels, screen fitting, the TTF label.
+    /// </summary>
+    public class WidgetTests : EngineTest
+    {
+        public WidgetTests()
+        {
+            Timer.Reset();
+            Timer.ResumeApplication();
+            // The game has one scene, so the tween kit keeps its kit for the whole run; each test
+            // starts a new world, so the kit of the last one is dropped.
+            typeof(TweenKit).GetField("mInst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            EngineHost.SetScreenSize(960, 640);
+        }
+
+        /// <summary>Sets a field the inspector fills in the game.</summary>
+        static void Inspect(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
+        }
+
+        /// <summary>A camera with UICamera over the world origin, and a checkbox button of size 1 there.</summary>
+        static NGCheckBox NewCheckBox()
+        {
+            GameObject cam = new GameObject("UI Camera");
+            cam.AddComponent<Camera>();
+            cam.AddComponent<UICamera>();
+
+            GameObject go = new GameObject("CheckBox");
+            go.AddComponent<BoxCollider>();
+            NGCheckBox box = go.AddComponent<NGCheckBox>();
+            box.sprite = go.GetComponent<UISprite>();
+            box.button = go.GetComponent<NGButton>();
+            return box;
+        }
+
+        /// <summary>Presses and releases the mouse at the screen centre (the world origin).</summary>
+        static void Click()
+        {
+            Vector3 centre = new Vector3(480f, 320f, 0f);
+            EngineHost.SetMouse(centre, true);
+            EngineHost.Step();
+            EngineHost.SetMouse(centre, false);
+            EngineHost.Step();
+        }
+
+        [Fact]
+        public void ClickReachesCheckBoxThroughUICameraAndButtonMessage()
+        {
+            NGCheckBox box = NewCheckBox();
+            UIButtonMessage message = box.gameObject.AddComponent<UIButtonMessage>();
+            message.functionName = "OnToggleClick";
+            EngineHost.Step();
+            Assert.True(box.toggle);
+
+            Click();
+
+            Assert.False(box.toggle);
+        }
+
+        [Fact]
+        public void ButtonSendsItsClickOnlyWithItsToken()
+        {
+            NGCheckBox box = NewCheckBox();
+            NGButton button = box.button;
+            button.token = GameToken.GamePause;
+            button.clickState.enable = true;
+            button.clickState.functionName = "OnToggleClick";
+            EngineHost.Step();
+
+            UIToken.IN.ToggleToken(GameToken.Game);
+            Click();
+            Assert.True(box.toggle);
+            Assert.Equal(NGButton.EventType.Out, button.type);
+
+            UIToken.IN.ToggleToken(GameToken.Game, GameToken.GamePause);
+            Click();
+            Assert.False(box.toggle);
+
+            // An overlay token takes over from every other token.
+            UIToken.IN.ToggleOverlayToken(GameToken.InQuire);
+            Click();
+            Assert.False(box.toggle);
+        }
+
+        [Fact]
+        public void ScrollPanelPlacesVisibleItemsAndReusesThem()
+        {
+            GameObject prefab = new GameObject("Item");
+            prefab.AddComponent<NScrollItem>();
+            prefab.SetActive(false);
+
+            GameObject go = new GameObject("Scroll");
+            UIPanel clip = go.AddComponent<UIPanel>();
+            clip.clipping = UIPanel.Clipping.HardClip;
+            clip.clipRange = new Vector4(0f, 0f, 300f, 200f);
+            NScrollPanel panel = go.AddComponent<NScrollPanel>();
+            Inspect(panel, "m_scrollItemPrefab", prefab.GetComponent<NScrollItem>());
+            panel.direction = NScrollPanel.ScrollDirection.vertical;
+            NScrollNode[] nodes = new NScrollNode[5];
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                nodes[i] = new NScrollNode();
+                nodes[i].volume = 50f;
+                panel.AddNode(nodes[i]);
+            }
+
+            // Top padding 20, spacing 20: the nodes start at 20, 90, 160, 230, 300; 200 are shown.
+            EngineHost.Step();
+            Assert.Equal(-20f, nodes[0].item.transform.localPosition.y);
+            Assert.Equal(-90f, nodes[1].item.transform.localPosition.y);
+            Assert.Equal(-160f, nodes[2].item.transform.localPosition.y);
+            Assert.Null(nodes[3].item);
+            NScrollItem first = nodes[0].item;
+
+            panel.ScrollNow(100f);
+            EngineHost.Step();
+            Assert.Null(nodes[0].item);
+            Assert.Equal(10f, nodes[1].item.transform.localPosition.y);
+            Assert.Equal(-200f, nodes[4].item.transform.localPosition.y);
+            Assert.True(first == nodes[3].item || first == nodes[4].item);
+            Assert.Equal(4, go.GetComponentsInChildren<NScrollItem>().Length);
+        }
+
+        [Fact]
+        public void MotionFadesAWidgetInAfterItsDelay()
+        {
+            UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>();
+
+            UIMotion.AlphaTo(0.5f, sprite, 1f, 0f, 1f);
+
+            Assert.Equal(0f, sprite.alpha);
+            Assert.Equal(1.2f, UIMotion.pivot, 4);
+            EngineHost.Run(30);
+            Assert.InRange(sprite.alpha, 0.3f, 0.7f);
+            EngineHost.Run(20);
+            Assert.Equal(1f, sprite.alpha, 4);
+        }
+
+        [Fact]
+        public void TweenAlphaFadesAPanelWithItsWidgets()
+        {
+            GameObject go = new GameObject("Panel");
+            UIPanel panel = go.AddComponent<UIPanel>();
+            GameObject child = new GameObject("Label");
+            child.transform.parent = go.transform;
+            UILabel label = child.AddComponent<UILabel>();
+
+            TweenAlpha.Begin(go, 0.5f, 0f);
+            EngineHost.Run(30);
+
+            Assert.Equal(0f, panel.alpha);
+            Assert.Equal(1f, label.alpha);
+            Assert.Equal(0f, label.finalAlpha);
+        }
+
+        [Fact]
+        public void WidgetFilterTweensAWidgetColour()
+        {
+            UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>();
+
+            Com.Tween.eTween.eTween.To<Com.Tween.eTween.UIWidgetFilter>(sprite, "color", 0.5f, Color.red, new Com.Tween.eTween.Ease.Easing(Com.Tween.eTween.Ease.linear), 0f);
+            EngineHost.Run(30);
+
+            Assert.Equal(Color.red, sprite.color);
+        }
+
+        [Fact]
+        public void PanelManagerKeepsLayersInDepthOrder()
+        {
+            UIPanelManager manager = new GameObject("Panels").AddComponent<UIPanelManager>();
+            manager.AddPanel("Other");
+            manager.AddPanel("Top");
+            manager.FindPanelLayer("Top").depth = 10;
+            manager.FindPanelLayer("Other").depth = 20;
+            manager.SortPanel();
+
+            UISprite sprite = new GameObject("Effect").AddComponent<UISprite>();
+            sprite.transform.localPosition = new Vector3(5f, 6f, 7f);
+            UIPanelManager.AddWidgetToPanel("Other", sprite);
+
+            Assert.Equal("Top", manager.layer[0].name);
+            Assert.Equal(20f, UIPanelManager.GetPanelZ("Other"));
+            Assert.Same(UIPanelManager.FindPanelByName("Other"), sprite.panel);
+            Assert.Equal(0f, sprite.transform.localPosition.z);
+        }
+
+        [Fact]
+        public void PanelSorterMovesAPanelToItsDepth()
+        {
+            Com.UIPanelSorter sorter = Singleton<Com.UIPanelSorter>.IN;
+            sorter.NewPanel("Game");
+            sorter.NewPanel("Menu");
+            sorter.NewPanel("Dialogue");
+
+            sorter.SetPanelDepth("Dialogue", 0);
+
+            Assert.Equal(0, sorter.GetPanelDepth("Dialogue"));
+            Assert.Equal(2, sorter.GetPanelDepth("Menu"));
+            Assert.Equal(-20f, sorter.transform.Find("Menu").localPosition.z);
+        }
+
+        [Fact]
+        public void RootHeightFollowsTheScreenAspect()
+        {
+            GameObject go = new GameObject("Root");
+            UIRoot root = go.AddComponent<UIRoot>();
+            NGRoot.ScreenSetting wide = new NGRoot.ScreenSetting { name = "16:9", width = 1136, height = 640 };
+            NGRoot.ScreenSetting square = new NGRoot.ScreenSetting { name = "4:3", width = 1024, height = 768 };
+            go.SetActive(false);
+            NGRoot ngRoot = go.AddComponent<NGRoot>();
+            Inspect(ngRoot, "m_screenSettings", new System.Collections.Generic.List<NGRoot.ScreenSetting> { wide, square });
+
+            // 960 x 640 lies 37.5% of the way from 4:3 to 16:9.
+            go.SetActive(true);
+
+            Assert.Equal(720, root.manualHeight);
+        }
+
+        [Fact]
+        public void StretchLabelCentresOneLineAndLeftAlignsMore()
+        {
+            UILabel label = new GameObject("Label").AddComponent<UILabel>();
+            label.font = new UIFont();
+            label.transform.localScale = new Vector3(20f, 20f, 1f);
+            NGStretchLabel stretch = label.gameObject.AddComponent<NGStretchLabel>();
+            stretch.label = label;
+            stretch.minX = -100;
+            stretch.maxX = 300;
+
+            label.text = "Fire";
+            EngineHost.Step();
+            Assert.Equal(UIWidget.Pivot.Center, label.pivot);
+            Assert.Equal(100f, label.transform.localPosition.x);
+
+            label.text = "The tower of fire burns every balloon that flies past it, and more of them each level";
+            EngineHost.Step();
+            Assert.Equal(UIWidget.Pivot.Left, label.pivot);
+            Assert.Equal(-100f, label.transform.localPosition.x);
+        }
+
+        [Fact]
+        public void TtfLabelMeasuresItsTextWhenThePanelBuildsIt()
+        {
+            Font font = new Font("Arial");
+            font.material = new Material(Shader.Find("Unlit/Transparent"));
+            UITTFLabel label = new GameObject("Label").AddComponent<UITTFLabel>();
+            label.font = font;
+            label.fontSize = 30;
+            label.lineSpacing = 5;
+            label.text = "ABC\nDE\nF";
+
+            EngineHost.Run(2);
+
+            // Three lines of 30 with 5 between them.
+            Assert.Equal(100f, label.area.y);
+            Assert.True(label.area.x > 0f);
+            Assert.Equal(label.area / 30f, label.relativeSize);
+        }
+    }
+}
