@@ -247,6 +247,99 @@ namespace Game.Tests
             Assert.Equal(-100f, label.transform.localPosition.x);
         }
 
+        /// <summary>An atlas in pixel coordinates holding one 40 x 20 sprite named "fire".</summary>
+        static UIAtlas NewAtlas()
+        {
+            UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+            UIAtlas.Sprite fire = new UIAtlas.Sprite();
+            fire.name = "fire";
+            fire.outer = new Rect(0f, 0f, 40f, 20f);
+            atlas.spriteList.Add(fire);
+            return atlas;
+        }
+
+        [Fact]
+        public void NewSpriteTakesItsAtlasSpriteAtPixelSize()
+        {
+            UISprite sprite = NGUIUtility.NewSprite(NewAtlas(), "fire");
+
+            Assert.Equal("fire", sprite.gameObject.name);
+            Assert.Equal("fire", sprite.spriteName);
+            Assert.Equal(new Vector3(40f, 20f, 1f), sprite.transform.localScale);
+        }
+
+        [Fact]
+        public void TweenKitScalesASpriteAndFadesAPanel()
+        {
+            UISprite sprite = NGUIUtility.NewSprite(NewAtlas(), "fire");
+            UIPanel panel = new GameObject("Panel").AddComponent<UIPanel>();
+
+            TweenKit.NewTween(sprite, "localScale").Move<UISpriteWapper>(new Vector3(2f, 2f, 1f), new Vector3(1f, 1f, 1f)).ConfigProperty(0.3f);
+            TweenKit.NewTween(panel, "alpha").Move(1f, 0f).ConfigProperty(0.3f);
+            EngineHost.Step();
+            Assert.True(sprite.transform.localScale.x > 60f);
+
+            EngineHost.Run(20);
+            Assert.Equal(40f, sprite.transform.localScale.x, 3);
+            Assert.Equal(0f, panel.alpha, 4);
+        }
+
+        [Fact]
+        public void AnimatedAlphaAndColourReachTheirWidgets()
+        {
+            GameObject go = new GameObject("Title");
+            UIPanel panel = go.AddComponent<UIPanel>();
+            UILabel label = go.AddComponent<UILabel>();
+            AnimatedAlpha alpha = go.AddComponent<AnimatedAlpha>();
+            AnimatedColor colour = go.AddComponent<AnimatedColor>();
+
+            alpha.alpha = 0.25f;
+            colour.color = Color.yellow;
+            EngineHost.Step();
+
+            // AnimatedColor runs after AnimatedAlpha here, so the label shows the whole colour.
+            Assert.Equal(Color.yellow, label.color);
+            Assert.Equal(0.25f, panel.alpha);
+        }
+
+        [Fact]
+        public void ViewportFitsItsCameraBetweenTheAnchors()
+        {
+            Camera main = new GameObject("Main").AddComponent<Camera>();
+            GameObject go = new GameObject("Viewport");
+            go.AddComponent<Camera>();
+            UIViewport viewport = go.AddComponent<UIViewport>();
+            viewport.sourceCamera = main;
+            viewport.fullSize = 2f;
+            viewport.topLeft = new GameObject("TopLeft").transform;
+            viewport.bottomRight = new GameObject("BottomRight").transform;
+            // The main camera shows x -1.5..1.5 and y -1..1.
+            viewport.topLeft.position = new Vector3(0f, 1f, 0f);
+            viewport.bottomRight.position = new Vector3(1.5f, 0f, 0f);
+
+            EngineHost.Step();
+
+            Camera cam = go.GetComponent<Camera>();
+            Assert.Equal(new Rect(0.5f, 0.5f, 0.5f, 0.5f), cam.rect);
+            Assert.Equal(1f, cam.orthographicSize);
+        }
+
+        [Fact]
+        public void LabelStretchFitsTheLabelInsideItsContainer()
+        {
+            UISprite container = new GameObject("Box").AddComponent<UISprite>();
+            container.transform.localScale = new Vector3(300f, 80f, 1f);
+            UILabel label = new GameObject("Text").AddComponent<UILabel>();
+            NGLabelStretch stretch = label.gameObject.AddComponent<NGLabelStretch>();
+            stretch.label = label;
+            stretch.widgetContainer = container;
+            stretch.padding = new RectOffset(10, 15, 0, 0);
+
+            EngineHost.Step();
+
+            Assert.Equal(275, label.lineWidth);
+        }
+
         [Fact]
         public void TtfLabelMeasuresItsTextWhenThePanelBuildsIt()
         {
