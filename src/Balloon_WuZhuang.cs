@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Code.Actor.Helper;
-using Code.Actor.Effect;
-using Com.Game.Module.Ability;
-using Com.Game.Define;
 
 //远程层
 public class Balloon_WuZhuang : Code.Actor.Balloon

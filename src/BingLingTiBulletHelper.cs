@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Code.Actor;
 
 using Com.Game.Helper;
-using Com.Game.Native;
 
 using UnityEngine;
 

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Com.Game.Native;
 
 using Code.Actor;
 using Com.Game;
 using Com.Motion;
 using UnityEngine;
+using Code.Tool;
 
 /// <summary>
 /// Per-target flight data toward the black hole: start point, unit direction, distance and length.

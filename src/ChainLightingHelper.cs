@@ -1,5 +1,4 @@
 using System;
-using Com.Game.Element;
 using UnityEngine;
 /// <summary>
 /// Runs in edit mode too, so the gizmo code below steps the sprite's frames while the scene view

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Code.Actor;
+using Code.Tool;
 
 /// <summary>
 /// One pooled lightning segment from a start point to an actor, able to chain to further targets

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Code.Actor;
-using Code.Config;
-using Com.Game.Element;
-using Com.Game.Module;
 using Com.Game.State;
 using Com.Game;
 using Com.Motion.LeapLibrary;

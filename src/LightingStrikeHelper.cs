@@ -1,12 +1,5 @@
-	using Com.Game.Module;
-	using Com.Game.Element;
-	using Com.Game.Level;
-	using Com.Collections;
 	using Code.Actor;
-	using Code.Module;
 	using Com.Game;
-	using Com.Game.Utilities;
-	using Com.Game.Trigger;
 	using UnityEngine;
 
 	public class LightingStrikeHelper:SimpleSpriteHelper

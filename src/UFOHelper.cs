@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Com.Game;
-using Com.Game.Data;
-using Com.Game.Element;
 using Com.Motion.LeapLibrary;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Code.Actor;
 using Com.Motion.LeapLibrary;
-using Com.Game.Element;
 using UnityEngine;
 
 	public class WindShieldHelper:SimpleSpriteHelper

@@ -623,7 +623,7 @@ namespace Code.Actor
         }
         #endregion
 
-        protected virtual void OnDrawGizmos()
+        public virtual void OnDrawGizmos()
         {
             Gizmos.color = Color.red;
             Bounds b = cacheBounds;
@@ -711,6 +711,74 @@ namespace Code.Actor
                 folder = "Balloon/";
             }
             PoolKit.ResPool(folder + cachePoolKey).Return(cacheGameObject);
+        }
+        #endregion
+
+        #region slow down, colour action, black hole
+        /// <summary>
+        /// The sign shown at slowDownSpriePivot while the actor is slowed.
+        /// </summary>
+        protected UISprite mSlowDownSprite;
+        private bool mIsSlowDown;
+
+        /// <summary>
+        /// Set by the slowing states (MotionImpactState); shows or hides the slow-down sign.
+        /// </summary>
+        public bool isSlowDown
+        {
+            get { return mIsSlowDown; }
+            set
+            {
+                mIsSlowDown = value;
+                if (value && mSlowDownSprite == null)
+                {
+                    mSlowDownSprite = GameTools.CreateSlowDownSprite(cacheTransform);
+                }
+                if (mSlowDownSprite != null)
+                {
+                    mSlowDownSprite.enabled = value;
+                    mSlowDownSprite.alpha = value ? 1f : 0f;
+                    mSlowDownSprite.cachedTransform.position = slowDownSpriePivot;
+                }
+            }
+        }
+
+        public float minX
+        {
+            get { return position.x - paddingLeft; }
+        }
+
+        public float maxX
+        {
+            get { return position.x + paddingRight; }
+        }
+
+        /// <summary>
+        /// Tints the actor for duration seconds (0: this frame only), as DoColor.
+        /// </summary>
+        public ActorColorQueue SetColorAction(object source, float duration, Color color)
+        {
+            return DoColor(source, color, duration);
+        }
+
+        /// <summary>
+        /// Called each frame while the black hole pulls the actor: it shrinks on its way into the
+        /// hole and dies when it gets there.
+        /// </summary>
+        public virtual void MoveToBlackHole()
+        {
+            BlackHoleParam param = BlackHoleHelper.GetBlackHoleParam(cacheTransform);
+            param.time += Timer.deltaTime;
+            float progress = param.time / param.length;
+            if (progress >= 1f)
+            {
+                DeadNow();
+                return;
+            }
+            float scale = Com.Motion.LeapLibrary.Ease.InQuint(1f, 0.001f, progress);
+            cacheTransform.localScale = new Vector3(scale, scale, 1f);
+            Vector3 pos = param.start + param.vector * param.distance * progress;
+            MoveTo(pos.x, pos.y);
         }
         #endregion
     }

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Com.Game.Define;
-using Com.Game.Module.Ability;
-using Com.Game.Definition;
 
 namespace Code.Actor
 {

@@ -3,9 +3,6 @@ using System.Collections;
 
 using System.Collections.Generic;
 
-using Com.Game.Define;
-using Com.Game.Module.Ability;
-using Com.Game.Definition;
 using Com.Game.State;
 
 namespace Code.Actor

@@ -85,7 +85,7 @@ namespace Code.Actor
         public override void Update()
         {
             base.Update();
-            if (mState == MagicActor.State.Playing)
+            if (mState == State.Playing)
             {
                 if (!isTargetDie)
                 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Code.Actor;
-using Com.Game.Module;
 
 namespace Code.Actor
 {

@@ -324,6 +324,33 @@ namespace Code.Actor
             return false;
         }
 
+        /// <summary>
+        /// Whether the magic is on the left half of the field (the left guns aim at it).
+        /// </summary>
+        public bool isHitOnLeft
+        {
+            get { return position.x <= 0f; }
+        }
+
+        /// <summary>
+        /// Called each frame while the black hole pulls the magic: it shrinks on its way into the
+        /// hole and stops when it gets there.
+        /// </summary>
+        public void MoveToBlackHole()
+        {
+            BlackHoleParam param = BlackHoleHelper.GetBlackHoleParam(cacheTransform);
+            param.time += Timer.deltaTime;
+            float progress = param.time / param.length;
+            if (progress >= 1f)
+            {
+                Stop();
+                return;
+            }
+            float scale = Com.Motion.LeapLibrary.Ease.InQuint(1f, 0.001f, progress);
+            cacheTransform.localScale = new Vector3(scale, scale, 1f);
+            GameTools.Move(cacheTransform, (Vector2)(param.start + param.vector * param.distance * progress));
+        }
+
         protected virtual void OnDrawGizmos()
         {
             DrawGizmosHandle();

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Com.Game.Module;
-using Com.Motion.JCamera.Main;
 using Com.Data.Database;
 
 namespace Code.Actor

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.Game.Module;
 using Com.Game.Effect;
 
 namespace Code.Actor

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Com.Game;
-using Com.Game.Module;
 using Com.Game.Effect;
 
 namespace Code.Actor

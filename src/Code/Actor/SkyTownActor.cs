@@ -4,6 +4,7 @@ using LeapMotion2 = Com.Motion.LeapLibrary;
 
 using Com.Game;
 using System.Collections.Generic;
+using Code.Tool;
 
 namespace Code.Actor
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Com.Data.Database;
-using Com.Game.Module;
 
 namespace Code.Actor
 {

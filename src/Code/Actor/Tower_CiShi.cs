@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Com.Game;
-using Com.Game.DataStructure;
 using Com.Game.Effect;
-using Com.Game.Action;
 using Com.Game.State;
 
 using LeapMotion2 = Com.Motion.LeapLibrary;

@@ -1,8 +1,6 @@
 namespace Code.Actor
 {
-	using Com.Data.Analyzer;
 	using Com.Data.Database;
-	using Com.Data.Model;
 	using System.Collections;
 	using UnityEngine;
 
@@ -28,7 +26,7 @@ namespace Code.Actor
 		public override void UpdateConfig()
 		{
 			base.UpdateConfig();
-			Param param = DataLibrary.IN.FindParam("楼层.导弹楼层.爆炸伤害");
+			DLParam param = DataLibrary.IN.FindParam("楼层.导弹楼层.爆炸伤害");
 			PARAM_BombDamage = param.floatValue;
 			param = Com.Data.Database.DataLibrary.IN.FindParam("楼层.导弹楼层.攻击间隔");
 			PARAM_BombInterval = param.floatValue;

@@ -2,7 +2,6 @@ namespace Code.Actor
 {
 	using System.Collections;
 	using Com.Game;
-	using Com.Game.Module;
 	using Com.Game.State;
 	using UnityEngine;
 

@@ -51,7 +51,7 @@ namespace Code.Actor
 		public override void UpdateConfig()
 		{
 			base.UpdateConfig();
-			Com.Data.Model.Param p = Com.Data.Database.DataLibrary.IN.FindParam("楼层.分裂楼层.分裂间隔");
+			Com.Data.Database.DLParam p = Com.Data.Database.DataLibrary.IN.FindParam("楼层.分裂楼层.分裂间隔");
 			PARAM_Interval = p.floatValue;
 		}
 

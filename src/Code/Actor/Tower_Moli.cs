@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Com.Game;
-using Com.Game.Module;
 using Com.Game.State;
 using Com.Motion;
 using Com.Motion.LeapLibrary;
@@ -75,7 +74,7 @@ namespace Code.Actor
 						// Fades the flash from full alpha to zero over one play of the animation,
 						// scaled by the ghost alpha.
 						float _p = _lighting.time / _lighting.length;
-						_lighting.alpha = LeapLibrary.Ease.InExpo(1f, 0f, _p) * mGhostAlpha;
+						_lighting.alpha = Com.Motion.LeapLibrary.Ease.InExpo(1f, 0f, _p) * mGhostAlpha;
 					}
 				}
 

@@ -5,9 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Com.Game;
 using Com.Game.State;
-using Com.Game.Module;
-using Com.Game.GameEvent;
-using Com.Event;
 using Com.Data.Database;
 
 namespace Code.Actor

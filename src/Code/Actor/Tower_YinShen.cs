@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Com.Game;
-using Com.Game.Module;
 using Com.Game.State;
 
 namespace Code.Actor
@@ -76,7 +75,7 @@ namespace Code.Actor
 			// Reversing mIsHide makes the floor fade back in.
 			mIsHide = false;
 			
-			this.cacheRuntimeGame.isNiZongTowerEffect = false;
+			cacheRuntimeGame.isNiZongTowerEffect = false;
 		}
 		
 		protected override void OnResumeState ()
@@ -91,7 +90,7 @@ namespace Code.Actor
 		{
 			base.Dead ();
 			
-			this.cacheRuntimeGame.isNiZongTowerEffect = false;
+			cacheRuntimeGame.isNiZongTowerEffect = false;
 		}
 	}
 }

@@ -10,6 +10,10 @@ namespace Code.Actor
 		public enum State
 		{
 			Normal = 0,
+			/// <summary>
+			/// The name the flying units read for the normal, flying state.
+			/// </summary>
+			Playing = Normal,
 			BlowOut = 1,
 			BlackHole = 2,
 			Bomb = 3,

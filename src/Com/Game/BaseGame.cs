@@ -77,6 +77,10 @@ namespace Com.Game
         public bool isSpellReadyPhase { get; set; }
         public bool isSpellBookActive { get; set; }
         public bool isSunShineDraging { get; set; }
+        /// <summary>
+        /// While set the sun cannot be dragged.
+        /// </summary>
+        public bool isSunShaded { get; set; }
         public bool isBurningSoul { get; set; }
         public bool isIcyTouch { get; set; }
         public bool isNiZongTowerEffect { get; set; }

@@ -100,7 +100,7 @@ namespace Code.Actor.Boss
                     var _speed = mSpeed * Timer.deltaTime;
                     // Speed is eased toward 0.8 using elapsed time over 4; with mTime growing past
                     // 4 the progress exceeds 1.
-                    mSpeed = eTween.Ease.OutQuart(mSpeed, 0.8f, mTime / 4);
+                    mSpeed = Com.Tween.eTween.Ease.OutQuart(mSpeed, 0.8f, mTime / 4);
                     var _pos = cacheTransform.position;
                     // Snaps onto the target when the step would overshoot it.
                     if (mVector.sqrMagnitude > (_speed * _speed))
@@ -121,7 +121,7 @@ namespace Code.Actor.Boss
                 else
                 {
                     var _speed = mSpeed * Timer.deltaTime;
-                    mSpeed = eTween.Ease.OutQuart(mSpeed, 0.8f, mTime / 4);
+                    mSpeed = Com.Tween.eTween.Ease.OutQuart(mSpeed, 0.8f, mTime / 4);
                     var _pos = cacheTransform.position;
                     // Keeps the last heading after the target stops playing, and is recycled once
                     // off screen.

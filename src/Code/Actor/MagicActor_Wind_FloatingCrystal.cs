@@ -1,0 +1,9 @@
+namespace Code.Actor
+{
+    /// <summary>
+    /// The floating crystal (浮空结晶): a wind magic that floats where it is put and draws the floors' rockets, birds and the citadel's orbs, which hit it instead of the sky town.
+    /// </summary>
+    public class MagicActor_Wind_FloatingCrystal : MagicActor
+    {
+    }
+}
