@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: paths from the host's settings, play state, level name, URL opening, quitting.
+// Stand-in for UnityEngine.Application and UnityEngine.Screen: paths from the host's settings, play state, level loading, URL opening, quitting, screen size.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
 // The host side of the engine stand-in (not Unity API): paths, the frame loop that sends the scripts' messages,
-// coroutines, Invoke, deferred Destroy, and the input the host sets.
+// coroutines, Invoke, deferred Destroy, levels, and the input the host sets.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the engine's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIStyle, GUISkin, GUIContent,
+// Stand-in for the engine's immediate-mode GUI (GUI, GUILayout, GUILayoutUtility, GUIStyle, GUISkin, GUIContent, FontStyle,
 // GUILayoutOption, Event, EventType) and Gizmos. Nothing is drawn: each control returns the value it was given.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: components, active state, layer, tag, Find, SendMessage/BroadcastMessage.
+// Stand-in for UnityEngine.GameObject: components, active state, layer, tag, Find, SendMessage.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: names, the "destroyed equals null" rule, Destroy, Instantiate, FindObjectOfType(s), DontDestroyOnLoad.
+// Stand-in for UnityEngine.Object: names, the "destroyed equals null" rule, Destroy, Instantiate, FindObjectOfType(s), DontDestroyOnLoad; and the engine's serializer defaults for new scripts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
