@@ -64,7 +64,7 @@ namespace UnityEngine
             set { m_tag = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag) { return m_tag == tag; }
+        internal bool CompareTag(string tag) { return m_tag == tag; }
 
         /// <summary>Shortcuts to a component of this object (null when it has none).</summary>
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -122,6 +122,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_gameObject = this;
+            Serializer.FillDefaults(c);
             m_components.Add(c);
             EngineHost.Register(c);
             return c;
@@ -141,10 +142,7 @@ namespace UnityEngine
             if (componentType == typeof(Transform)) return null;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = AddComponentRaw(componentType);
             MonoBehaviour mb = c as MonoBehaviour;
@@ -242,13 +240,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls the method of that name on every behaviour of this object.
+        /// Calls the method of that name on every behaviour of this object (enabled or not); an inactive object
+        /// receives nothing.
         /// </summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             CheckAlive();
             bool received = false;
-            foreach (Component c in m_components.ToArray())
+            foreach (Component c in activeInHierarchy ? m_components.ToArray() : new Component[0])
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.m_destroyed) continue;
@@ -293,7 +292,6 @@ namespace UnityEngine
             }
             return null;
         }
-
     }
 
     public enum SendMessageOptions

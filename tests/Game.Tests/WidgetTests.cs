@@ -343,7 +343,7 @@ namespace Game.Tests
         [Fact]
         public void TtfLabelMeasuresItsTextWhenThePanelBuildsIt()
         {
-            Font font = new Font("Arial");
+            Font font = new Font();
             font.material = new Material(Shader.Find("Unlit/Transparent"));
             UITTFLabel label = new GameObject("Label").AddComponent<UITTFLabel>();
             label.font = font;
