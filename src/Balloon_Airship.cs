@@ -37,7 +37,7 @@ public class Balloon_Airship : Code.Actor.Balloon
         {
             var balloon = PoolKit.ResPool("Balloon/火箭球").SpawnMono<Code.Actor.Balloon>();
 
-            balloon.cachePoolKey = "Balloon/火箭球";
+            balloon.cachePoolKey = "火箭球";
             balloon.cacheConfigID = Singleton<Com.Game.GameManager>.IN.balloonConfig.FindIndex(c => c.name == "火箭球");
             balloon.Active();
 			Com.Game.BaseGame.runtimeGame.balloonCollection.Add(balloon);

@@ -26,8 +26,8 @@ namespace Code.Actor
         {
             if (!mBocked)
             {
-                // Duplicates are ignored, including ones already waiting in mAddList.
-                if (!mList.Contains(t) && !mAddList.Contains(t))
+                // Duplicates are ignored; HandleRemain adds the ones waiting in mAddList here.
+                if (!mList.Contains(t))
                 {
                     mList.Add(t);
                 }

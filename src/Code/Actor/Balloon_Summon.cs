@@ -38,7 +38,7 @@ namespace Code.Actor
                         var pos = position + new Vector3(Random.value > 0.5f ? 0.2f : -0.2f, Random.Range(-0.05f, 0.05f));
                         var balloon = PoolKit.ResPool("Balloon/幽灵球").SpawnMono<Balloon>();
 
-                        balloon.cachePoolKey = "Balloon/幽灵球";
+                        balloon.cachePoolKey = "幽灵球";
                         balloon.cacheConfigID = Actor.cacheGameManager.balloonConfig.FindIndex(o => o.name == "幽灵球");
                         // Activated before the move because Active places a balloon at a random
                         // spawn point.

@@ -338,9 +338,12 @@ namespace Code.Actor
         {
             if (baseTower == this)
             {
-                // When the base leaves, the floor above takes over, but its bottom link still
-                // points at this floor.
+                // When the base leaves, the floor above takes over and no longer links down.
                 baseTower = top;
+                if (top)
+                {
+                    top.bottom = null;
+                }
             }
             else
             {
