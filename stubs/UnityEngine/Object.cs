@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: names, the "destroyed equals null" rule, Destroy, Instantiate, FindObjectOfType(s), DontDestroyOnLoad.
+// Stand-in for UnityEngine.Object: names, the "destroyed equals null" rule, Destroy, Instantiate, FindObjectOfType(s), DontDestroyOnLoad; and the engine's serializer defaults for new scripts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -116,6 +116,18 @@ namespace UnityEngine
             return found.Count > 0 ? found[0] : null;
         }
 
+        /// <summary>
+        /// Every live, active object of the type (components of active objects, enabled or not). The array has the
+        /// element type asked for.
+        /// </summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = EngineHost.FindAll(type, false);
+            Array arr = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+            return (Object[])arr;
+        }
+
         public static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -159,6 +171,9 @@ namespace UnityEngine
             List<Component> newComponents = new List<Component>();
             GameObject copy = CopyTree(go, map, newComponents);
             copy.rawName = go.rawName + "(Clone)";
+            // The copy is a root object where the original stood in the world.
+            copy.transformRaw.localPosition = go.transformRaw.position;
+            copy.transformRaw.localRotation = go.transformRaw.rotation;
             for (int i = 0; i < newComponents.Count; i += 2)
             {
                 CopyFields(newComponents[i], newComponents[i + 1], map);
