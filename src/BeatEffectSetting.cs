@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Code.Tool;
 
 public class BeatEffectSetting : Singleton<BeatEffectSetting>
 {

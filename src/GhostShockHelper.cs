@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
 using Code.Actor;
-using Com.Game.Element;
-using Com.Game.Module;
 using Com.Game.State;
-using Code.Config;
 using Com.Game;
 using Com.Motion.LeapLibrary;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Code.Tool;
 
 /// <summary>
 /// Pooled lightning that grows from start to end over the first 30% of duration and asks its

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Com.Motion.LeapLibrary;
-using Com.Spell;
 using Code.Actor;
 
 namespace Com.Game.Effect
