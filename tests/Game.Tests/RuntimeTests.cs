@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using Code.Actor;
+using Com.Data.Database;
+using Com.Game;
+using Com.Game.State;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The level runtime: entering a level, its success conditions, the spawning state infos, a
+    /// state on an actor and the statistics, on the shipped data file.
+    /// </summary>
+    public class RuntimeTests : EngineTest
+    {
+        private BaseGame m_game;
+
+        /// <summary>
+        /// The persistent root loads the data and configs; the level is entered as the level menu
+        /// does; the game scene holds the running game and the references the level reaches.
+        /// </summary>
+        private void EnterLevel(int level)
+        {
+            new GameObject("GameManager").AddComponent<GameManager>();
+            EngineHost.AddLevel(BaseGame.GAME_LEVEL_NAME, () =>
+            {
+                GameObjectReference reference = new GameObject("GameObjectReference").AddComponent<GameObjectReference>();
+                reference.blackHoleHelper = new GameObject("BlackHole").AddComponent<BlackHoleHelper>();
+                m_game = new GameObject("Game").AddComponent<NormalGame>();
+                m_game.worldBound = new Bounds(Vector3.zero, new Vector3(2f, 10f, 0f));
+            });
+            GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
+            BaseGame.EnterLevel(level, config.day == 0, config.weather);
+            EngineHost.Step();
+        }
+
+        /// <summary>
+        /// A floor of the config, pooled as the level spawns it, brought to life.
+        /// </summary>
+        private Tower SpawnTower(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
+            Tower tower = go.AddComponent<Tower_Normal>();
+            tower.cachePoolKey = name;
+            tower.cacheConfigID = GameManager.IN.towerConfig.FindIndex(c => c.name == name);
+            tower.Active();
+            return tower;
+        }
+
+        [Fact]
+        public void EnteringALevelSetsTheRuntimeLevelFromTheShippedData()
+        {
+            EnterLevel(2);
+
+            Assert.Equal(BaseGame.GAME_LEVEL_NAME, Application.loadedLevelName);
+            Assert.Equal(2, BaseGame.runtimeLevel.level);
+            Assert.False(BaseGame.runtimeLevel.dayTime);
+            Assert.Equal(WeatherType.Snow, BaseGame.runtimeLevel.weather);
+            Assert.Equal(GameLevelType.Special, BaseGame.runtimeLevel.config.type);
+            Assert.Equal("[90s][烟雾楼层x2]", BaseGame.runtimeLevel.config.gameSuccessCondition);
+            Assert.Same(m_game, BaseGame.runtimeGame);
+        }
+
+        [Fact]
+        public void KillAndDurationConditionsDecideTheWinAtTheirMoment()
+        {
+            EnterLevel(1);
+            GameProgress.StartGame();
+            // Level 1: [楼层x10][气球x5].
+            List<SucessCondition> kills = SucessCondition.Parse(BaseGame.runtimeLevel.config.gameSuccessCondition);
+            KillCondition towers = (KillCondition)kills[0];
+            Assert.Equal(KillCondition.KillType.Tower, towers.type);
+
+            for (int i = 0; i < 10; i++)
+            {
+                Assert.False(towers.IsSucess());
+                towers.OnActorDestory(SpawnTower("普通楼层"));
+            }
+            Assert.True(towers.IsSucess());
+
+            // Level 2: [90s][烟雾楼层x2]; the time counts only the game's own time.
+            DurationCondition duration = (DurationCondition)SucessCondition.Parse("[90s][烟雾楼层x2]")[0];
+            Timer.timeScale = 1f;
+            EngineHost.frameTime = 1f;
+            for (int i = 0; i < 89; i++)
+            {
+                EngineHost.Step();
+                duration.OnUpdate();
+            }
+            Assert.False(duration.IsSucess());
+            EngineHost.Step();
+            duration.OnUpdate();
+            Assert.True(duration.IsSucess());
+        }
+
+        [Fact]
+        public void BalloonStateInfoSpawnsFromTheLevelsLimitAtItsDifficulty()
+        {
+            EnterLevel(1);
+            GameProgress.StartGame();
+            // Level 1 allows 普通气球 and 火箭球 at 0.2 a second: one every 5 seconds.
+            GameObject pooled = new GameObject("普通气球");
+            pooled.AddComponent<Ballon_QiQiu>();
+            PoolKit.ResPool("Balloon/普通气球").Return(pooled);
+
+            NormalBalloonStateInfo info = new NormalBalloonStateInfo();
+            info.OnPlay();
+            EngineHost.frameTime = 1f;
+            for (int i = 0; i < 4; i++)
+            {
+                EngineHost.Step();
+                info.Update();
+            }
+            Assert.Equal(0, m_game.balloonCollection.count);
+            EngineHost.Step();
+            info.Update();
+            Assert.Equal(1, m_game.balloonCollection.count);
+            Assert.Equal(1, m_game.gameStatistics.GetActorCount("普通气球"));
+        }
+
+        [Fact]
+        public void PushOutCarriesTheFloorOffTheWorldAndEnds()
+        {
+            EnterLevel(1);
+            Tower tower = SpawnTower("普通楼层");
+            tower.SetBaseTowerOnQueue();
+
+            tower.PushOut(true);
+            Assert.True(tower.actorStatement.Contains<PushOutState>());
+            Assert.Null(Tower.baseTower);
+
+            EngineHost.frameTime = 0.5f;
+            EngineHost.Run(8);
+            Assert.True(tower.position.x < m_game.worldBound.min.x);
+            Assert.True(tower.isPool);
+            Assert.Equal(0, m_game.towerCollection.count);
+        }
+
+        [Fact]
+        public void StatisticsCountTheKillsWhileTheLevelPlays()
+        {
+            EnterLevel(1);
+            Tower before = SpawnTower("普通楼层");
+            before.Hit(null, 100f);
+            Assert.Equal(0, m_game.gameStatistics.towerKillNum);
+
+            GameProgress.StartGame();
+            Tower tower = SpawnTower("普通楼层");
+            Assert.False(tower.Hit(null, 1f));
+            Assert.True(tower.Hit(null, 100f));
+            Assert.False(tower.isLiving);
+            Assert.Equal(1, m_game.gameStatistics.towerKillNum);
+        }
+    }
+}
