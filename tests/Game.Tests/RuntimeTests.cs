@@ -18,31 +18,72 @@ namespace Game.Tests
 
         /// <summary>
         /// The persistent root loads the data and configs; the level is entered as the level menu
-        /// does; the game scene holds the running game and the references the level reaches.
+        /// does; the game scene holds the running game, the panels and the references the level
+        /// reaches. The game's own frame stays off: each test steps the part it tests.
         /// </summary>
         private void EnterLevel(int level)
         {
+            // The scene's library reads the shipped file on start, as in the config tests.
+            DataLibrary.IN.Load();
+            DataLibrary.IN.UpdateLocallization(0);
             new GameObject("GameManager").AddComponent<GameManager>();
             EngineHost.AddLevel(BaseGame.GAME_LEVEL_NAME, () =>
             {
+                UIPanelManager panels = new GameObject("UIPanelManager").AddComponent<UIPanelManager>();
+                panels.AddPanel("Balloon");
+                panels.AddPanel("Tower");
+                GameObject hidden = new GameObject("SceneParts");
+                hidden.SetActive(false);
                 GameObjectReference reference = new GameObject("GameObjectReference").AddComponent<GameObjectReference>();
-                reference.blackHoleHelper = new GameObject("BlackHole").AddComponent<BlackHoleHelper>();
+                reference.blackHoleHelper = hidden.AddComponent<BlackHoleHelper>();
                 m_game = new GameObject("Game").AddComponent<NormalGame>();
+                m_game.enabled = false;
+                m_game.skyTown = hidden.AddComponent<SkyTownActor>();
                 m_game.worldBound = new Bounds(Vector3.zero, new Vector3(2f, 10f, 0f));
             });
             GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
             BaseGame.EnterLevel(level, config.day == 0, config.weather);
             EngineHost.Step();
+            GameProgress.Reset();
         }
 
         /// <summary>
-        /// A floor of the config, pooled as the level spawns it, brought to life.
+        /// Puts count objects made by make into the pool the code spawns from.
+        /// </summary>
+        private static void Pool(string key, int count, System.Action<GameObject> make)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                GameObject go = new GameObject(key);
+                make(go);
+                PoolKit.ResPool(key).Return(go);
+            }
+        }
+
+        /// <summary>
+        /// Life bars and floor dust for count actors.
+        /// </summary>
+        private static void PoolActorParts(int count)
+        {
+            Pool("MenuElement/Game/Common/ActorLifeBar", count, go => go.AddComponent<LifeMenuUI>().SP_Sprite = go.AddComponent<UISprite>());
+            Pool("MenuElement/Game/Common/TowerDust", count, go =>
+            {
+                TowerDustController dust = go.AddComponent<TowerDustController>();
+                dust.cacheGameObject = go;
+                dust.sprite = go.AddComponent<UISprite>();
+            });
+        }
+
+        /// <summary>
+        /// A floor of the config, brought to life as the floor state info does.
         /// </summary>
         private Tower SpawnTower(string name)
         {
+            PoolActorParts(1);
             GameObject go = new GameObject(name);
             go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
             Tower tower = go.AddComponent<Tower_Normal>();
+            tower.sprites = new UISprite[0];
             tower.cachePoolKey = name;
             tower.cacheConfigID = GameManager.IN.towerConfig.FindIndex(c => c.name == name);
             tower.Active();
@@ -101,9 +142,8 @@ namespace Game.Tests
             EnterLevel(1);
             GameProgress.StartGame();
             // Level 1 allows 普通气球 and 火箭球 at 0.2 a second: one every 5 seconds.
-            GameObject pooled = new GameObject("普通气球");
-            pooled.AddComponent<Ballon_QiQiu>();
-            PoolKit.ResPool("Balloon/普通气球").Return(pooled);
+            PoolActorParts(1);
+            Pool("Balloon/普通气球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
 
             NormalBalloonStateInfo info = new NormalBalloonStateInfo();
             info.OnPlay();
