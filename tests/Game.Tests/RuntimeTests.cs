@@ -45,6 +45,9 @@ namespace Game.Tests
             BaseGame.EnterLevel(level, config.day == 0, config.weather);
             EngineHost.Step();
             GameProgress.Reset();
+            // The game clock starts with the level (its statics outlive a test).
+            Timer.Reset();
+            Timer.ResumeApplication();
         }
 
         /// <summary>
