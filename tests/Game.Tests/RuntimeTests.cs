@@ -145,8 +145,9 @@ namespace Game.Tests
             EnterLevel(1);
             GameProgress.StartGame();
             // Level 1 allows 普通气球 and 火箭球 at 0.2 a second: one every 5 seconds.
-            PoolActorParts(1);
+            PoolActorParts(2);
             Pool("Balloon/普通气球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Pool("Balloon/火箭球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
 
             NormalBalloonStateInfo info = new NormalBalloonStateInfo();
             info.OnPlay();
@@ -160,7 +161,32 @@ namespace Game.Tests
             EngineHost.Step();
             info.Update();
             Assert.Equal(1, m_game.balloonCollection.count);
-            Assert.Equal(1, m_game.gameStatistics.GetActorCount("普通气球"));
+            Assert.Equal(1, m_game.gameStatistics.GetActorCount("普通气球") + m_game.gameStatistics.GetActorCount("火箭球"));
+        }
+
+        [Fact]
+        public void FloorStateInfoSpawnsTheBaseFloorFromTheLevelsLimitAndClimbs()
+        {
+            EnterLevel(1);
+            GameProgress.StartGame();
+            // Level 1 allows 普通楼层、导弹楼层x3、工程楼层、结晶楼层; the floors climb at 0.5 at first.
+            foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
+            {
+                Pool("Tower/" + name, 1, go =>
+                {
+                    go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
+                    go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
+                });
+            }
+            PoolActorParts(1);
+
+            NormalTowerStateInfo info = new NormalTowerStateInfo();
+            info.OnPlay();
+            info.Update();
+            Assert.Equal(1, m_game.towerCollection.count);
+            Tower floor = Tower.baseTower;
+            Assert.True(floor.minY <= m_game.worldBound.min.y);
+            Assert.Equal(0.5f, BaseTowerStateInfo.baseTowerUpSpeed);
         }
 
         [Fact]
