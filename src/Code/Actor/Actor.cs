@@ -661,6 +661,9 @@ namespace Code.Actor
             if (!isActorLiving || actorStatement.Contains<GodState>())
                 return result;
 
+            if (IsProtectedFrom(source))
+                return result;
+
             float remain;
             result.damage = damage;
             result.state = Hit(source, damage, out remain) ? HitResultState.Destory : HitResultState.Damage;
@@ -669,7 +672,40 @@ namespace Code.Actor
         }
 
         /// <summary>
-        /// Called when a spell whose element the protect state T stands against hits the actor.
+        /// A spell of a school is kept off by the protect state of that school (throw, fire,
+        /// thunder, ice); the floor that gave the protection is told.
+        /// </summary>
+        private bool IsProtectedFrom(object source)
+        {
+            MagicActor magic = source as MagicActor;
+            if (magic == null || magic.spell == null)
+                return false;
+            switch (magic.spell.typeIdx)
+            {
+                case 0: return IsProtectedBy<ThrowProtectState>();
+                case 1: return IsProtectedBy<FireProtectState>();
+                case 2: return IsProtectedBy<LightingProtectState>();
+                case 3: return IsProtectedBy<IceProtectState>();
+            }
+            return false;
+        }
+
+        private bool IsProtectedBy<T>() where T : StateElement
+        {
+            T state = actorStatement.Find<T>();
+            if (state == null || !state.isAvailable)
+                return false;
+            Actor protector = state.source as Actor;
+            if (protector != null)
+            {
+                protector.OnMagicAttackProtect<T>();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Called on the floor that gave the protect state T when a spell of that school hit an
+        /// actor it protects.
         /// </summary>
         public virtual void OnMagicAttackProtect<T>() where T : StateElement
         {
