@@ -20,7 +20,7 @@ namespace Game.Tests
             SourcePath = FindSourceFolder();
             PersistentPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             EngineHost.Reset();
-            EngineHost.Configure(SourcePath, Path.Combine(SourcePath, "StreamingAssets"), PersistentPath, Path.Combine(SourcePath, "Resources"));
+            EngineHost.Configure(Path.Combine(PersistentPath, "Data"), Path.Combine(SourcePath, "StreamingAssets"), PersistentPath, Path.Combine(SourcePath, "Resources"));
         }
 
         static string FindSourceFolder()
