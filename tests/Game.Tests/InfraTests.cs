@@ -14,14 +14,6 @@ namespace Game.Tests
     /// </summary>
     public class InfraTests : EngineTest
     {
-        public InfraTests()
-        {
-            // The engine's real-time clock starts again at each reset; the Timer's static clock is
-            // set back to it, as the game does on resuming.
-            Timer.Reset();
-            Timer.ResumeApplication();
-        }
-
         [Fact]
         public void DataLibraryFindsAParamByPathInItsSavedFile()
         {
@@ -69,9 +61,6 @@ namespace Game.Tests
         [Fact]
         public void TweenKitMovesAValueOverFrames()
         {
-            // The kit keeps its instance in a static for the life of the program; the engine
-            // reset between tests has destroyed the manager that updated it.
-            typeof(TweenKit).GetField("mInst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Transform target = new GameObject("target").transform;
             TweenKit.NewTween(target, "localPositionX").Move(0f, 10f).ConfigProperty(1f);
 
