@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Com.Game;
-using Com.Game.Utility;
 
 /// <summary>
 /// Stores anchor padding per language and restores it for the active language.

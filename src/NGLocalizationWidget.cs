@@ -1,5 +1,4 @@
 using Com.Data.Database;
-using Com.Game.Utility;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Com.Tween.TweenKit;
 using UnityEngine;
@@ -338,6 +339,57 @@ namespace Game.Tests
             EngineHost.Step();
 
             Assert.Equal(275, label.lineWidth);
+        }
+
+        [Fact]
+        public void LocalizationLabelShowsTheActiveLanguage()
+        {
+            // The scene's data library reads the data file when it starts.
+            Com.Data.Database.DataLibrary.activeLocalizationLanguage = 1;
+            Com.Data.Database.DataLibrary.IN.Load();
+            NGLocalizationWidget.Refresh();
+            GameObject go = new GameObject("Raid");
+            go.SetActive(false);
+            UILabel label = go.AddComponent<UILabel>();
+            NGLocalizationLabel localization = go.AddComponent<NGLocalizationLabel>();
+            localization.group = "主菜单";
+            localization.objectName = "奇袭";
+            localization.labelInfo = new List<NGLocalizationLabel.LabelInfo> { new NGLocalizationLabel.LabelInfo { language = 1, maxWidth = 300 } };
+            localization.transformDatas = new List<NGLocalizationWidget.TransformData> { new NGLocalizationWidget.TransformData { language = 1, localPosition = new Vector3(0f, 40f, 0f) } };
+
+            go.SetActive(true);
+
+            Assert.Equal("Raid", label.text);
+            Assert.Equal(300, label.lineWidth);
+            Assert.Equal(40f, go.transform.localPosition.y);
+
+            Com.Data.Database.DataLibrary.IN.UpdateLocallization(0);
+            NGLocalizationWidget.UpdateAllLocalizationWidget();
+
+            Assert.Equal("奇袭", label.text);
+            Assert.Equal(300, label.lineWidth);
+        }
+
+        [Fact]
+        public void LocalizationSpriteRestoresTheSpriteSavedForEachLanguage()
+        {
+            Com.Data.Database.DataLibrary.activeLocalizationLanguage = 0;
+            GameObject go = new GameObject("Title");
+            go.SetActive(false);
+            UISprite sprite = go.AddComponent<UISprite>();
+            sprite.atlas = NewAtlas();
+            NGLocalizationSprite localization = go.AddComponent<NGLocalizationSprite>();
+            go.SetActive(true);
+
+            sprite.spriteName = "title_cn";
+            localization.SaveLocalizationInfo(0);
+            sprite.spriteName = "title_en";
+            localization.SaveLocalizationInfo(1);
+            localization.SaveLocalizationInfo(1);
+
+            localization.UpdateLocalization();
+            Assert.Equal("title_cn", sprite.spriteName);
+            Assert.Equal(2, localization.spriteDatas.Count);
         }
 
         [Fact]
