@@ -92,8 +92,11 @@ namespace Game.Tests
             Assert.False(box.toggle);
         }
 
-        [Fact]
-        public void ScrollPanelPlacesVisibleItemsAndReusesThem()
+        /// <summary>
+        /// A vertical scroll panel 200 high holding five nodes 50 high: with top padding 20 and
+        /// spacing 20 they start at 20, 90, 160, 230, 300.
+        /// </summary>
+        static NScrollPanel NewScrollPanel(NScrollNode[] nodes)
         {
             GameObject prefab = new GameObject("Item");
             prefab.AddComponent<NScrollItem>();
@@ -106,15 +109,22 @@ namespace Game.Tests
             NScrollPanel panel = go.AddComponent<NScrollPanel>();
             Inspect(panel, "m_scrollItemPrefab", prefab.GetComponent<NScrollItem>());
             panel.direction = NScrollPanel.ScrollDirection.vertical;
-            NScrollNode[] nodes = new NScrollNode[5];
             for (int i = 0; i < nodes.Length; i++)
             {
                 nodes[i] = new NScrollNode();
                 nodes[i].volume = 50f;
                 panel.AddNode(nodes[i]);
             }
+            return panel;
+        }
 
-            // Top padding 20, spacing 20: the nodes start at 20, 90, 160, 230, 300; 200 are shown.
+        [Fact]
+        public void ScrollPanelPlacesVisibleItemsAndReusesThem()
+        {
+            NScrollNode[] nodes = new NScrollNode[5];
+            NScrollPanel panel = NewScrollPanel(nodes);
+            GameObject go = panel.gameObject;
+
             EngineHost.Step();
             Assert.Equal(-20f, nodes[0].item.transform.localPosition.y);
             Assert.Equal(-90f, nodes[1].item.transform.localPosition.y);
@@ -129,6 +139,25 @@ namespace Game.Tests
             Assert.Equal(-200f, nodes[4].item.transform.localPosition.y);
             Assert.True(first == nodes[3].item || first == nodes[4].item);
             Assert.Equal(4, go.GetComponentsInChildren<NScrollItem>().Length);
+        }
+
+        [Fact]
+        public void ScrollPanelFollowsADragOnlyWithItsToken()
+        {
+            NScrollNode[] nodes = new NScrollNode[5];
+            NScrollPanel panel = NewScrollPanel(nodes);
+            panel.token = GameToken.SpellStore;
+            EngineHost.Step();
+            Touch drag = new Touch { position = new Vector2(480f, 320f), deltaPosition = new Vector2(0f, 30f), phase = TouchPhase.Moved };
+
+            UIToken.IN.ToggleToken(GameToken.Game);
+            EngineHost.SetTouches(drag);
+            EngineHost.Run(3);
+            Assert.Equal(-20f, nodes[0].item.transform.localPosition.y);
+
+            UIToken.IN.ToggleToken(GameToken.SpellStore);
+            EngineHost.Run(3);
+            Assert.True(nodes[0].item.transform.localPosition.y > -20f);
         }
 
         [Fact]
