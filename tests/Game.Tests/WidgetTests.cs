@@ -224,6 +224,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LayerSorterOrdersPanelsByLayerThenDepth()
+        {
+            UIPanelLayerSorter sorter = new GameObject("Layers").AddComponent<UIPanelLayerSorter>();
+            sorter.AddLayer("Game");
+            sorter.AddLayer("Menu");
+            sorter.RemoveLayer("Default");
+            Assert.Same(sorter, UIPanelLayerSorter.instance);
+            Assert.Equal(new[] { "Default", "Game", "Menu" }, sorter.layerList);
+
+            UIPanel menu = new GameObject("Menu").AddComponent<UIPanel>();
+            menu.sortLayerIndex = sorter.GetIndex("Menu");
+            UIPanel back = new GameObject("Back").AddComponent<UIPanel>();
+            back.sortLayerIndex = sorter.GetIndex("Game");
+            back.depth = 5;
+            UIPanel front = new GameObject("Front").AddComponent<UIPanel>();
+            front.sortLayerIndex = sorter.GetIndex("Game");
+            front.depth = 1;
+            List<UIPanel> panels = new List<UIPanel> { menu, back, front };
+
+            panels.Sort(UIPanelLayerSorter.SortCompareFunc);
+
+            Assert.Equal(new[] { front, back, menu }, panels);
+        }
+
+        [Fact]
         public void PanelSorterMovesAPanelToItsDepth()
         {
             Com.UIPanelSorter sorter = Singleton<Com.UIPanelSorter>.IN;
