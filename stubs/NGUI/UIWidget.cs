@@ -309,7 +309,7 @@ public abstract class UIWidget : MonoBehaviour
 	/// asks for it (a widget without material has none); returns whether it was rebuilt. The panel
 	/// calls this each frame; the buffers are not drawn.
 	/// </summary>
-	public bool UpdateGeometry(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
+	internal bool UpdateGeometry(BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols)
 	{
 		if (material == null) return false;
 		if (OnUpdate() || mChanged)
