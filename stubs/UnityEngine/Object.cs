@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: names, the "destroyed equals null" rule, Destroy, Instantiate, FindObjectOfType(s), DontDestroyOnLoad.
+// Stand-in for UnityEngine.Object: names, the "destroyed equals null" rule, Destroy, Instantiate, FindObjectOfType(s), DontDestroyOnLoad; and the engine's serializer defaults for new scripts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -117,7 +117,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Every live, active object of the type (components of active objects, enabled or not).
+        /// Every live, active object of the type (components of active objects, enabled or not). The array has the
+        /// element type asked for.
         /// </summary>
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -170,6 +171,9 @@ namespace UnityEngine
             List<Component> newComponents = new List<Component>();
             GameObject copy = CopyTree(go, map, newComponents);
             copy.rawName = go.rawName + "(Clone)";
+            // The copy is a root object where the original stood in the world.
+            copy.transformRaw.localPosition = go.transformRaw.position;
+            copy.transformRaw.localRotation = go.transformRaw.rotation;
             for (int i = 0; i < newComponents.Count; i += 2)
             {
                 CopyFields(newComponents[i], newComponents[i + 1], map);
