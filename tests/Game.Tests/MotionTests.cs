@@ -9,13 +9,6 @@ namespace Game.Tests
     /// </summary>
     public class MotionTests : EngineTest
     {
-        public MotionTests()
-        {
-            // eTween runs on the Timer's real-time clock, which starts again at each reset.
-            Timer.Reset();
-            Timer.ResumeApplication();
-        }
-
         [Fact]
         public void HotweenerFadesWidgetInAfterDelayAndCompletes()
         {
