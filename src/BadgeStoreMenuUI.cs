@@ -4,6 +4,7 @@ using System.Linq;
 using System;
 
 using Com.Game;
+using Code.Tool;
 using Com.Tween.TweenKit;
 
 public class BadgeStoreMenuUI : MenuUI

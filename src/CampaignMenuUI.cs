@@ -4,7 +4,6 @@ using System.Linq;
 
 using Com.Tween;
 using Com.Tween.TweenKit;
-using Com.Scaffold;
 using Com.Game;
 using System;
 

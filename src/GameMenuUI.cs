@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Com.Game;
+using Code.Tool;
 using Com.Game.Spell;
 using Com.Motion.LeapLibrary;
 using Code.Actor;

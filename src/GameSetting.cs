@@ -78,5 +78,6 @@ public static class GameSetting
         public float runtimeCameraSmoothSpeed;
         public float badgeStoreScrollSpeed;
         public float badgeStoreSmoothSpeed;
+        public float viewRange;
     }
 }

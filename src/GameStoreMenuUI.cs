@@ -1,9 +1,10 @@
 using UnityEngine;
 using Com.Game.Spell;
 using Com.Game;
+using Code.Tool;
 using Com.Motion;
 using Com.Motion.LeapLibrary;
-using Com.Motion.LeapLibrary.Ease;
+using Easing = Com.Tween.TweenKit.Ease.Easing;
 
 public class GameStoreMenuUI : MenuUI
 {

@@ -3,14 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Com.Game;
-using Com.Game.Action;
-using Com.Game.Data;
-using Com.Game.Location;
-using Com.Game.Utility;
 using Com.Game.Spell;
-using Com.Game.Module;
 using Com.Motion.LeapLibrary;
-using Com.Motion.LeapLibrary.Ease;
+using Easing = Com.Tween.TweenKit.Ease.Easing;
 
 public class MagicBookMenuUI : MenuUI 
 {

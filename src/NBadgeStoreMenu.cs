@@ -6,7 +6,6 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 
 using Com.Game;
-using Com.Game.SocialNetwork;
 using Com.Data.Database;
 
 /// <summary>
@@ -379,6 +378,8 @@ public class NBadgeStoreMenu : NMenuUI
             case "世界之树":
                 m_buyBadge = storeMenuElement.config.badge;
                 mouseEnable = false;
+                AndroidCallbackManager.AddCallback("BuyProduct", OnBuyProductComplete);
+                AndroidHelper.CallRunnableOnMainThread(() => new AndroidJavaClass("com.almeno.billing.BillingLib").CallStatic("BuyProduct", poductConfig.name));
                 break;
         }
     }

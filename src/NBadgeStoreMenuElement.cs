@@ -2,7 +2,6 @@ using UnityEngine;
 
 
 using Com.Game;
-using Com.Game.Modifier;
 using Com.Data.Database;
 
 public class NBadgeStoreMenuElement : MonoBehaviour

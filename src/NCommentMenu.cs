@@ -3,12 +3,7 @@ using UnityEngine;
 using Holoville.HOTween;
 
 using Com.Game;
-using Com.Game.AI.Command;
-using Com.Game.Data;
-using Com.Game.Evt;
-using Com.Game.Snapshot;
 using Com.Game.Spell;
-using Com.Game.Spell.Packages;
 
 public class NCommentMenu : NMenuUI
 {

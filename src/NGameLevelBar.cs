@@ -1,6 +1,7 @@
 using System;
 using Com.Data.Database;
 using Com.Game;
+using Code.Tool;
 
 using UnityEngine;
 

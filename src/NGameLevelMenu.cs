@@ -4,8 +4,8 @@ using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Plugins.Core;
 using UnityEngine;
 using Com.Game;
-using Com.Game.Mother;
 using Com.Motion.LeapLibrary;
+using EaseType = Holoville.HOTween.EaseType;
 
 /// <summary>
 /// Level list screen; rows are built once from the level config and reused on later entries.

@@ -3,11 +3,9 @@ using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Plugins.Core;
 using Com.Game;
-using Com.Game.Mother;
 using Com.Data;
 using Com.Data.Database;
 using Com.Game.Spell;
-using UICollection;
 using UnityEngine;
 
 

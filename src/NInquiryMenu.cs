@@ -54,7 +54,7 @@ public class NInquiryMenu : NMenuUI
 	/// Spawns from the pool, parents under the 2D UI camera at z -800 so it draws above other
 	/// menus, and opens it. Returns the instance.
 	/// </summary>
-	public static NInquiryMenu Show(Mode mode, Action OnOK, Action OnCancal, params object[] param)
+	public static NInquiryMenu Show(Mode mode, Action OnOK = null, Action OnCancal = null, params object[] param)
 	{
 		NInquiryMenu result = PoolKit.ResPool("MenuElement/CommonMenu/InquiryMenu")
 			.SpawnMono<NInquiryMenu>();

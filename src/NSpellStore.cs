@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 using Com.Data.Database;
-using Com.Data.Template;
 using Com.Game.Spell;
 using Com.Game;
 

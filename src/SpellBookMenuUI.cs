@@ -3,13 +3,10 @@ using System.Text;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngineEx;
 using Com.Game;
-using Com.Game.Module;
-using Com.Game.Events;
 using Com.Game.Spell;
+using Rune = Com.Game.Spell.Rune;
 using Com.Tween.TweenKit;
-using Com.Tween.TweenKit.Extend;
 
 #pragma warning disable 649
 
@@ -609,7 +606,7 @@ public class SpellBookMenuUI : MenuUI
                     // The helper's slot is cleared before Dispose, so later loops over
                     // mPlayerRuneList skip the consumed rune.
                     mPlayerRuneList[helper.id] = null;
-                    mCurrentEditSpell.rune = helper.linkTarget as Rune;
+                    mCurrentEditSpell.EquipRune(helper.linkTarget as Rune);
                     helper.Dispose();
                     SP_SpellUpgrade_Spell[1].gameObject.SetActive(true);
                     SP_SpellUpgrade_Spell[2].gameObject.SetActive(true);
@@ -627,7 +624,7 @@ public class SpellBookMenuUI : MenuUI
             else
             {
                 mPlayerRuneList[helper.id] = null;
-                mCurrentEditSpell.rune = helper.linkTarget as Rune;
+                mCurrentEditSpell.EquipRune(helper.linkTarget as Rune);
                 helper.Dispose();
                 SP_SpellUpgrade_Spell[1].gameObject.SetActive(true);
                 SP_SpellUpgrade_Spell[2].gameObject.SetActive(true);
@@ -756,7 +753,7 @@ public class SpellBookMenuUI : MenuUI
             // The removed rune is disposed rather than returned to the rune list, which matches
             // the warning in the prompt.
             mCurrentEditSpell.rune.Dispose();
-            mCurrentEditSpell.rune = null;
+            mCurrentEditSpell.EquipRune(null);
 
             SP_SpellUpgrade_Spell[1].gameObject.SetActive(false);
             SP_SpellUpgrade_Spell[2].gameObject.SetActive(false);

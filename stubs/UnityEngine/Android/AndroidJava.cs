@@ -27,6 +27,7 @@ namespace UnityEngine
             { "com.unity3d.player.UnityPlayer", typeof(JavaUnityPlayer) },
             { "com.almeno.admob.AdmobLib", typeof(JavaAdmobLib) },
             { "com.almeno.core.AndroidHelper", typeof(JavaAndroidHelper) },
+            { "com.almeno.billing.BillingLib", typeof(JavaBillingLib) },
         };
 
         /// <summary>Adds (or replaces) the stand-in for a Java class.</summary>
