@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Extensions;
 using Com.Game.Spell;
 using Com.Data.Database;
+using Code.Tool;
 
 namespace Com.Game
 {
