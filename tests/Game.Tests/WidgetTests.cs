@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Com.Tween.TweenKit;
 using UnityEngine;
@@ -91,8 +92,11 @@ namespace Game.Tests
             Assert.False(box.toggle);
         }
 
-        [Fact]
-        public void ScrollPanelPlacesVisibleItemsAndReusesThem()
+        /// <summary>
+        /// A vertical scroll panel 200 high holding five nodes 50 high: with top padding 20 and
+        /// spacing 20 they start at 20, 90, 160, 230, 300.
+        /// </summary>
+        static NScrollPanel NewScrollPanel(NScrollNode[] nodes)
         {
             GameObject prefab = new GameObject("Item");
             prefab.AddComponent<NScrollItem>();
@@ -105,15 +109,22 @@ namespace Game.Tests
             NScrollPanel panel = go.AddComponent<NScrollPanel>();
             Inspect(panel, "m_scrollItemPrefab", prefab.GetComponent<NScrollItem>());
             panel.direction = NScrollPanel.ScrollDirection.vertical;
-            NScrollNode[] nodes = new NScrollNode[5];
             for (int i = 0; i < nodes.Length; i++)
             {
                 nodes[i] = new NScrollNode();
                 nodes[i].volume = 50f;
                 panel.AddNode(nodes[i]);
             }
+            return panel;
+        }
 
-            // Top padding 20, spacing 20: the nodes start at 20, 90, 160, 230, 300; 200 are shown.
+        [Fact]
+        public void ScrollPanelPlacesVisibleItemsAndReusesThem()
+        {
+            NScrollNode[] nodes = new NScrollNode[5];
+            NScrollPanel panel = NewScrollPanel(nodes);
+            GameObject go = panel.gameObject;
+
             EngineHost.Step();
             Assert.Equal(-20f, nodes[0].item.transform.localPosition.y);
             Assert.Equal(-90f, nodes[1].item.transform.localPosition.y);
@@ -128,6 +139,25 @@ namespace Game.Tests
             Assert.Equal(-200f, nodes[4].item.transform.localPosition.y);
             Assert.True(first == nodes[3].item || first == nodes[4].item);
             Assert.Equal(4, go.GetComponentsInChildren<NScrollItem>().Length);
+        }
+
+        [Fact]
+        public void ScrollPanelFollowsADragOnlyWithItsToken()
+        {
+            NScrollNode[] nodes = new NScrollNode[5];
+            NScrollPanel panel = NewScrollPanel(nodes);
+            panel.token = GameToken.SpellStore;
+            EngineHost.Step();
+            Touch drag = new Touch { position = new Vector2(480f, 320f), deltaPosition = new Vector2(0f, 30f), phase = TouchPhase.Moved };
+
+            UIToken.IN.ToggleToken(GameToken.Game);
+            EngineHost.SetTouches(drag);
+            EngineHost.Run(3);
+            Assert.Equal(-20f, nodes[0].item.transform.localPosition.y);
+
+            UIToken.IN.ToggleToken(GameToken.SpellStore);
+            EngineHost.Run(3);
+            Assert.True(nodes[0].item.transform.localPosition.y > -20f);
         }
 
         [Fact]
@@ -191,6 +221,31 @@ namespace Game.Tests
             Assert.Equal(20f, UIPanelManager.GetPanelZ("Other"));
             Assert.Same(UIPanelManager.FindPanelByName("Other"), sprite.panel);
             Assert.Equal(0f, sprite.transform.localPosition.z);
+        }
+
+        [Fact]
+        public void LayerSorterOrdersPanelsByLayerThenDepth()
+        {
+            UIPanelLayerSorter sorter = new GameObject("Layers").AddComponent<UIPanelLayerSorter>();
+            sorter.AddLayer("Game");
+            sorter.AddLayer("Menu");
+            sorter.RemoveLayer("Default");
+            Assert.Same(sorter, UIPanelLayerSorter.instance);
+            Assert.Equal(new[] { "Default", "Game", "Menu" }, sorter.layerList);
+
+            UIPanel menu = new GameObject("Menu").AddComponent<UIPanel>();
+            menu.sortLayerIndex = sorter.GetIndex("Menu");
+            UIPanel back = new GameObject("Back").AddComponent<UIPanel>();
+            back.sortLayerIndex = sorter.GetIndex("Game");
+            back.depth = 5;
+            UIPanel front = new GameObject("Front").AddComponent<UIPanel>();
+            front.sortLayerIndex = sorter.GetIndex("Game");
+            front.depth = 1;
+            List<UIPanel> panels = new List<UIPanel> { menu, back, front };
+
+            panels.Sort(UIPanelLayerSorter.SortCompareFunc);
+
+            Assert.Equal(new[] { front, back, menu }, panels);
         }
 
         [Fact]
@@ -338,6 +393,57 @@ namespace Game.Tests
             EngineHost.Step();
 
             Assert.Equal(275, label.lineWidth);
+        }
+
+        [Fact]
+        public void LocalizationLabelShowsTheActiveLanguage()
+        {
+            // The scene's data library reads the data file when it starts.
+            Com.Data.Database.DataLibrary.activeLocalizationLanguage = 1;
+            Com.Data.Database.DataLibrary.IN.Load();
+            NGLocalizationWidget.Refresh();
+            GameObject go = new GameObject("Raid");
+            go.SetActive(false);
+            UILabel label = go.AddComponent<UILabel>();
+            NGLocalizationLabel localization = go.AddComponent<NGLocalizationLabel>();
+            localization.group = "主菜单";
+            localization.objectName = "奇袭";
+            localization.labelInfo = new List<NGLocalizationLabel.LabelInfo> { new NGLocalizationLabel.LabelInfo { language = 1, maxWidth = 300 } };
+            localization.transformDatas = new List<NGLocalizationWidget.TransformData> { new NGLocalizationWidget.TransformData { language = 1, localPosition = new Vector3(0f, 40f, 0f) } };
+
+            go.SetActive(true);
+
+            Assert.Equal("Raid", label.text);
+            Assert.Equal(300, label.lineWidth);
+            Assert.Equal(40f, go.transform.localPosition.y);
+
+            Com.Data.Database.DataLibrary.IN.UpdateLocallization(0);
+            NGLocalizationWidget.UpdateAllLocalizationWidget();
+
+            Assert.Equal("奇袭", label.text);
+            Assert.Equal(300, label.lineWidth);
+        }
+
+        [Fact]
+        public void LocalizationSpriteRestoresTheSpriteSavedForEachLanguage()
+        {
+            Com.Data.Database.DataLibrary.activeLocalizationLanguage = 0;
+            GameObject go = new GameObject("Title");
+            go.SetActive(false);
+            UISprite sprite = go.AddComponent<UISprite>();
+            sprite.atlas = NewAtlas();
+            NGLocalizationSprite localization = go.AddComponent<NGLocalizationSprite>();
+            go.SetActive(true);
+
+            sprite.spriteName = "title_cn";
+            localization.SaveLocalizationInfo(0);
+            sprite.spriteName = "title_en";
+            localization.SaveLocalizationInfo(1);
+            localization.SaveLocalizationInfo(1);
+
+            localization.UpdateLocalization();
+            Assert.Equal("title_cn", sprite.spriteName);
+            Assert.Equal(2, localization.spriteDatas.Count);
         }
 
         [Fact]
