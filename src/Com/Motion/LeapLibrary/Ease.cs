@@ -6,5 +6,12 @@ namespace Com.Motion.LeapLibrary
     /// </summary>
     public class Ease : Com.Tween.TweenKit.Ease
     {
+        /// <summary>
+        /// The curve function that type names.
+        /// </summary>
+        public static Easing EasingFunc(EaseType type)
+        {
+            return (Easing)System.Delegate.CreateDelegate(typeof(Easing), typeof(Com.Tween.TweenKit.Ease), type.ToString());
+        }
     }
 }
