@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Com.Game;
-using Com.Game.Module;
 using Com.Data.Database;
+using Code.Tool;
 
 public class DialogueUI : MenuUI
 {

@@ -9,7 +9,6 @@ using Holoville.HOTween.Plugins.Core;
 using Com.Game;
 using Com.Game.Spell;
 
-using Com.Game.Modifier;
 
 public class NAwardSellUI : NMenuUI
 {
@@ -184,7 +183,7 @@ public class NAwardSellUI : NMenuUI
 
         TweenDelegate.TweenCallback callback = () =>
         {
-            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune, () => { m_state = MenuState.Update; });
+            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune, () => { m_state = MenuState.Update; }, null);
         };
         
         Hotweener.To(this, 0.5f, "alpha", new PlugFloat(1.0f), EaseType.EaseInExpo, 0.0f, callback, null);
@@ -357,7 +356,7 @@ public class NAwardSellUI : NMenuUI
         }
         else
         {
-            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune);
+            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune, null, null);
         }
     }        
     #endregion

@@ -1,9 +1,6 @@
 using UnityEngine;
-using UICollection;
 using Holoville.HOTween;
 using Com.Game;
-using Com.Game.Mother;
-using Com.Game.Render;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Plugins.Core;
 using Holoville.HOTween.Core;

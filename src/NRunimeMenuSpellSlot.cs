@@ -4,6 +4,7 @@ using Com.Game;
 using Com.Game.Spell;
 using Com.Motion.LeapLibrary;
 using UnityEngine;
+using Code.Tool;
 
 /// <summary>
 /// Slot showing one spell's icon, cost, rune and weather markers, with block, auto-cast, cooldown

@@ -1,12 +1,11 @@
-using Com.Game.Module;
 using System.Collections.Generic;
 using UnityEngine;
-using Com.Game.Sound;
-using Com.Game.Utilities;
 using Com.Motion.LeapLibrary;
 using Holoville.HOTween;
 using Com.Game;
 using Com.Data.Database;
+using Code.Tool;
+using EaseType = Holoville.HOTween.EaseType;
 
 /// <summary>
 /// Menu listing the floors (index 0) and flying enemies (index 1) the player has met; only one of

@@ -4,6 +4,7 @@ using Holoville.HOTween;
 using Holoville.HOTween.Plugins.Core;
 using Holoville.HOTween.Core;
 using Com.Motion.LeapLibrary;
+using EaseType = Holoville.HOTween.EaseType;
 
 
 public class NRuntimeMenuSpellElement : MonoBehaviour

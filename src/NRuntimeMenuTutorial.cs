@@ -6,7 +6,6 @@ using Holoville.HOTween.Plugins.Core;
 using Com.Game;
 using Com.Game.Spell;
 using Com.Game.State;
-using Com.Game.Utility;
 
 /// <summary>
 /// Drives the first-play tutorial as a state machine stepped once per frame by Update; the game's

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Code.Actor;
 using Com.Game;
-using Com.Game.Skill;
 using Com.Game.Spell;
-using Com.Game.Data;
 using Holoville.HOTween;
 
 public class NRuntimeMenuUI : NMenuUI
@@ -287,7 +285,7 @@ public class NRuntimeMenuUI : NMenuUI
         menuButton.token = GameToken.Game;
 
         NRuntimeSetting setting = SingletonBehavirour.GetInstance<NRuntimeSetting>();
-        if (setting.state == MenuState.Close)
+        if (setting.state == MenuState.None)
         {
             GameObjectReference.IN.cameraController.mouseEnable = false;
             setting.Enter();

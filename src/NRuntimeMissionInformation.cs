@@ -2,10 +2,7 @@ using System;
 using UnityEngine;
 
 using Com.Data.Database;
-using Com.Agent;
-using Com.Scripts.Control;
 using Com.Game;
-using Com.Game.Data;
 using Object = UnityEngine.Object;
 using Com.Motion.LeapLibrary;
 
@@ -81,7 +78,7 @@ public class NRuntimeMissionInformation : Singleton<NRuntimeMissionInformation>
 	{
 		int index = (int)m_mode;
 		// Outside single levels the index is -1, which matches no panel, so all panels are hidden.
-		if (BaseGame.runtimeLevel.config.type != LevelType.Single) index = -1;
+		if (BaseGame.runtimeLevel.config.type != GameLevelType.Normal) index = -1;
 		for (int i = 0; i < infos.Length; ++i)
 		{
 			UIPanel panel = infos[i].root;
@@ -99,7 +96,7 @@ public class NRuntimeMissionInformation : Singleton<NRuntimeMissionInformation>
 
 	public void UpdateCondition()
 	{
-		if (BaseGame.runtimeLevel.config.type != LevelType.Single) return;
+		if (BaseGame.runtimeLevel.config.type != GameLevelType.Normal) return;
 
 		if (m_baseGame == null) m_baseGame = BaseGame.runtimeGame;
 
@@ -144,7 +141,7 @@ public class NRuntimeMissionInformation : Singleton<NRuntimeMissionInformation>
 
 	private void Update()
 	{
-		if (BaseGame.runtimeLevel.config.type != LevelType.Single) return;
+		if (BaseGame.runtimeLevel.config.type != GameLevelType.Normal) return;
 
 		int index = (int)m_mode;
 		ConditionInfo info = this.infos[index];
@@ -177,7 +174,7 @@ public class NRuntimeMissionInformation : Singleton<NRuntimeMissionInformation>
 
 	private void OnBarClick(GameObject go)
 	{
-		if (BaseGame.runtimeLevel.config.type != LevelType.Single) return;
+		if (BaseGame.runtimeLevel.config.type != GameLevelType.Normal) return;
 		m_isShow = !m_isShow;
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Com.Data.Database;
 using Com.Game;
-using Com.Utility;
 
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
@@ -91,7 +90,7 @@ public class NRuntimeSetting : NMenuUI
 		m_state = MenuState.Update;
 
 		this.globalAlpha = 0;
-		this.transform.LocalPositionXY(0, -200);
+		TransformHelper.LocalPositionXY(this.transform, 0, -200);
 		// Earlier tweens on the same target are killed first so a quick reopen does not fight a
 		// running exit tween.
 		HOTween.Kill(this);

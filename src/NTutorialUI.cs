@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using Com.Game;
-using Com.Game.Module;
 
 /// <summary>
 /// Full-screen tutorial overlay; one panel per tutorial type is shown over a shared background.

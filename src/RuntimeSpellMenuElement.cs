@@ -1,4 +1,3 @@
-using Com.Game.Input;
 using Holoville.HOTween;
 using UnityEngine;
 

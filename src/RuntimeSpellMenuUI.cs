@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Com.Game;
-using Com.Game.UI;
-using Com.Game.Module;
-using Code.Project.ObjectGlobal;
 using UnityEngine;
 
 using CallFunction = Code.Tool.CallFunctionAttribute;
