@@ -278,12 +278,11 @@ public class NRuntimeSpellBook : NMenuUI
 
     private void UpdateSpellInfomation(BaseSpell spell)
     {
-        // There is no return after clearing, so a null spell then falls into the compare below. If
-        // the panel already showed a spell, it is set to null and UpdateSpellInformationInternel
-        // reads spell.spriteName.
         if (spell == null)
         {
             ClearSpellInformationInternel();
+            m_informationData.spell = null;
+            return;
         }
 
         // The panel is rebuilt only when the selection changes, so selecting the same spell again
