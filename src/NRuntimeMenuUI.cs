@@ -368,7 +368,11 @@ public class NRuntimeMenuUI : NMenuUI
                 }
                 if (SpellTools.IsSpellCanSpawn(spell) && !slot.isCooldown)
                 {
-                    spell.Spawn();
+                    // A cast that takes the spell's cost starts the slot's cooldown.
+                    if (spell.Spawn(slot) != null)
+                    {
+                        slot.Cooldown(spell.cooldown);
+                    }
                 }
             }
         }
