@@ -1,7 +1,6 @@
 using Code.Actor;
 
 using Com.Game.Helper;
-using Com.Game.Native;
 using Com.Game.State;
 
 using UnityEngine;
