@@ -91,6 +91,6 @@ public class SunShineController : MonoBehaviour
 	public void Stop ()
 	{
 		mMode = -1;
-		PoolKit.ResPool("MenuElement/Game/Sunshine").Return(this.gameObject);
+		PoolKit.ResPool("MenuElement/Game/Common/Sunshine").Return(this.gameObject);
 	}
 }
