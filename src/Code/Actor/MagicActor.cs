@@ -104,6 +104,15 @@ namespace Code.Actor
             get { return cacheTransform.position; }
         }
 
+        /// <summary>
+        /// On the left half of the world (x of 0 counts as left); the floors on each side aim at
+        /// the magic on theirs.
+        /// </summary>
+        public bool isHitOnLeft
+        {
+            get { return position.x <= 0f; }
+        }
+
         public float life
         {
             get { return mLife; }
@@ -303,6 +312,28 @@ namespace Code.Actor
             PoolKit.ResPool(POOL_FOLDER + spell.name).Return(cacheGameObject);
         }
 
+        /// <summary>
+        /// Pulled into the black hole: the magic shrinks on its way to the hole and stops there.
+        /// </summary>
+        public void MoveToBlackHole()
+        {
+            if (!mIsPlaying)
+                return;
+            BlackHoleParam param = BlackHoleHelper.GetBlackHoleParam(cacheTransform);
+            param.time += Timer.deltaTime;
+            float progress = param.time / param.length;
+            if (progress >= 1f)
+            {
+                BlackHoleHelper.RemoveBlackHoleParam(cacheTransform);
+                cacheTransform.localScale = Vector3.one;
+                Stop();
+                return;
+            }
+            float scale = Com.Motion.LeapLibrary.Ease.InQuint(1f, 0.001f, progress);
+            cacheTransform.localScale = new Vector3(scale, scale, 1f);
+            GameTools.Move(cacheTransform, (Vector2)(param.start + param.vector * param.distance * progress));
+        }
+
         public bool HitTest(Vector3 pos, Vector3 extends)
         {
             return GameTools.Test((Vector2)position, (Vector2)hitExtends, (Vector2)pos, (Vector2)extends);
@@ -322,33 +353,6 @@ namespace Code.Actor
                 Stop();
             }
             return false;
-        }
-
-        /// <summary>
-        /// Whether the magic is on the left half of the field (the left guns aim at it).
-        /// </summary>
-        public bool isHitOnLeft
-        {
-            get { return position.x <= 0f; }
-        }
-
-        /// <summary>
-        /// Called each frame while the black hole pulls the magic: it shrinks on its way into the
-        /// hole and stops when it gets there.
-        /// </summary>
-        public void MoveToBlackHole()
-        {
-            BlackHoleParam param = BlackHoleHelper.GetBlackHoleParam(cacheTransform);
-            param.time += Timer.deltaTime;
-            float progress = param.time / param.length;
-            if (progress >= 1f)
-            {
-                Stop();
-                return;
-            }
-            float scale = Com.Motion.LeapLibrary.Ease.InQuint(1f, 0.001f, progress);
-            cacheTransform.localScale = new Vector3(scale, scale, 1f);
-            GameTools.Move(cacheTransform, (Vector2)(param.start + param.vector * param.distance * progress));
         }
 
         protected virtual void OnDrawGizmos()
