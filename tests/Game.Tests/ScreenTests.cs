@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Com.Data.Database;
+using Com.Game;
+using Com.Game.Spell;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The screens inside a level: the spell slots, runtime messages, the tutorial, the dialogue and
+    /// the award after a win, on the shipped data file and scripts.
+    /// </summary>
+    public class ScreenTests : EngineTest
+    {
+        public ScreenTests()
+        {
+            DataLibrary.IN.Load();
+            DataLibrary.IN.UpdateLocallization(0);
+            NRuntimeMessage.messageQueue.Clear();
+        }
+
+        /// <summary>A component on an inactive object, to be filled before it wakes.</summary>
+        static T Make<T>(string name, Transform parent = null) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.parent = parent;
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>The game manager with the shipped configs and its player.</summary>
+        static Player StartPlayer()
+        {
+            return Singleton<GameManager>.IN.player;
+        }
+
+        /// <summary>
+        /// The running game, awake but not started: what the screens read of the level.
+        /// </summary>
+        static BaseGame StartGame(int level)
+        {
+            BaseGame.EnterLevel(level, true, WeatherType.Sunny);
+            BaseGame game = Make<BaseGame>("game");
+            game.enabled = false;
+            game.gameObject.SetActive(true);
+            return game;
+        }
+
+        /// <summary>The in-level menu with the slots of the given spells.</summary>
+        static NRuntimeMenuUI MakeMenu(params BaseSpell[] spells)
+        {
+            NRuntimeMenuUI menu = Make<NRuntimeMenuUI>("menu");
+            menu.messageQueueRoot = new GameObject("messages").transform;
+            menu.spellSlots = new List<NRunimeMenuSpellSlot>();
+            foreach (BaseSpell spell in spells)
+            {
+                NRunimeMenuSpellSlot slot = Make<NRunimeMenuSpellSlot>("slot", menu.transform);
+                slot.gameObject.AddComponent<UIButtonMessage>();
+                slot.spellSprite = Make<UISprite>("spell", slot.transform);
+                slot.spell = spell;
+                menu.spellSlots.Add(slot);
+            }
+            return menu;
+        }
+
+        [Fact]
+        public void SpellCastFromASlotSpendsManaAndStartsTheCooldownAndIsRefusedWithoutMana()
+        {
+            Player player = StartPlayer();
+            StartGame(1);
+            GameProgress.StartGame();
+            BaseSpell spell = player.spellPackage.CreateSpell("抛锚");
+            // The pool the spell's magic comes from holds one magic, made by the test.
+            Code.Actor.MagicActor magic = Make<Code.Actor.MagicActor>("magic");
+            PoolKit.ResPool(Code.Actor.MagicActor.POOL_FOLDER + spell.name).Return(magic.gameObject);
+            NRuntimeMenuUI menu = MakeMenu(spell);
+            NRunimeMenuSpellSlot slot = menu.spellSlots[0];
+
+            player.SetManaValue(spell.cost + 10f);
+            menu.SendMessage("OnSpellSlotClick", slot.gameObject);
+            Assert.Equal(10f, player.GetManaValue(), 3);
+            Assert.True(slot.isCooldown);
+            Assert.Equal(spell.cooldown, slot.cooldownDuration);
+
+            slot.Refresh();
+            menu.SendMessage("OnSpellSlotClick", slot.gameObject);
+            Assert.Equal(10f, player.GetManaValue(), 3);
+            Assert.False(slot.isCooldown);
+        }
+
+        [Fact]
+        public void DialogueParsesTheLevelsShippedScriptIntoItsLines()
+        {
+            StartPlayer();
+            GameLevelConfig level = Singleton<GameManager>.IN.gameLevelConfig.Find(c => c.level == 1);
+            DialogueUI dialogue = Make<DialogueUI>("dialogue");
+
+            dialogue.PlayDialogue(level, true, null);
+
+            var lines = (List<DialogueUI.DialogueContext>)typeof(DialogueUI)
+                .GetField("mDialogueQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialogue);
+            // <第一章:天空之城:楼层正从地面升起。> then <人物:守护者:...>
+            var title = Assert.IsType<DialogueUI.ParagraphDialogueContext>(lines[0]);
+            Assert.Equal("天空之城", title.title);
+            Assert.Equal("楼层正从地面升起。", title.context);
+            var npc = Assert.IsType<DialogueUI.NPCDialogueContext>(lines[1]);
+            Assert.Equal("守护者", npc.spriteName);
+            Assert.Equal(DataLibrary.IN.FindParam("本地化.剧情菜单.守护者").stringValue, npc.npcName);
+            Assert.Equal("用魔法摧毁它们，保护天空之城！", npc.context);
+        }
+
+        [Fact]
+        public void WinAwardCreditsTheLevelRecordAndItsStarsOnce()
+        {
+            Player player = StartPlayer();
+            BaseGame game = StartGame(1);
+            NGameAwardUI award = Make<NGameAwardUI>("award");
+            award.normalAward = new NGameAwardUI.NormalAward();
+            award.normalAward.root = new GameObject("normal");
+            award.normalAward.titleLabel = Make<UILabel>("title");
+            award.normalAward.awardSymbol = new[] { Make<UISprite>("s0"), Make<UISprite>("s1"), Make<UISprite>("s2") };
+            award.specialAward = new NGameAwardUI.SpecialAward { root = new GameObject("special") };
+            award.endlessAward = new NGameAwardUI.EndlessAward { root = new GameObject("endless") };
+            int money = player.money;
+
+            // A win inside the level's best duration earns the first two stars.
+            award.ShowNormalAward();
+
+            Assert.Equal(money + 2, player.money);
+            Assert.Equal(new float[] { 1, 1, 0 }, player.GetLevelRecord(1));
+            Assert.True(award.normalAward.awardSymbol[1].enabled);
+            Assert.False(award.normalAward.awardSymbol[2].enabled);
+        }
+
+        [Fact]
+        public void RuntimeMessageQueuesAndExpiresAfterItsDuration()
+        {
+            MakeMenu();
+            NRuntimeMessage bar = Make<NRuntimeMessage>("MessageBar");
+            bar.cacheGameObject = bar.gameObject;
+            bar.cacheTransform = bar.transform;
+            bar.background = Make<UISprite>("background", bar.transform);
+            bar.messageLabel = Make<UILabel>("label", bar.transform);
+            PoolKit.ResPool("MenuElement/RuntimeMessage/MessageBar").Return(bar.gameObject);
+
+            NRuntimeMessage.SendMessage(this, NRuntimeMessage.MessageType.NoMana, 1f);
+            Assert.Equal(new[] { bar }, NRuntimeMessage.messageQueue);
+            Assert.Equal(NRuntimeMessage.GetMessageString(NRuntimeMessage.MessageType.NoMana), bar.messageLabel.text);
+
+            EngineHost.Run(20);
+            Assert.Contains(bar, NRuntimeMessage.messageQueue);
+            // Past its second it slides out and leaves the queue.
+            EngineHost.Run(200);
+            Assert.Empty(NRuntimeMessage.messageQueue);
+            Assert.False(bar.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TutorialMovesOnToTheTargetSpellOnceTheFirstSpellLands()
+        {
+            Player player = StartPlayer();
+            BaseGame game = StartGame(1);
+            game.dialogueUI = Make<DialogueUI>("dialogue");
+            NRuntimeMenuUI menu = MakeMenu(player.spellPackage.CreateSpell("抛锚"), player.spellPackage.CreateSpell("愤怒的小鸟"));
+            GameObjectReference refs = Singleton<GameObjectReference>.IN;
+            refs.cameraController = Make<UICameraController>("camera");
+            refs.cameraController.cacheTransform = refs.cameraController.transform;
+            refs.SpellPointerTutorialPanel = Make<UIPanel>("pointer");
+            NRuntimeMenuTutorial tutorial = new NRuntimeMenuTutorial();
+            game.runtimeMenuTutorial = tutorial;
+
+            tutorial.Play();
+            // The camera scroll ends, the first step opens: only the direct spell may be cast.
+            for (int i = 0; i < 90; i++)
+            {
+                EngineHost.Step();
+                tutorial.Update();
+            }
+            Assert.True(menu.spellSlots[0].mouseEnable);
+            Assert.False(menu.spellSlots[1].mouseEnable);
+
+            // The direct spell lands; a second later the target spell's step opens.
+            tutorial.OnMagicAttack(null);
+            for (int i = 0; i < 40; i++)
+            {
+                EngineHost.Step();
+                tutorial.Update();
+            }
+            Assert.False(menu.spellSlots[0].mouseEnable);
+            Assert.True(menu.spellSlots[1].mouseEnable);
+        }
+    }
+}
