@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Com.Game;
-using Com.Game.DataStructure;
 using Com.Game.State;
-using Com.Data.Database.DataStruct;
 
 using LeapMotion2 = Com.Motion.LeapLibrary;
 using System;
 using Com.Motion;
-using Com.Game.Action;
 using Com.Game.Effect;
 
 namespace Code.Actor
@@ -341,9 +338,12 @@ namespace Code.Actor
         {
             if (baseTower == this)
             {
-                // When the base leaves, the floor above takes over, but its bottom link still
-                // points at this floor.
+                // When the base leaves, the floor above takes over and no longer links down.
                 baseTower = top;
+                if (top)
+                {
+                    top.bottom = null;
+                }
             }
             else
             {
