@@ -101,7 +101,7 @@ public class BalloonShieldHelper : SimpleSpriteHelper
         if (mMainAlpha < 0)
         {
             mStateQueue.ExitAll();
-            PoolKit.ResPool("Othre/气球护盾").Return(this.gameObject);
+            PoolKit.ResPool("Other/气球护盾").Return(this.gameObject);
         }
         main.alpha = mMainAlpha * mHelperAlpha;
         effect.alpha = mEffectAlpha * mHelperAlpha;
