@@ -45,14 +45,19 @@ namespace Game.Tests
             BaseGame game = Make<BaseGame>("game");
             game.enabled = false;
             game.gameObject.SetActive(true);
+            game.environment.SetDefaultWeather(true, WeatherType.Sunny);
+            Singleton<GameObjectReference>.IN.blackHoleHelper = Make<BlackHoleHelper>("blackHole");
             return game;
         }
 
-        /// <summary>The in-level menu with the slots of the given spells.</summary>
+        /// <summary>The in-level menu with the slots of the given spells, as the level scene holds it.</summary>
         static NRuntimeMenuUI MakeMenu(params BaseSpell[] spells)
         {
             NRuntimeMenuUI menu = Make<NRuntimeMenuUI>("menu");
             menu.messageQueueRoot = new GameObject("messages").transform;
+            menu.pauseButton = Make<UIButtonMessage>("pause", menu.transform);
+            menu.menuButton = Make<NGButton>("menuButton", menu.transform);
+            menu.menuButton.gameObject.AddComponent<BoxCollider>();
             menu.spellSlots = new List<NRunimeMenuSpellSlot>();
             foreach (BaseSpell spell in spells)
             {
@@ -77,15 +82,16 @@ namespace Game.Tests
             PoolKit.ResPool(Code.Actor.MagicActor.POOL_FOLDER + spell.name).Return(magic.gameObject);
             NRuntimeMenuUI menu = MakeMenu(spell);
             NRunimeMenuSpellSlot slot = menu.spellSlots[0];
+            MethodInfo click = typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance);
 
             player.SetManaValue(spell.cost + 10f);
-            menu.SendMessage("OnSpellSlotClick", slot.gameObject);
+            click.Invoke(menu, new object[] { slot.gameObject });
             Assert.Equal(10f, player.GetManaValue(), 3);
             Assert.True(slot.isCooldown);
             Assert.Equal(spell.cooldown, slot.cooldownDuration);
 
-            slot.Refresh();
-            menu.SendMessage("OnSpellSlotClick", slot.gameObject);
+            slot.Cooldown(0f);
+            click.Invoke(menu, new object[] { slot.gameObject });
             Assert.Equal(10f, player.GetManaValue(), 3);
             Assert.False(slot.isCooldown);
         }
@@ -123,6 +129,8 @@ namespace Game.Tests
             award.normalAward.awardSymbol = new[] { Make<UISprite>("s0"), Make<UISprite>("s1"), Make<UISprite>("s2") };
             award.specialAward = new NGameAwardUI.SpecialAward { root = new GameObject("special") };
             award.endlessAward = new NGameAwardUI.EndlessAward { root = new GameObject("endless") };
+            award.root = Make<UIPanel>("root", award.transform);
+            award.backgroundTexture = Make<UITexture>("background", award.transform);
             int money = player.money;
 
             // A win inside the level's best duration earns the first two stars.
@@ -168,6 +176,8 @@ namespace Game.Tests
             refs.cameraController = Make<UICameraController>("camera");
             refs.cameraController.cacheTransform = refs.cameraController.transform;
             refs.SpellPointerTutorialPanel = Make<UIPanel>("pointer");
+            refs.DragTargetSpellTutorialPanel = Make<UIPanel>("dragHint");
+            Code.Actor.Tower.baseTower = Make<Code.Actor.Tower>("floor");
             NRuntimeMenuTutorial tutorial = new NRuntimeMenuTutorial();
             game.runtimeMenuTutorial = tutorial;
 
