@@ -1,1 +1,7 @@
-public enum SymbolType { Error }
+/// <summary>
+/// The one-shot symbols SymbolHelper shows at a world position, each from its own pool.
+/// </summary>
+public enum SymbolType
+{
+    Error,
+}
