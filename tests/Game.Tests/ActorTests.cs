@@ -35,9 +35,13 @@ namespace Game.Tests
                 Set(t, "SP_DragSprite", Make<UISprite>("Drag"));
                 t.cacheCrystal = new System.Collections.Generic.List<SkyTownCrystal>();
                 t.localEndBound = new Bounds(Vector3.zero, new Vector3(2f, 0.2f, 0f));
+                t.transform.position = new Vector3(0f, 1.8f, 0f);
             });
-            game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
             game.runtimeMenuTutorial = new NRuntimeMenuTutorial();
+            Make<NActorInfoUI>("ActorInfo", u => { u.actorRoot = new GameObject("Actor"); u.magicRoot = new GameObject("Magic"); });
+            // The scene's weather: a sunny day.
+            game.environment = new Com.Game.Environment();
+            game.environment.AddWeatherChange(game, WeatherType.Sunny, float.MaxValue);
             Fill<LifeMenuUI>("MenuElement/Game/Common/ActorLifeBar", 8, u => u.SP_Sprite = Make<UISprite>("Life", u.transform));
             Fill<TowerDustController>("MenuElement/Game/Common/TowerDust", 8, d => { d.sprite = Make<UISprite>("Dust", d.transform); d.cacheGameObject = d.gameObject; });
             Fill<TowerBombHelper>(GameTools.TOWER_BOMB, 4, b => { b.bomb = Make<UISprite>("Bomb", b.transform); b.people = Make<UISprite>("People", b.transform); });
@@ -238,6 +242,49 @@ namespace Game.Tests
             Assert.Equal(summoned - 1, game.balloonCollection.count);
             Assert.Equal(2, game.gameStatistics.balloonKillNum);
             Assert.Equal(3 - summoned, PoolKit.ResPool("Balloon/幽灵球").poolNum);
+        }
+
+        [Fact]
+        public void BallLightningCastBySpellHitsWhatItsAreaCovers()
+        {
+            Camera camera = Make<Camera>("UICamera");
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            GameObjectReference.IN.mainUICamera = camera;
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            game.skyTown.volume = game.skyTown.gameObject.AddComponent<ActorVolume>();
+            Fill<MagicActor_L_QiuXingLei>("Magic/球形雷", 1, m =>
+            {
+                m.SP_Ball = Make<UISprite>("Ball", m.transform);
+                string[] frames = new string[60];
+                for (int i = 0; i < frames.Length; i++) frames[i] = "球形雷_" + i;
+                m.SP_Ball.SetAnimationDirect(frames);
+                m.SP_Ball.length = 2f;
+            });
+            Balloon touched = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            Balloon near = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            Balloon far = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            touched.MoveTo(0.2f, 0f);
+            near.MoveTo(0.7f, 0.5f);
+            far.MoveTo(0.2f, -1.5f);
+            Player player = GameManager.IN.player;
+            player.SetManaValue(50f);
+
+            // The player lets go over the first balloon: the ball goes there.
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(0.2f, 0f, 0f)), false);
+            Com.Game.Spell.BaseSpell spell = new Com.Game.Spell.BaseSpell("球形雷");
+            MagicActor magic = spell.Spawn();
+            Assert.IsType<MagicActor_L_QiuXingLei>(magic);
+            Assert.Equal(30f, player.GetManaValue());
+            EngineHost.Run(90);
+
+            Assert.Empty(EngineHost.exceptions);
+            // The spell's damage (2, less in the sun) within the shipped range of 1 around the ball.
+            Assert.Equal(3f - spell.damage, touched.life, 4);
+            Assert.Equal(3f - spell.damage, near.life, 4);
+            Assert.Equal(3f, far.life);
+            Assert.Equal(0, game.magicCollection.count);
+            Assert.Equal(1, PoolKit.ResPool("Magic/球形雷").poolNum);
+            Assert.Equal(20f, game.gameStatistics.totalCost);
         }
     }
 }
