@@ -15,6 +15,7 @@ namespace Game.Tests
     public class ActorTests : EngineTest
     {
         readonly NormalGame game;
+        readonly Camera camera;
 
         public ActorTests()
         {
@@ -37,6 +38,13 @@ namespace Game.Tests
                 t.localEndBound = new Bounds(Vector3.zero, new Vector3(2f, 0.2f, 0f));
                 t.transform.position = new Vector3(0f, 1.8f, 0f);
             });
+            // The sky town's body: a box 0.6 wide around it.
+            ActorVolume volume = game.skyTown.gameObject.AddComponent<ActorVolume>();
+            volume.volumes.Add(new ActorVolume.Rectangle() { size = new Vector3(0.6f, 0.3f, 0f) });
+            game.skyTown.volume = volume;
+            camera = Make<Camera>("UICamera");
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            GameObjectReference.IN.mainUICamera = camera;
             game.runtimeMenuTutorial = new NRuntimeMenuTutorial();
             Make<NActorInfoUI>("ActorInfo", u => { u.actorRoot = new GameObject("Actor"); u.magicRoot = new GameObject("Magic"); });
             // The scene's weather: a sunny day.
@@ -247,11 +255,7 @@ namespace Game.Tests
         [Fact]
         public void BallLightningCastBySpellHitsWhatItsAreaCovers()
         {
-            Camera camera = Make<Camera>("UICamera");
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            GameObjectReference.IN.mainUICamera = camera;
             game.magicSingleSprite = Make<UISprite>("Selector");
-            game.skyTown.volume = game.skyTown.gameObject.AddComponent<ActorVolume>();
             Fill<MagicActor_L_QiuXingLei>("Magic/球形雷", 1, m =>
             {
                 m.SP_Ball = Make<UISprite>("Ball", m.transform);
@@ -285,6 +289,36 @@ namespace Game.Tests
             Assert.Equal(0, game.magicCollection.count);
             Assert.Equal(1, PoolKit.ResPool("Magic/球形雷").poolNum);
             Assert.Equal(20f, game.gameStatistics.totalCost);
+        }
+
+        [Fact]
+        public void SunShineDraggedOntoTheSkyTownGivesPower()
+        {
+            game.sun = Make<SunActor>("Sun", s => s.sprite = Make<UISprite>("SunSprite", s.transform));
+            Fill<SunShineController>(GameTools.SUN_SHINE, 1, c => c.sprite = c.gameObject.AddComponent<UISprite>());
+            Player player = GameManager.IN.player;
+            player.SetManaValue(0f);
+
+            // The finger presses the sun and drags its light onto the sky town.
+            Vector3 town = camera.WorldToScreenPoint(game.skyTown.transform.position);
+            EngineHost.SetTouches(new Touch() { position = camera.WorldToScreenPoint(new Vector3(0.5f, 0.5f, 0f)), phase = TouchPhase.Stationary });
+            game.sun.OnDrag();
+            Assert.True(game.isSunShineDraging);
+            EngineHost.Run(3);
+            EngineHost.SetTouches(new Touch() { position = town, phase = TouchPhase.Moved });
+            EngineHost.Run(3);
+            Assert.Equal(0f, player.GetManaValue());
+            EngineHost.SetMouse(town, false);
+            EngineHost.SetTouches();
+            EngineHost.Step();
+            Assert.Equal(GameManager.IN.gameConfig.PowerOfSunDrag, player.GetManaValue());
+            Assert.False(game.isSunShineDraging);
+
+            // Once a second the sun also gives what the mana consumers add up to.
+            EngineHost.Run(30);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.Equal(GameManager.IN.gameConfig.PowerOfSunDrag + player.manaConsumer.totalValue, player.GetManaValue());
+            Assert.Equal(1, PoolKit.ResPool(GameTools.SUN_SHINE).poolNum);
         }
     }
 }
