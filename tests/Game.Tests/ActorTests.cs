@@ -150,6 +150,61 @@ namespace Game.Tests
             return t;
         }
 
+        static UISprite Animated(string name, Transform parent, int frames, float length)
+        {
+            UISprite sprite = Make<UISprite>(name, parent);
+            string[] names = new string[frames];
+            for (int i = 0; i < frames; i++) names[i] = name + "_" + i;
+            sprite.SetAnimationDirect(names);
+            sprite.length = length;
+            return sprite;
+        }
+
+        /// <summary>
+        /// The fortress prefab's parts: its two stages with their guns, and the transform between.
+        /// </summary>
+        static void SetUpFortress(Code.Actor.Boss.Tower_FortressTower t)
+        {
+            Transform root = t.transform;
+            t.sprites = new[] { Make<UISprite>("Body", root) };
+            Code.Actor.Boss.Tower_FortressTower_Level1 level1 = Make<Code.Actor.Boss.Tower_FortressTower_Level1>("Level1", root);
+            level1.tower = t;
+            level1.cacheGameObject = level1.gameObject;
+            level1.pivot = new Vector3[6];
+            level1.fogSprite = new[] { Make<UISprite>("Fog0", level1.transform), Make<UISprite>("Fog1", level1.transform) };
+            level1.Level1Guns = new[] { Make<Code.Actor.Boss.Tower_Fortress_Level1_Gun>("Gun0", level1.transform), Make<Code.Actor.Boss.Tower_Fortress_Level1_Gun>("Gun1", level1.transform) };
+            foreach (Code.Actor.Boss.Tower_Fortress_Level1_Gun gun in level1.Level1Guns)
+            {
+                gun.level1 = level1;
+                gun.cacheSprite = gun.gameObject.AddComponent<UISprite>();
+            }
+            t.level1Controller = level1;
+
+            Tower_Fortress_Transform change = Make<Tower_Fortress_Transform>("Transform", root);
+            change.tower = t;
+            change.sprite = new[] { Animated("Change", change.transform, 10, 1f) };
+            t.levelTransformController = change;
+
+            Code.Actor.Boss.Tower_FortressTower_Level2 level2 = Make<Code.Actor.Boss.Tower_FortressTower_Level2>("Level2", root);
+            level2.tower = t;
+            level2.cacheGameObject = level2.gameObject;
+            level2.pivot = new Vector3[6];
+            level2.ladder = Animated("Ladder", level2.transform, 6, 1f);
+            level2.gunSprites = new[] { Make<UISprite>("GunSprite0", level2.transform), Make<UISprite>("GunSprite1", level2.transform) };
+            level2.fogSprites = new[] { Make<UISprite>("Fog0", level2.transform), Make<UISprite>("Fog1", level2.transform) };
+            level2.guns = new[] { Make<Code.Actor.Boss.Tower_Fortress_Level2_Gun>("Gun0", level2.transform), Make<Code.Actor.Boss.Tower_Fortress_Level2_Gun>("Gun1", level2.transform) };
+            level2.lightBoltGuns = new[] { Make<Code.Actor.Boss.Tower_Fortress_Level2_LightBoltGun>("Bolt0", level2.transform), Make<Code.Actor.Boss.Tower_Fortress_Level2_LightBoltGun>("Bolt1", level2.transform) };
+            for (int i = 0; i < 2; i++)
+            {
+                level2.guns[i].root = level2;
+                level2.guns[i].isLeft = i == 0;
+                level2.lightBoltGuns[i].root = level2;
+                level2.lightBoltGuns[i].isLeft = i == 0;
+                level2.lightBoltGuns[i].gameObject.AddComponent<UISprite>();
+            }
+            t.level2Controller = level2;
+        }
+
         [Fact]
         public void NormalFloorDiesUnderHitsAndBlowsUp()
         {
@@ -319,6 +374,48 @@ namespace Game.Tests
             Assert.Empty(EngineHost.exceptions);
             Assert.Equal(GameManager.IN.gameConfig.PowerOfSunDrag + player.manaConsumer.totalValue, player.GetManaValue());
             Assert.Equal(1, PoolKit.ResPool(GameTools.SUN_SHINE).poolNum);
+        }
+
+        [Fact]
+        public void BalloonReachingTheSkyTownLosesTheLevel()
+        {
+            Balloon balloon = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            EngineHost.Run(2);
+            Assert.False(game.gameFinishUI.isFinished);
+
+            balloon.MoveTo(0f, game.skyTown.transform.position.y - 0.1f);
+            EngineHost.Run(2);
+            Assert.True(game.gameFinishUI.isFinished);
+            Assert.False(game.gameFinishUI.isWin);
+            // The lose screen itself is a scene object that is not built here.
+            Assert.All(EngineHost.exceptions, e => Assert.Contains("NGameLoseEndingUI", e.ToString()));
+        }
+
+        [Fact]
+        public void FortressChangesStageBelowHalfLife()
+        {
+            game.sun = Make<SunActor>("Sun", s => s.sprite = Make<UISprite>("SunSprite", s.transform));
+            Code.Actor.Boss.Tower_FortressTower boss = SpawnTower<Code.Actor.Boss.Tower_FortressTower>("要塞楼层", SetUpFortress);
+            EngineHost.Run(2);
+            Assert.True(boss.level1Controller.isPlaying);
+            Assert.False(boss.level2Controller.isPlaying);
+
+            // The shipped data turns it at a life under 50 of 100.
+            boss.HitTheActor(this, 40f, boss.position, Vector3.down);
+            EngineHost.Step();
+            Assert.True(boss.level1Controller.isPlaying);
+            boss.HitTheActor(this, 20f, boss.position, Vector3.down);
+            EngineHost.Step();
+            Assert.False(boss.level1Controller.isPlaying);
+            Assert.True(boss.levelTransformController.isPlaying);
+
+            // The transform plays its one-second animation, then the second stage takes over.
+            EngineHost.Run(40);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.False(boss.levelTransformController.isPlaying);
+            Assert.True(boss.level2Controller.isPlaying);
+            Assert.True(boss.isLiving);
+            Assert.Equal(0, game.gameStatistics.towerKillNum);
         }
     }
 }
