@@ -417,5 +417,28 @@ namespace Game.Tests
             Assert.True(boss.isLiving);
             Assert.Equal(0, game.gameStatistics.towerKillNum);
         }
+
+        [Fact]
+        public void AirshipSplitsIntoRocketBalloonsWhenItDies()
+        {
+            FillBalloons<Ballon_HuoJian>("火箭球", 4);
+            Balloon_Airship airship = SpawnBalloon<Balloon_Airship>("飞艇");
+            airship.MoveTo(0.3f, 0f);
+            airship.HitTheActor(this, airship.life, airship.position, Vector3.up);
+            EngineHost.Run(30);
+
+            Assert.Empty(EngineHost.exceptions);
+            Assert.Equal(1, game.gameStatistics.balloonKillNum);
+            // The shipped airship lets out 3 rocket balloons where it was.
+            Assert.Equal(1, PoolKit.ResPool("Balloon/火箭球").poolNum);
+            Assert.Equal(3, game.balloonCollection.count);
+            game.balloonCollection.DoAll(b =>
+            {
+                Assert.IsType<Ballon_HuoJian>(b);
+                Assert.InRange(b.position.x, 0.25f, 0.35f);
+                Assert.InRange(b.position.y, -0.05f, 0.05f);
+                return false;
+            });
+        }
     }
 }
