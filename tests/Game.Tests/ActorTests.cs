@@ -15,6 +15,7 @@ namespace Game.Tests
     public class ActorTests : EngineTest
     {
         readonly NormalGame game;
+        readonly Camera camera;
 
         public ActorTests()
         {
@@ -35,9 +36,20 @@ namespace Game.Tests
                 Set(t, "SP_DragSprite", Make<UISprite>("Drag"));
                 t.cacheCrystal = new System.Collections.Generic.List<SkyTownCrystal>();
                 t.localEndBound = new Bounds(Vector3.zero, new Vector3(2f, 0.2f, 0f));
+                t.transform.position = new Vector3(0f, 1.8f, 0f);
             });
-            game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
+            // The sky town's body: a box 0.6 wide around it.
+            ActorVolume volume = game.skyTown.gameObject.AddComponent<ActorVolume>();
+            volume.volumes.Add(new ActorVolume.Rectangle() { size = new Vector3(0.6f, 0.3f, 0f) });
+            game.skyTown.volume = volume;
+            camera = Make<Camera>("UICamera");
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            GameObjectReference.IN.mainUICamera = camera;
             game.runtimeMenuTutorial = new NRuntimeMenuTutorial();
+            Make<NActorInfoUI>("ActorInfo", u => { u.actorRoot = new GameObject("Actor"); u.magicRoot = new GameObject("Magic"); });
+            // The scene's weather: a sunny day.
+            game.environment = new Com.Game.Environment();
+            game.environment.AddWeatherChange(game, WeatherType.Sunny, float.MaxValue);
             Fill<LifeMenuUI>("MenuElement/Game/Common/ActorLifeBar", 8, u => u.SP_Sprite = Make<UISprite>("Life", u.transform));
             Fill<TowerDustController>("MenuElement/Game/Common/TowerDust", 8, d => { d.sprite = Make<UISprite>("Dust", d.transform); d.cacheGameObject = d.gameObject; });
             Fill<TowerBombHelper>(GameTools.TOWER_BOMB, 4, b => { b.bomb = Make<UISprite>("Bomb", b.transform); b.people = Make<UISprite>("People", b.transform); });
@@ -136,6 +148,61 @@ namespace Game.Tests
         {
             t.sprites = new[] { Make<UISprite>("A", t.transform), Make<UISprite>("B", t.transform), Make<UISprite>("C", t.transform) };
             return t;
+        }
+
+        static UISprite Animated(string name, Transform parent, int frames, float length)
+        {
+            UISprite sprite = Make<UISprite>(name, parent);
+            string[] names = new string[frames];
+            for (int i = 0; i < frames; i++) names[i] = name + "_" + i;
+            sprite.SetAnimationDirect(names);
+            sprite.length = length;
+            return sprite;
+        }
+
+        /// <summary>
+        /// The fortress prefab's parts: its two stages with their guns, and the transform between.
+        /// </summary>
+        static void SetUpFortress(Code.Actor.Boss.Tower_FortressTower t)
+        {
+            Transform root = t.transform;
+            t.sprites = new[] { Make<UISprite>("Body", root) };
+            Code.Actor.Boss.Tower_FortressTower_Level1 level1 = Make<Code.Actor.Boss.Tower_FortressTower_Level1>("Level1", root);
+            level1.tower = t;
+            level1.cacheGameObject = level1.gameObject;
+            level1.pivot = new Vector3[6];
+            level1.fogSprite = new[] { Make<UISprite>("Fog0", level1.transform), Make<UISprite>("Fog1", level1.transform) };
+            level1.Level1Guns = new[] { Make<Code.Actor.Boss.Tower_Fortress_Level1_Gun>("Gun0", level1.transform), Make<Code.Actor.Boss.Tower_Fortress_Level1_Gun>("Gun1", level1.transform) };
+            foreach (Code.Actor.Boss.Tower_Fortress_Level1_Gun gun in level1.Level1Guns)
+            {
+                gun.level1 = level1;
+                gun.cacheSprite = gun.gameObject.AddComponent<UISprite>();
+            }
+            t.level1Controller = level1;
+
+            Tower_Fortress_Transform change = Make<Tower_Fortress_Transform>("Transform", root);
+            change.tower = t;
+            change.sprite = new[] { Animated("Change", change.transform, 10, 1f) };
+            t.levelTransformController = change;
+
+            Code.Actor.Boss.Tower_FortressTower_Level2 level2 = Make<Code.Actor.Boss.Tower_FortressTower_Level2>("Level2", root);
+            level2.tower = t;
+            level2.cacheGameObject = level2.gameObject;
+            level2.pivot = new Vector3[6];
+            level2.ladder = Animated("Ladder", level2.transform, 6, 1f);
+            level2.gunSprites = new[] { Make<UISprite>("GunSprite0", level2.transform), Make<UISprite>("GunSprite1", level2.transform) };
+            level2.fogSprites = new[] { Make<UISprite>("Fog0", level2.transform), Make<UISprite>("Fog1", level2.transform) };
+            level2.guns = new[] { Make<Code.Actor.Boss.Tower_Fortress_Level2_Gun>("Gun0", level2.transform), Make<Code.Actor.Boss.Tower_Fortress_Level2_Gun>("Gun1", level2.transform) };
+            level2.lightBoltGuns = new[] { Make<Code.Actor.Boss.Tower_Fortress_Level2_LightBoltGun>("Bolt0", level2.transform), Make<Code.Actor.Boss.Tower_Fortress_Level2_LightBoltGun>("Bolt1", level2.transform) };
+            for (int i = 0; i < 2; i++)
+            {
+                level2.guns[i].root = level2;
+                level2.guns[i].isLeft = i == 0;
+                level2.lightBoltGuns[i].root = level2;
+                level2.lightBoltGuns[i].isLeft = i == 0;
+                level2.lightBoltGuns[i].gameObject.AddComponent<UISprite>();
+            }
+            t.level2Controller = level2;
         }
 
         [Fact]
@@ -238,6 +305,140 @@ namespace Game.Tests
             Assert.Equal(summoned - 1, game.balloonCollection.count);
             Assert.Equal(2, game.gameStatistics.balloonKillNum);
             Assert.Equal(3 - summoned, PoolKit.ResPool("Balloon/幽灵球").poolNum);
+        }
+
+        [Fact]
+        public void BallLightningCastBySpellHitsWhatItsAreaCovers()
+        {
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            Fill<MagicActor_L_QiuXingLei>("Magic/球形雷", 1, m =>
+            {
+                m.SP_Ball = Make<UISprite>("Ball", m.transform);
+                string[] frames = new string[60];
+                for (int i = 0; i < frames.Length; i++) frames[i] = "球形雷_" + i;
+                m.SP_Ball.SetAnimationDirect(frames);
+                m.SP_Ball.length = 2f;
+            });
+            Balloon touched = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            Balloon near = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            Balloon far = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            touched.MoveTo(0.2f, 0f);
+            near.MoveTo(0.7f, 0.5f);
+            far.MoveTo(0.2f, -1.5f);
+            Player player = GameManager.IN.player;
+            player.SetManaValue(50f);
+
+            // The player lets go over the first balloon: the ball goes there.
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(0.2f, 0f, 0f)), false);
+            Com.Game.Spell.BaseSpell spell = new Com.Game.Spell.BaseSpell("球形雷");
+            MagicActor magic = spell.Spawn();
+            Assert.IsType<MagicActor_L_QiuXingLei>(magic);
+            Assert.Equal(30f, player.GetManaValue());
+            EngineHost.Run(90);
+
+            Assert.Empty(EngineHost.exceptions);
+            // The spell's damage (2, less in the sun) within the shipped range of 1 around the ball.
+            Assert.Equal(3f - spell.damage, touched.life, 4);
+            Assert.Equal(3f - spell.damage, near.life, 4);
+            Assert.Equal(3f, far.life);
+            Assert.Equal(0, game.magicCollection.count);
+            Assert.Equal(1, PoolKit.ResPool("Magic/球形雷").poolNum);
+            Assert.Equal(20f, game.gameStatistics.totalCost);
+        }
+
+        [Fact]
+        public void SunShineDraggedOntoTheSkyTownGivesPower()
+        {
+            game.sun = Make<SunActor>("Sun", s => s.sprite = Make<UISprite>("SunSprite", s.transform));
+            Fill<SunShineController>(GameTools.SUN_SHINE, 1, c => c.sprite = c.gameObject.AddComponent<UISprite>());
+            Player player = GameManager.IN.player;
+            player.SetManaValue(0f);
+
+            // The finger presses the sun and drags its light onto the sky town.
+            Vector3 town = camera.WorldToScreenPoint(game.skyTown.transform.position);
+            EngineHost.SetTouches(new Touch() { position = camera.WorldToScreenPoint(new Vector3(0.5f, 0.5f, 0f)), phase = TouchPhase.Stationary });
+            game.sun.OnDrag();
+            Assert.True(game.isSunShineDraging);
+            EngineHost.Run(3);
+            EngineHost.SetTouches(new Touch() { position = town, phase = TouchPhase.Moved });
+            EngineHost.Run(3);
+            Assert.Equal(0f, player.GetManaValue());
+            EngineHost.SetMouse(town, false);
+            EngineHost.SetTouches();
+            EngineHost.Step();
+            Assert.Equal(GameManager.IN.gameConfig.PowerOfSunDrag, player.GetManaValue());
+            Assert.False(game.isSunShineDraging);
+
+            // Once a second the sun also gives what the mana consumers add up to.
+            EngineHost.Run(30);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.Equal(GameManager.IN.gameConfig.PowerOfSunDrag + player.manaConsumer.totalValue, player.GetManaValue());
+            Assert.Equal(1, PoolKit.ResPool(GameTools.SUN_SHINE).poolNum);
+        }
+
+        [Fact]
+        public void BalloonReachingTheSkyTownLosesTheLevel()
+        {
+            Balloon balloon = SpawnBalloon<Balloon_GuoTie>("锅贴球");
+            EngineHost.Run(2);
+            Assert.False(game.gameFinishUI.isFinished);
+
+            balloon.MoveTo(0f, game.skyTown.transform.position.y - 0.1f);
+            EngineHost.Run(2);
+            Assert.True(game.gameFinishUI.isFinished);
+            Assert.False(game.gameFinishUI.isWin);
+            // The lose screen itself is a scene object that is not built here.
+            Assert.All(EngineHost.exceptions, e => Assert.Contains("NGameLoseEndingUI", e.ToString()));
+        }
+
+        [Fact]
+        public void FortressChangesStageBelowHalfLife()
+        {
+            game.sun = Make<SunActor>("Sun", s => s.sprite = Make<UISprite>("SunSprite", s.transform));
+            Code.Actor.Boss.Tower_FortressTower boss = SpawnTower<Code.Actor.Boss.Tower_FortressTower>("要塞楼层", SetUpFortress);
+            EngineHost.Run(2);
+            Assert.True(boss.level1Controller.isPlaying);
+            Assert.False(boss.level2Controller.isPlaying);
+
+            // The shipped data turns it at a life under 50 of 100.
+            boss.HitTheActor(this, 40f, boss.position, Vector3.down);
+            EngineHost.Step();
+            Assert.True(boss.level1Controller.isPlaying);
+            boss.HitTheActor(this, 20f, boss.position, Vector3.down);
+            EngineHost.Step();
+            Assert.False(boss.level1Controller.isPlaying);
+            Assert.True(boss.levelTransformController.isPlaying);
+
+            // The transform plays its one-second animation, then the second stage takes over.
+            EngineHost.Run(40);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.False(boss.levelTransformController.isPlaying);
+            Assert.True(boss.level2Controller.isPlaying);
+            Assert.True(boss.isLiving);
+            Assert.Equal(0, game.gameStatistics.towerKillNum);
+        }
+
+        [Fact]
+        public void AirshipSplitsIntoRocketBalloonsWhenItDies()
+        {
+            FillBalloons<Ballon_HuoJian>("火箭球", 4);
+            Balloon_Airship airship = SpawnBalloon<Balloon_Airship>("飞艇");
+            airship.MoveTo(0.3f, 0f);
+            airship.HitTheActor(this, airship.life, airship.position, Vector3.up);
+            EngineHost.Run(30);
+
+            Assert.Empty(EngineHost.exceptions);
+            Assert.Equal(1, game.gameStatistics.balloonKillNum);
+            // The shipped airship lets out 3 rocket balloons where it was.
+            Assert.Equal(1, PoolKit.ResPool("Balloon/火箭球").poolNum);
+            Assert.Equal(3, game.balloonCollection.count);
+            game.balloonCollection.DoAll(b =>
+            {
+                Assert.IsType<Ballon_HuoJian>(b);
+                Assert.InRange(b.position.x, 0.25f, 0.35f);
+                Assert.InRange(b.position.y, -0.05f, 0.05f);
+                return false;
+            });
         }
     }
 }
