@@ -440,5 +440,28 @@ namespace Game.Tests
                 return false;
             });
         }
+
+        [Fact]
+        public void CrystalFoundByAFloorsGunLeavesTheMagicListOpenToNewCasts()
+        {
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            // The crystals float where they are put: one on each side.
+            float x = -0.5f;
+            Fill<MagicActor_Wind_FloatingCrystal>("Magic/浮空结晶", 2, m => { m.transform.position = new Vector3(x, 0f, 0f); x = -x; });
+            Com.Game.Spell.BaseSpell spell = new Com.Game.Spell.BaseSpell("浮空结晶");
+            MagicActor left = spell.Spawn();
+            EngineHost.Run(2);
+            Assert.True(left.isPlaying);
+
+            MagicActor found;
+            Assert.True(GameTools.FindFloatingCrystal(true, out found));
+            Assert.Same(left, found);
+            MagicActor right = spell.Spawn();
+            EngineHost.Run(2);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.Equal(2, game.magicCollection.count);
+            Assert.True(GameTools.FindFloatingCrystal(false, out found));
+            Assert.Same(right, found);
+        }
     }
 }

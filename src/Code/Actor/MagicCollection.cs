@@ -35,7 +35,7 @@ namespace Code.Actor
 
 				if(tower != null){
 					if( tower.isPlaying && action(tower))
-						return;
+						break;
 				}
 			}
 

@@ -17,7 +17,7 @@ namespace Code.Actor
                 if (tower != null)
                 {
                     if (tower.isPlaying && action(tower))
-                        return;
+                        break;
                 }
             }
 
