@@ -19,8 +19,9 @@ namespace Game.Tests
 
         public ActorTests()
         {
+            // The scene's data library, then the persistent root with the player and the configs.
             DataLibrary.IN.Load();
-            GameManager manager = GameManager.IN;
+            Assert.NotNull(GameManager.IN.player);
             UIPanelManager panels = new GameObject("Panels").AddComponent<UIPanelManager>();
             foreach (string name in new[] { "Tower", "Balloon", "TowerEffect", "Other", "SunShine", "TowerRocket", "FlyTower" })
             {
@@ -224,7 +225,8 @@ namespace Game.Tests
             Assert.Null(Tower.baseTower);
             Assert.True(floor.isPool);
             Assert.Equal(1, PoolKit.ResPool("Tower/普通楼层").poolNum);
-            Assert.True(PoolKit.ResPool(GameTools.TOWER_BOMB).poolNum == 3);
+            // One of the pooled floor bombs went off.
+            Assert.Equal(3, PoolKit.ResPool(GameTools.TOWER_BOMB).poolNum);
         }
 
         [Fact]
