@@ -209,9 +209,12 @@ namespace Game.Tests
         [Fact]
         public void NormalFloorDiesUnderHitsAndBlowsUp()
         {
+            Tower_Normal upper = SpawnTower<Tower_Normal>("普通楼层");
+            // A new floor comes in under the stack as its base.
             Tower_Normal floor = SpawnTower<Tower_Normal>("普通楼层");
-            Assert.Equal(1, game.towerCollection.count);
+            Assert.Equal(2, game.towerCollection.count);
             Assert.Same(floor, Tower.baseTower);
+            Assert.Same(upper, floor.top);
             float life = floor.life;
 
             Assert.Equal(HitResultState.Damage, floor.HitTheActor(this, 1f, floor.position, Vector3.down).state);
@@ -221,8 +224,10 @@ namespace Game.Tests
 
             EngineHost.Run(30);
             Assert.Empty(EngineHost.exceptions);
-            Assert.Equal(0, game.towerCollection.count);
-            Assert.Null(Tower.baseTower);
+            Assert.Equal(1, game.towerCollection.count);
+            // The floor above is the base now, with nothing under it.
+            Assert.Same(upper, Tower.baseTower);
+            Assert.Null(upper.bottom);
             Assert.True(floor.isPool);
             Assert.Equal(1, PoolKit.ResPool("Tower/普通楼层").poolNum);
             // One of the pooled floor bombs went off.
