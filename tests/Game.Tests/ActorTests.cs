@@ -19,8 +19,9 @@ namespace Game.Tests
 
         public ActorTests()
         {
+            // The scene's data library, then the persistent root with the player and the configs.
             DataLibrary.IN.Load();
-            GameManager manager = GameManager.IN;
+            Assert.NotNull(GameManager.IN.player);
             UIPanelManager panels = new GameObject("Panels").AddComponent<UIPanelManager>();
             foreach (string name in new[] { "Tower", "Balloon", "TowerEffect", "Other", "SunShine", "TowerRocket", "FlyTower" })
             {
@@ -208,9 +209,12 @@ namespace Game.Tests
         [Fact]
         public void NormalFloorDiesUnderHitsAndBlowsUp()
         {
+            Tower_Normal upper = SpawnTower<Tower_Normal>("普通楼层");
+            // A new floor comes in under the stack as its base.
             Tower_Normal floor = SpawnTower<Tower_Normal>("普通楼层");
-            Assert.Equal(1, game.towerCollection.count);
+            Assert.Equal(2, game.towerCollection.count);
             Assert.Same(floor, Tower.baseTower);
+            Assert.Same(upper, floor.top);
             float life = floor.life;
 
             Assert.Equal(HitResultState.Damage, floor.HitTheActor(this, 1f, floor.position, Vector3.down).state);
@@ -220,11 +224,14 @@ namespace Game.Tests
 
             EngineHost.Run(30);
             Assert.Empty(EngineHost.exceptions);
-            Assert.Equal(0, game.towerCollection.count);
-            Assert.Null(Tower.baseTower);
+            Assert.Equal(1, game.towerCollection.count);
+            // The floor above is the base now, with nothing under it.
+            Assert.Same(upper, Tower.baseTower);
+            Assert.Null(upper.bottom);
             Assert.True(floor.isPool);
             Assert.Equal(1, PoolKit.ResPool("Tower/普通楼层").poolNum);
-            Assert.True(PoolKit.ResPool(GameTools.TOWER_BOMB).poolNum == 3);
+            // One of the pooled floor bombs went off.
+            Assert.Equal(3, PoolKit.ResPool(GameTools.TOWER_BOMB).poolNum);
         }
 
         [Fact]
@@ -439,6 +446,29 @@ namespace Game.Tests
                 Assert.InRange(b.position.y, -0.05f, 0.05f);
                 return false;
             });
+        }
+
+        [Fact]
+        public void CrystalFoundByAFloorsGunLeavesTheMagicListOpenToNewCasts()
+        {
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            // The crystals float where they are put: one on each side.
+            float x = -0.5f;
+            Fill<MagicActor_Wind_FloatingCrystal>("Magic/浮空结晶", 2, m => { m.transform.position = new Vector3(x, 0f, 0f); x = -x; });
+            Com.Game.Spell.BaseSpell spell = new Com.Game.Spell.BaseSpell("浮空结晶");
+            MagicActor left = spell.Spawn();
+            EngineHost.Run(2);
+            Assert.True(left.isPlaying);
+
+            MagicActor found;
+            Assert.True(GameTools.FindFloatingCrystal(true, out found));
+            Assert.Same(left, found);
+            MagicActor right = spell.Spawn();
+            EngineHost.Run(2);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.Equal(2, game.magicCollection.count);
+            Assert.True(GameTools.FindFloatingCrystal(false, out found));
+            Assert.Same(right, found);
         }
     }
 }
