@@ -12,9 +12,15 @@ namespace Game.Tests
     /// The level runtime: entering a level, its success conditions, the spawning state infos, a
     /// state on an actor and the statistics, on the shipped data file.
     /// </summary>
-    public class RuntimeTests : EngineTest
+    public class RuntimeTests : EngineTest, System.IDisposable
     {
         private BaseGame m_game;
+        private readonly float m_frameTime = EngineHost.frameTime;
+
+        public void Dispose()
+        {
+            EngineHost.frameTime = m_frameTime;
+        }
 
         /// <summary>
         /// The persistent root loads the data and configs; the level is entered as the level menu
@@ -44,7 +50,9 @@ namespace Game.Tests
             GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
             BaseGame.EnterLevel(level, config.day == 0, config.weather);
             EngineHost.Step();
+            // As the level starts: not in play yet, no floor stack.
             GameProgress.Reset();
+            Tower.baseTower = null;
             // The game clock starts with the level (its statics outlive a test).
             Timer.Reset();
             Timer.ResumeApplication();
