@@ -132,8 +132,18 @@ namespace Game.Tests
             }
             Assert.True(towers.IsSucess());
 
-            // Level 2: [90s][烟雾楼层x2]; the time counts only the game's own time.
-            DurationCondition duration = (DurationCondition)SucessCondition.Parse("[90s][烟雾楼层x2]")[0];
+            // Level 2: [90s][烟雾楼层x2]: a named floor counts only itself; the time counts only
+            // the game's own time.
+            List<SucessCondition> special = SucessCondition.Parse("[90s][烟雾楼层x2]");
+            KillCondition smoke = (KillCondition)special[1];
+            Assert.Equal(KillCondition.KillType.Specify, smoke.type);
+            smoke.OnActorDestory(SpawnTower("普通楼层"));
+            smoke.OnActorDestory(SpawnTower("烟雾楼层"));
+            Assert.False(smoke.IsSucess());
+            smoke.OnActorDestory(SpawnTower("烟雾楼层"));
+            Assert.True(smoke.IsSucess());
+
+            DurationCondition duration = (DurationCondition)special[0];
             Timer.timeScale = 1f;
             EngineHost.frameTime = 1f;
             for (int i = 0; i < 89; i++)
