@@ -72,7 +72,7 @@ namespace Com.Game
 
         #region flags
         /// <summary>
-        /// 战前准备: the spell book before the level is open.
+        /// A cast spell is being placed.
         /// </summary>
         public bool isSpellReadyPhase { get; set; }
         public bool isSpellBookActive { get; set; }
@@ -162,7 +162,6 @@ namespace Com.Game
 
             environment.Intialize();
 
-            isSpellReadyPhase = true;
             dialogueUI.PlayDialogue(config, true, OpenSpellBook);
         }
 
@@ -209,7 +208,6 @@ namespace Com.Game
         /// </summary>
         protected virtual void StartPlay()
         {
-            isSpellReadyPhase = false;
             GameProgress.StartGame();
             Singleton<NRuntimeMissionInformation>.IN.Initialize();
             if (runtimeLevel.level == 1 && runtimeMenuTutorial != null)
@@ -234,8 +232,6 @@ namespace Com.Game
                 return;
 
             gameStatistics.UpdateTime();
-            Player player = Singleton<GameManager>.IN.player;
-            player.IncreaseMana(player.manaConsumer.totalValue * Timer.deltaTime);
 
             for (int i = 0; i < stateInfos.Count; i++)
             {
