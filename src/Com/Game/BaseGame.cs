@@ -238,7 +238,8 @@ namespace Com.Game
                 stateInfos[i].Update();
             }
 
-            if (Tower.baseTower != null)
+            // While the ghost shock sinks the stack it moves the floors itself.
+            if (Tower.baseTower != null && !Singleton<GhostShockHelper>.IN.isShocking)
             {
                 Tower.baseTower.OnMovtion();
             }
