@@ -249,5 +249,57 @@ namespace Game.Tests
             Assert.Equal(5, player.money);
             Assert.True(player.spellPackage.isContainSpell(spell.name));
         }
+
+        [Fact]
+        public void PoetStoreItemBoughtWithTheButtonTakesItsPriceAndGoesToThePlayer()
+        {
+            Player player = StartPlayer();
+            // The store offers spells only here.
+            Singleton<GameManager>.IN.runeConfig.Clear();
+            new GameObject("camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+            GameStoreMenuUI store = Make<GameStoreMenuUI>("poet store");
+            store.POS_STORE_SLOT = new Vector3[7];
+            store.gameObject.SetActive(true);
+            store.Play();
+            EngineHost.Run(60);
+            GameStoreElement item = store.selectedElement;
+            player.money = item.price + 5;
+
+            store.SendMessage("OnBuyButtonClick", store.gameObject);
+            Assert.Equal(5, player.money);
+            Assert.True(player.spellPackage.isContainSpell(item.spell.name));
+            Assert.DoesNotContain(item, store.storeElements);
+        }
+
+        [Fact]
+        public void MagicBookRuneDroppedOnTheEditedSpellIsSetIntoIt()
+        {
+            Player player = StartPlayer();
+            BaseSpell spell = player.spellPackage.CreateSpell("点燃");
+            Rune rune = Rune.CreateRune("炎爆术", false);
+            player.spellPackage.AddRune(rune);
+            Camera camera = new GameObject("camera").AddComponent<Camera>();
+            camera.gameObject.AddComponent<UICamera>();
+            MagicBookMenuUI book = Make<MagicBookMenuUI>("magic book");
+            book.gameObject.SetActive(true);
+            book.Play();
+            EngineHost.Run(120);
+            book.SendMessage("OnSpellTypeClick", book.SP_MagicBookButton[1].gameObject);
+            book.SendMessage("OnSpellEdit", book.SP_MagicBook_BG[0].gameObject);
+            Assert.Same(spell, book.editSpell);
+
+            // The rune is picked up and let go over the spell's rune slot.
+            Vector3 slot = camera.WorldToScreenPoint(book.SP_MagicProperty_BG.bounds.center);
+            EngineHost.SetTouches(new Touch { position = slot, phase = TouchPhase.Moved });
+            book.SendMessage("OnRuneClick", book.menuElements[0].sprite.gameObject);
+            EngineHost.Run(5);
+            EngineHost.SetTouches();
+            EngineHost.SetMouse(slot, false);
+            EngineHost.Run(2);
+
+            Assert.Same(rune, spell.rune);
+            Assert.False(player.spellPackage.HasRune(rune));
+            Assert.Null(book.menuElements[0]);
+        }
     }
 }
