@@ -12,9 +12,15 @@ namespace Game.Tests
     /// The level runtime: entering a level, its success conditions, the spawning state infos, a
     /// state on an actor and the statistics, on the shipped data file.
     /// </summary>
-    public class RuntimeTests : EngineTest
+    public class RuntimeTests : EngineTest, System.IDisposable
     {
         private BaseGame m_game;
+        private readonly float m_frameTime = EngineHost.frameTime;
+
+        public void Dispose()
+        {
+            EngineHost.frameTime = m_frameTime;
+        }
 
         /// <summary>
         /// The persistent root loads the data and configs; the level is entered as the level menu
@@ -44,7 +50,9 @@ namespace Game.Tests
             GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
             BaseGame.EnterLevel(level, config.day == 0, config.weather);
             EngineHost.Step();
+            // As the level starts: not in play yet, no floor stack.
             GameProgress.Reset();
+            Tower.baseTower = null;
             // The game clock starts with the level (its statics outlive a test).
             Timer.Reset();
             Timer.ResumeApplication();
@@ -124,8 +132,18 @@ namespace Game.Tests
             }
             Assert.True(towers.IsSucess());
 
-            // Level 2: [90s][烟雾楼层x2]; the time counts only the game's own time.
-            DurationCondition duration = (DurationCondition)SucessCondition.Parse("[90s][烟雾楼层x2]")[0];
+            // Level 2: [90s][烟雾楼层x2]: a named floor counts only itself; the time counts only
+            // the game's own time.
+            List<SucessCondition> special = SucessCondition.Parse("[90s][烟雾楼层x2]");
+            KillCondition smoke = (KillCondition)special[1];
+            Assert.Equal(KillCondition.KillType.Specify, smoke.type);
+            smoke.OnActorDestory(SpawnTower("普通楼层"));
+            smoke.OnActorDestory(SpawnTower("烟雾楼层"));
+            Assert.False(smoke.IsSucess());
+            smoke.OnActorDestory(SpawnTower("烟雾楼层"));
+            Assert.True(smoke.IsSucess());
+
+            DurationCondition duration = (DurationCondition)special[0];
             Timer.timeScale = 1f;
             EngineHost.frameTime = 1f;
             for (int i = 0; i < 89; i++)
