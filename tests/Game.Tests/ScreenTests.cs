@@ -30,6 +30,12 @@ namespace Game.Tests
             return go.AddComponent<T>();
         }
 
+        /// <summary>The frames that make up the given seconds.</summary>
+        static int Frames(float seconds)
+        {
+            return Mathf.CeilToInt(seconds / EngineHost.frameTime);
+        }
+
         /// <summary>The game manager with the shipped configs and its player.</summary>
         static Player StartPlayer()
         {
@@ -157,10 +163,10 @@ namespace Game.Tests
             Assert.Equal(new[] { bar }, NRuntimeMessage.messageQueue);
             Assert.Equal(NRuntimeMessage.GetMessageString(NRuntimeMessage.MessageType.NoMana), bar.messageLabel.text);
 
-            EngineHost.Run(20);
+            EngineHost.Run(Frames(0.5f));
             Assert.Contains(bar, NRuntimeMessage.messageQueue);
             // Past its second it slides out and leaves the queue.
-            EngineHost.Run(200);
+            EngineHost.Run(Frames(5f));
             Assert.Empty(NRuntimeMessage.messageQueue);
             Assert.False(bar.gameObject.activeSelf);
         }
@@ -183,7 +189,7 @@ namespace Game.Tests
 
             tutorial.Play();
             // The camera scroll ends, the first step opens: only the direct spell may be cast.
-            for (int i = 0; i < 90; i++)
+            for (int i = Frames(3f); i > 0; i--)
             {
                 EngineHost.Step();
                 tutorial.Update();
@@ -193,7 +199,7 @@ namespace Game.Tests
 
             // The direct spell lands; a second later the target spell's step opens.
             tutorial.OnMagicAttack(null);
-            for (int i = 0; i < 40; i++)
+            for (int i = Frames(1.5f); i > 0; i--)
             {
                 EngineHost.Step();
                 tutorial.Update();
