@@ -61,17 +61,16 @@ namespace Com.Game
 		}
 
 		/// <summary>
-		/// Values are read by spell name through the rune accessor, not from the fields loaded
-		/// here.
+		/// Values are read by spell name from the spell group, not from the fields loaded here.
 		/// </summary>
 		public float GetFloatParam(string name)
 		{
-			return DataAccessor.GetRuneValue(this.name, name).floatValue;
+			return DataAccessor.GetSpellValue(this.name, name).floatValue;
 		}
 
 		public float GetFloatParam(string name, int level)
 		{
-			return DataAccessor.GetRuneValue(this.name, name).GetFloatValue(level);
+			return DataAccessor.GetSpellValue(this.name, name).GetFloatValue(level);
 		}
 		
 		public string localizationName;
