@@ -5,10 +5,26 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game's tween fronts: Hotweener over HOTween, and Leap over the eTween engine.
+    /// The game's tween fronts (Hotweener over HOTween, Leap over the eTween engine) and its sound
+    /// front, GameAudioManager.
     /// </summary>
     public class MotionTests : EngineTest
     {
+        /// <summary>
+        /// The audio controller as the game scene sets it up: a floor, a magic and the music category,
+        /// each with its audio ids.
+        /// </summary>
+        private static void SetUpAudio()
+        {
+            AudioController controller = new GameObject("AudioController").AddComponent<AudioController>();
+            controller.AudioCategories = new[]
+            {
+                new AudioCategory { Name = "楼层", AudioItems = new[] { new AudioItem { Name = SoundIdentify.Enemy_Common_TowerClimbNormal } } },
+                new AudioCategory { Name = "魔法", AudioItems = new[] { new AudioItem { Name = SoundIdentify.Common_MagicUp, Length = 2f } } },
+                new AudioCategory { Name = "音乐", AudioItems = new[] { new AudioItem { Name = MusicIdentify.NormalLevel } } },
+            };
+        }
+
         [Fact]
         public void HotweenerFadesWidgetInAfterDelayAndCompletes()
         {
@@ -60,6 +76,36 @@ namespace Game.Tests
             Assert.InRange(panel.cachedTransform.localPosition.y, -99f, -1f);
             EngineHost.Run(12);
             Assert.Equal(new Vector3(0f, 0f, -5f), panel.cachedTransform.localPosition);
+        }
+
+        [Fact]
+        public void GameAudioManagerPlaysAndStopsASound()
+        {
+            SetUpAudio();
+
+            Assert.NotNull(GameAudioManager.PlaySound(SoundIdentify.Enemy_Common_TowerClimbNormal));
+            EngineHost.Run(30);
+            Assert.True(GameAudioManager.IsPlaying(SoundIdentify.Enemy_Common_TowerClimbNormal));
+
+            Assert.True(GameAudioManager.Stop(SoundIdentify.Enemy_Common_TowerClimbNormal));
+            Assert.False(GameAudioManager.IsPlaying(SoundIdentify.Enemy_Common_TowerClimbNormal));
+            Assert.False(GameAudioManager.Stop(SoundIdentify.Enemy_Common_TowerClimbNormal));
+        }
+
+        [Fact]
+        public void PausingAllSoundLeavesTheMusicPlaying()
+        {
+            SetUpAudio();
+            GameAudioManager.SwitchSound(0, MusicIdentify.NormalLevel);
+            GameAudioManager.PlaySound(SoundIdentify.Enemy_Common_TowerClimbNormal);
+
+            GameAudioManager.PauseAllSound();
+            EngineHost.Run(2);
+            Assert.True(GameAudioManager.IsPlaying(MusicIdentify.NormalLevel));
+            Assert.False(GameAudioManager.IsPlaying(SoundIdentify.Enemy_Common_TowerClimbNormal));
+
+            GameAudioManager.ResumeAllSound();
+            Assert.True(GameAudioManager.IsPlaying(SoundIdentify.Enemy_Common_TowerClimbNormal));
         }
     }
 }
