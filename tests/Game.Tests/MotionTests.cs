@@ -11,8 +11,8 @@ namespace Game.Tests
     public class MotionTests : EngineTest
     {
         /// <summary>
-        /// The audio controller as the game scene sets it up: a floor, a magic and the music category,
-        /// each with its audio ids.
+        /// The audio controller as the game scene sets it up: a floor category and the music category,
+        /// each with an audio id of the game.
         /// </summary>
         private static void SetUpAudio()
         {
@@ -20,7 +20,6 @@ namespace Game.Tests
             controller.AudioCategories = new[]
             {
                 new AudioCategory { Name = "楼层", AudioItems = new[] { new AudioItem { Name = SoundIdentify.Enemy_Common_TowerClimbNormal } } },
-                new AudioCategory { Name = "魔法", AudioItems = new[] { new AudioItem { Name = SoundIdentify.Common_MagicUp, Length = 2f } } },
                 new AudioCategory { Name = "音乐", AudioItems = new[] { new AudioItem { Name = MusicIdentify.NormalLevel } } },
             };
         }
