@@ -20,6 +20,7 @@ namespace Game.Tests
             SourcePath = FindSourceFolder();
             PersistentPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             EngineHost.Reset();
+            EngineHost.frameTime = 1f / 30f;
             EngineHost.Configure(Path.Combine(PersistentPath, "Data"), Path.Combine(SourcePath, "StreamingAssets"), PersistentPath, Path.Combine(SourcePath, "Resources"));
             // Statics of the game that outlive a world: the Timer's clock is set back to the engine's, as the
             // game does on resuming, and TweenKit forgets the kit whose manager the reset destroyed.

@@ -33,6 +33,8 @@ namespace Game.Tests
             DataLibrary.IN.Load();
             DataLibrary.IN.UpdateLocallization(0);
             new GameObject("GameManager").AddComponent<GameManager>();
+            // The library lies under the persistent root, so the game scene still reads it.
+            DataLibrary.IN.transform.parent = GameManager.IN.transform;
             EngineHost.AddLevel(BaseGame.GAME_LEVEL_NAME, () =>
             {
                 UIPanelManager panels = new GameObject("UIPanelManager").AddComponent<UIPanelManager>();
@@ -223,6 +225,35 @@ namespace Game.Tests
             Assert.True(tower.position.x < m_game.worldBound.min.x);
             Assert.True(tower.isPool);
             Assert.Equal(0, m_game.towerCollection.count);
+        }
+
+        [Fact]
+        public void BurningHitsAtOnceThenLastsTheSpellsDurationAndEnds()
+        {
+            EnterLevel(1);
+            Singleton<GameManager>.IN.player.spellPackage.CreateSpell("点燃");
+            Pool(BurningState.POOL_KEY, 1, go =>
+            {
+                BurningStateController controller = go.AddComponent<BurningStateController>();
+                controller.data.startBurning = new GameObject("start").AddComponent<UISprite>();
+                controller.data.hitBomb = new GameObject("hit").AddComponent<UISprite>();
+                controller.data.burning = new GameObject("burning").AddComponent<UISprite>();
+                controller.data.endBurning = new GameObject("end").AddComponent<UISprite>();
+            });
+            Pool("StrikeEffect/火焰打击效果", 1, go => go.AddComponent<UISprite>());
+            UIPanelManager.IN.AddPanel("TowerEffect");
+            Tower tower = SpawnTower("普通楼层");
+            float life = tower.life;
+            m_game.environment = null; // the trimmed scene has no weather: the spell's full damage
+
+            // The spell's damage at once; its duration (升级-持续时间, 1 s) read from the spell's own params.
+            BurningState burning = tower.actorStatement.AddState<BurningState>(null, 10f);
+            Assert.Equal(life - 2f, tower.life);
+            Assert.Equal(1f, burning.time);
+
+            EngineHost.frameTime = 0.1f;
+            EngineHost.Run(15);
+            Assert.False(tower.actorStatement.Contains<BurningState>());
         }
 
         [Fact]
