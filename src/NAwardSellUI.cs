@@ -183,7 +183,7 @@ public class NAwardSellUI : NMenuUI
 
         TweenDelegate.TweenCallback callback = () =>
         {
-            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune, () => { m_state = MenuState.Update; }, null);
+            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune, () => { m_state = MenuState.Update; });
         };
         
         Hotweener.To(this, 0.5f, "alpha", new PlugFloat(1.0f), EaseType.EaseInExpo, 0.0f, callback, null);
@@ -356,7 +356,7 @@ public class NAwardSellUI : NMenuUI
         }
         else
         {
-            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune, null, null);
+            NInquiryMenu.Show(NInquiryMenu.Mode.TooManyRune);
         }
     }        
     #endregion

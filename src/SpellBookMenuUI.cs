@@ -606,7 +606,7 @@ public class SpellBookMenuUI : MenuUI
                     // The helper's slot is cleared before Dispose, so later loops over
                     // mPlayerRuneList skip the consumed rune.
                     mPlayerRuneList[helper.id] = null;
-                    mCurrentEditSpell.EquipRune(helper.linkTarget as Rune);
+                    mCurrentEditSpell.rune = helper.linkTarget as Rune;
                     helper.Dispose();
                     SP_SpellUpgrade_Spell[1].gameObject.SetActive(true);
                     SP_SpellUpgrade_Spell[2].gameObject.SetActive(true);
@@ -624,7 +624,7 @@ public class SpellBookMenuUI : MenuUI
             else
             {
                 mPlayerRuneList[helper.id] = null;
-                mCurrentEditSpell.EquipRune(helper.linkTarget as Rune);
+                mCurrentEditSpell.rune = helper.linkTarget as Rune;
                 helper.Dispose();
                 SP_SpellUpgrade_Spell[1].gameObject.SetActive(true);
                 SP_SpellUpgrade_Spell[2].gameObject.SetActive(true);
@@ -753,7 +753,7 @@ public class SpellBookMenuUI : MenuUI
             // The removed rune is disposed rather than returned to the rune list, which matches
             // the warning in the prompt.
             mCurrentEditSpell.rune.Dispose();
-            mCurrentEditSpell.EquipRune(null);
+            mCurrentEditSpell.rune = null;
 
             SP_SpellUpgrade_Spell[1].gameObject.SetActive(false);
             SP_SpellUpgrade_Spell[2].gameObject.SetActive(false);

@@ -604,7 +604,7 @@ public class SpellBookUI : MenuUI
                 {
                     // A drop inside the area replaces the spell's rune; returning true tells
                     // DragSprite the drop was accepted.
-                    mEditSpell.EquipRune(mPlayer.spellPackage.GetRuneAt(_idx));
+                    mEditSpell.rune = mPlayer.spellPackage.GetRuneAt(_idx);
                     SP_SpellUpgrade_Spell[1].gameObject.SetActive(true);
                     SP_SpellUpgrade_Spell[2].gameObject.SetActive(true);
                     SP_SpellUpgrade_Spell[1].spriteName = (mEditSpell.rune.spriteName + (mEditSpell.rune.config.isGold ? "（镶）" : "（镶-金）"));

@@ -196,6 +196,7 @@ namespace Com.Game.Spell
         public Rune rune
         {
             get { return m_rune; }
+            set { EquipRune(value); }
         }
 
         public bool isContainRune
