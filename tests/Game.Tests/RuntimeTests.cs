@@ -25,9 +25,10 @@ namespace Game.Tests
         /// <summary>
         /// The persistent root loads the data and configs; the level is entered as the level menu
         /// does; the game scene holds the running game, the panels and the references the level
-        /// reaches. The game's own frame stays off: each test steps the part it tests.
+        /// reaches. The game's own frame stays off (each test steps the part it tests) unless the
+        /// test gives the rest of the scene (scene, given the hidden holder): then it runs.
         /// </summary>
-        private void EnterLevel(int level)
+        private void EnterLevel(int level, System.Action<GameObject> scene = null)
         {
             // The scene's library reads the shipped file on start, as in the config tests.
             DataLibrary.IN.Load();
@@ -45,9 +46,13 @@ namespace Game.Tests
                 GameObjectReference reference = new GameObject("GameObjectReference").AddComponent<GameObjectReference>();
                 reference.blackHoleHelper = hidden.AddComponent<BlackHoleHelper>();
                 m_game = new GameObject("Game").AddComponent<NormalGame>();
-                m_game.enabled = false;
+                m_game.enabled = scene != null;
                 m_game.skyTown = hidden.AddComponent<SkyTownActor>();
                 m_game.worldBound = new Bounds(Vector3.zero, new Vector3(2f, 10f, 0f));
+                if (scene != null)
+                {
+                    scene(hidden);
+                }
             });
             GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
             BaseGame.EnterLevel(level, config.day == 0, config.weather);
@@ -58,6 +63,48 @@ namespace Game.Tests
             // The game clock starts with the level (its statics outlive a test).
             Timer.Reset();
             Timer.ResumeApplication();
+        }
+
+        /// <summary>
+        /// What a screen of the scene holds: a part (on its own object, under its own parent) for
+        /// each of its empty part fields, five parts for a list of parts (other lists empty); a part
+        /// wakes filled.
+        /// </summary>
+        private static T Screen<T>(T screen) where T : class
+        {
+            foreach (System.Reflection.FieldInfo field in screen.GetType().GetFields())
+            {
+                if (field.FieldType.IsArray && (field.GetValue(screen) == null || ((System.Array)field.GetValue(screen)).Length == 0))
+                {
+                    System.Type element = field.FieldType.GetElementType();
+                    bool parts = element.IsSubclassOf(typeof(Component));
+                    System.Array array = System.Array.CreateInstance(element, parts ? 5 : 0);
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        array.SetValue(Part(element, false), i);
+                    }
+                    field.SetValue(screen, array);
+                }
+                else if (field.FieldType.IsSubclassOf(typeof(Component)) && field.GetValue(screen) == null)
+                {
+                    field.SetValue(screen, Part(field.FieldType, false));
+                }
+            }
+            return screen;
+        }
+
+        private static Component Part(System.Type type, bool fill = true)
+        {
+            GameObject go = new GameObject(type.Name);
+            go.SetActive(false);
+            go.transform.parent = new GameObject(type.Name + "Root").transform;
+            Component part = go.AddComponent(type);
+            if (fill)
+            {
+                Screen(part);
+            }
+            go.SetActive(true);
+            return part;
         }
 
         /// <summary>
@@ -270,6 +317,88 @@ namespace Game.Tests
             Assert.True(tower.Hit(null, 100f));
             Assert.False(tower.isLiving);
             Assert.Equal(1, m_game.gameStatistics.towerKillNum);
+        }
+
+        [Fact]
+        public void ALevelRunsInTheGamesOwnFrameLoopToTheWinScreen()
+        {
+            NRuntimeSpellBook book = null;
+            EnterLevel(2, hidden =>
+            {
+                Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
+                m_game.environment.snow = hidden.AddComponent<ParticleSystem>();
+                m_game.environment.rain = hidden.AddComponent<ParticleSystem>();
+                m_game.environment.snowMaterial = new Material(Shader.Find("snow"));
+                m_game.environment.rainMaterial = new Material(Shader.Find("rain"));
+                m_game.sun = hidden.AddComponent<SunActor>();
+                // A player who already holds the level's reward spells (冰锥、变天_雪).
+                GameManager.IN.player.spellPackage.CreateSpell("冰锥");
+                GameManager.IN.player.spellPackage.CreateSpell("变天").context = "雪";
+                m_game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
+                DialogueUI.Data lines = m_game.dialogueUI.data = Screen(new DialogueUI.Data());
+                lines.npcDialogues = new DialogueUI.NPCDialogue[4];
+                for (int i = 0; i < 4; i++)
+                {
+                    lines.npcDialogues[i] = Screen(new DialogueUI.NPCDialogue());
+                }
+                book = (NRuntimeSpellBook)Part(typeof(NRuntimeSpellBook));
+                book.spellNameBG.gameObject.AddComponent<UIStretch>();
+                book.spellNameBG.gameObject.AddComponent<UIAnchor>();
+                Part(typeof(NGameWinEndingUI));
+                ((NRuntimeMenuUI)Part(typeof(NRuntimeMenuUI))).spellSlots = new List<NRunimeMenuSpellSlot>();
+            });
+            // The player taps through the start dialogue (a press, then its release is a click).
+            EngineHost.frameTime = 0.1f;
+            for (int i = 0; i < 100 && !book.isFirstEnter; i++)
+            {
+                EngineHost.SetTouches(new Touch());
+                EngineHost.Step();
+                EngineHost.SetTouches();
+                EngineHost.Step();
+            }
+            Assert.True(book.isFirstEnter);
+            Assert.False(GameProgress.isGamePlaying);
+
+            // The book slides in; its start button closes it.
+            EngineHost.Run(30);
+            book.Exit();
+            Assert.True(GameProgress.isGamePlaying);
+
+            // Level 2 ([90s][烟雾楼层x2]): its floors and balloons come out of their pools; the
+            // player destroys each one as it comes, until the level decides the win itself.
+            foreach (string name in new string[] { "普通楼层", "烟雾楼层", "魔力楼层", "磁石楼层" })
+            {
+                Pool("Tower/" + name, 10, go =>
+                {
+                    go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
+                    go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
+                });
+            }
+            Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Pool("Balloon/蝙蝠球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            PoolActorParts(50);
+            // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
+            Pool(GameTools.TOWER_BOMB, 20, go =>
+            {
+                TowerBombHelper blast = Screen(go.AddComponent<TowerBombHelper>());
+                blast.bomb.length = blast.people.length = 0f;
+            });
+            Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
+            UIPanelManager.IN.AddPanel("TowerEffect");
+            UIPanelManager.IN.AddPanel("Other");
+            EngineHost.frameTime = 0.5f;
+            for (int i = 0; i < 400 && !m_game.gameFinishUI.isFinished; i++)
+            {
+                EngineHost.Step();
+                m_game.towerCollection.DoAll(t => t.Hit(null, 1000f) && false);
+                m_game.balloonCollection.DoAll(b => b.Hit(null, 1000f) && false);
+            }
+
+            Assert.True(m_game.gameFinishUI.isWin);
+            Assert.All(m_game.sucessConditions, c => Assert.True(c.IsSucess()));
+            Assert.Equal(NMenuUI.MenuState.Enter, SingletonBehavirour.GetInstance<NGameWinEndingUI>().state);
+            Assert.False(GameProgress.isGamePlaying);
+            Assert.Empty(EngineHost.exceptions);
         }
     }
 }
