@@ -12,15 +12,9 @@ namespace Game.Tests
     /// The level runtime: entering a level, its success conditions, the spawning state infos, a
     /// state on an actor and the statistics, on the shipped data file.
     /// </summary>
-    public class RuntimeTests : EngineTest, System.IDisposable
+    public class RuntimeTests : EngineTest
     {
         private BaseGame m_game;
-        private readonly float m_frameTime = EngineHost.frameTime;
-
-        public void Dispose()
-        {
-            EngineHost.frameTime = m_frameTime;
-        }
 
         /// <summary>
         /// The persistent root loads the data and configs; the level is entered as the level menu

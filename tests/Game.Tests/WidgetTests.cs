@@ -14,11 +14,6 @@ namespace Game.Tests
     {
         public WidgetTests()
         {
-            Timer.Reset();
-            Timer.ResumeApplication();
-            // The game has one scene, so the tween kit keeps its kit for the whole run; each test
-            // starts a new world, so the kit of the last one is dropped.
-            typeof(TweenKit).GetField("mInst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             EngineHost.SetScreenSize(960, 640);
         }
 
