@@ -21,79 +21,16 @@ namespace Game.Tests
             DataLibrary.IN.UpdateLocallization(0);
         }
 
-        /// <summary>
-        /// A menu on an inactive object whose empty widget, panel and object fields get new children,
-        /// as the menu's prefab holds them; it wakes when woken.
-        /// </summary>
-        static T Make<T>(string name, Transform parent = null) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            if (parent != null) go.transform.parent = parent;
-            T c = go.AddComponent<T>();
-            Wire(c, go.transform);
-            return c;
-        }
-
-        /// <summary>Gives the empty serialized fields of a menu part new children under parent.</summary>
-        static void Wire(object target, Transform parent)
-        {
-            for (Type t = target.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
-                    object value = f.GetValue(target);
-                    if (f.FieldType.IsArray)
-                    {
-                        if (value == null || ((Array)value).Length == 0) f.SetValue(target, MakeArray(f.FieldType.GetElementType(), parent, f.Name));
-                    }
-                    else if (value == null || (value is UnityEngine.Object && !(UnityEngine.Object)value))
-                    {
-                        object part = MakePart(f.FieldType, parent, f.Name);
-                        if (part != null) f.SetValue(target, part);
-                    }
-                }
-            }
-        }
-
-        static Array MakeArray(Type type, Transform parent, string name)
-        {
-            bool part = type == typeof(GameObject) || type == typeof(Transform) || typeof(UIWidget).IsAssignableFrom(type) || type == typeof(UIPanel);
-            Array array = Array.CreateInstance(type, part || type.IsValueType ? 8 : 0);
-            for (int i = 0; part && i < array.Length; i++) array.SetValue(MakePart(type, parent, name + i), i);
-            return array;
-        }
-
-        static object MakePart(Type type, Transform parent, string name)
-        {
-            if (type == typeof(UIWidget)) type = typeof(UISprite);
-            if (type != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)) return null;
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent;
-            if (type == typeof(GameObject)) return go;
-            if (type == typeof(Transform)) return go.transform;
-            return go.AddComponent(type);
-        }
-
-        static Player StartPlayer()
-        {
-            UIRoot root = new GameObject("UI Root (2D)").AddComponent<UIRoot>();
-            new GameObject("Camera").transform.parent = root.transform;
-            Singleton<GameManager>.IN.root = root;
-            return Singleton<GameManager>.IN.player;
-        }
-
         [Fact]
         public void SettingsSwitchSoundAndMusicAndTheMainMenuSwitchesLanguageAndTheyAreSaved()
         {
-            Player player = StartPlayer();
-            NMenuSetting setting = Make<NMenuSetting>("setting");
+            Player player = Scene.StartPlayer();
+            NMenuSetting setting = Scene.Make<NMenuSetting>("setting");
             setting.gameObject.AddComponent<UIPanel>();
             setting.gameObject.SetActive(true);
             setting.Enter();
-            UISprite sound = Make<UISprite>("Button_声音");
-            UISprite music = Make<UISprite>("Button_音乐");
+            UISprite sound = Scene.Make<UISprite>("Button_声音");
+            UISprite music = Scene.Make<UISprite>("Button_音乐");
             bool soundOn = player.isSoundOn;
             sound.enabled = soundOn;
             music.enabled = player.isMusicOn;
@@ -103,8 +40,8 @@ namespace Game.Tests
             Assert.Equal(!soundOn, player.isSoundOn);
             Assert.Equal(!music.enabled, !player.isMusicOn);
 
-            Make<NLoading>("loading").gameObject.SetActive(true);
-            NGameMenuUI menu = Make<NGameMenuUI>("main");
+            Scene.Make<NLoading>("loading").gameObject.SetActive(true);
+            NGameMenuUI menu = Scene.Make<NGameMenuUI>("main");
             menu.gameObject.SetActive(true);
             EngineHost.Run(150);
             GameObject languageButton = new GameObject("语言");
@@ -118,14 +55,14 @@ namespace Game.Tests
         [Fact]
         public void LevelChosenInTheLevelMenuIsEntered()
         {
-            StartPlayer();
+            Scene.StartPlayer();
             GameLevelConfig chosen = Singleton<GameManager>.IN.gameLevelConfig[1];
-            Make<NLoading>("loading").gameObject.SetActive(true);
-            NGameLevelMenu levelMenu = Make<NGameLevelMenu>("levels");
-            NGameLevelBar bar = Make<NGameLevelBar>("bar");
-            bar.node = new NGameLevelBar.GameLevelNode(Make<NNScrollPanel>("scroll"), levelMenu) { configIndex = 1 };
+            Scene.Make<NLoading>("loading").gameObject.SetActive(true);
+            NGameLevelMenu levelMenu = Scene.Make<NGameLevelMenu>("levels");
+            NGameLevelBar bar = Scene.Make<NGameLevelBar>("bar");
+            bar.node = new NGameLevelBar.GameLevelNode(Scene.Make<NNScrollPanel>("scroll"), levelMenu) { configIndex = 1 };
             bar.gameObject.SetActive(true);
-            NGameInformationMenu information = Make<NGameInformationMenu>("information");
+            NGameInformationMenu information = Scene.Make<NGameInformationMenu>("information");
             information.gameObject.SetActive(true);
 
             bar.SendMessage("OnGameLevelStartButtonClick", bar.levelButton.gameObject);
@@ -142,14 +79,14 @@ namespace Game.Tests
         [Fact]
         public void PaidBadgeItemAnsweredUnpaidLeavesTheMoneyAndOnlyAPaidAnswerGivesTheBadges()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             int money = player.money;
             StoreUnitConfig config = Singleton<GameManager>.IN.storeUnitConfig.Find(c => c.name == "秘法徽章");
-            NBadgeStoreMenu menu = Make<NBadgeStoreMenu>("badge store");
+            NBadgeStoreMenu menu = Scene.Make<NBadgeStoreMenu>("badge store");
             menu.storePanel = new NBadgeStoreMenu.StorePanel { elements = new List<NBadgeStoreMenuElement>() };
             menu.gameObject.SetActive(true);
             menu.gameObject.SetActive(true);
-            NBadgeStoreMenuElement product = Make<NBadgeStoreMenuElement>("product", menu.transform);
+            NBadgeStoreMenuElement product = Scene.Make<NBadgeStoreMenuElement>("product", menu.transform);
             product.UpdateElement(config);
             product.gameObject.SetActive(true);
 
@@ -164,28 +101,28 @@ namespace Game.Tests
         [Fact]
         public void RuneDroppedOnTheEditedSpellInTheSpellBookIsEquipped()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             // A fire spell and a rune made for it.
             BaseSpell spell = player.spellPackage.CreateSpell("点燃");
             Rune rune = Rune.CreateRune("炎爆术", false);
             player.spellPackage.AddRune(rune);
             Camera camera = new GameObject("camera").AddComponent<Camera>();
             camera.gameObject.AddComponent<UICamera>();
-            NSpellBookMenu menu = Make<NSpellBookMenu>("spell book");
+            NSpellBookMenu menu = Scene.Make<NSpellBookMenu>("spell book");
             menu.magicTypeButtons = new List<NSpellBookMenu.MagicTypeButton>();
             menu.paperButtons = new List<NSpellBookMenu.SpellPaperButton>();
             for (int i = 0; i < 8; i++)
             {
                 NSpellBookMenu.MagicTypeButton type = new NSpellBookMenu.MagicTypeButton();
                 NSpellBookMenu.SpellPaperButton paper = new NSpellBookMenu.SpellPaperButton();
-                Wire(type, menu.transform);
-                Wire(paper, menu.transform);
+                Scene.Wire(type, menu.transform);
+                Scene.Wire(paper, menu.transform);
                 menu.magicTypeButtons.Add(type);
                 menu.paperButtons.Add(paper);
             }
-            Wire(menu.runeScrollPanel, menu.runeScrollPanel.transform);
+            Scene.Wire(menu.runeScrollPanel, menu.runeScrollPanel.transform);
             menu.upgradgeButton.gameObject.AddComponent<UISprite>();
-            PoolKit.ResPool("MenuElement/SpellBook/SpellBookMenuDragRune").Return(Make<NSpellBookMenuDragRune>("drag rune").gameObject);
+            PoolKit.ResPool("MenuElement/SpellBook/SpellBookMenuDragRune").Return(Scene.Make<NSpellBookMenuDragRune>("drag rune").gameObject);
             menu.gameObject.SetActive(true);
             menu.Enter();
             EngineHost.Run(30);
@@ -193,7 +130,7 @@ namespace Game.Tests
             menu.SendMessage("OnMagicTypeClick", new GameObject("魔法书_火系"));
             menu.SendMessage("OnBookPaperClick", new GameObject("paper1"));
             Assert.Same(spell, menu.editPaperButton.spell);
-            NSpellBookMenuRunePrototype prototype = Make<NSpellBookMenuRunePrototype>("rune", menu.transform);
+            NSpellBookMenuRunePrototype prototype = Scene.Make<NSpellBookMenuRunePrototype>("rune", menu.transform);
             prototype.node = new NSpellBookMenuRunePrototype.RuneNode(menu.runeScrollPanel, menu, rune);
             // Held for half a second, then let go over the spell's rune slot.
             Vector3 slot = camera.WorldToScreenPoint(menu.runeSymbol.GetGlobalBounds().center);
@@ -211,22 +148,22 @@ namespace Game.Tests
         [Fact]
         public void SpellStoreSellsTheSelectedSpellForItsPriceAndRefusesItWithoutTheMoney()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             // The store offers spells only here.
             Singleton<GameManager>.IN.runeConfig.RemoveAll(c => c.badge > 0);
-            NSpellStore store = Make<NSpellStore>("store");
-            Wire(store.scrollPanel, store.scrollPanel.transform);
+            NSpellStore store = Scene.Make<NSpellStore>("store");
+            Scene.Wire(store.scrollPanel, store.scrollPanel.transform);
             store.spellCommentLabel.gameObject.AddComponent<NGLocalizationLabel>().isAutoUpdateContext = false;
             for (int i = 0; i < 7; i++)
             {
-                PoolKit.ResPool(NSpellStoreElement.POOL_PATH).Return(Make<NSpellStoreElement>("product").gameObject);
+                PoolKit.ResPool(NSpellStoreElement.POOL_PATH).Return(Scene.Make<NSpellStoreElement>("product").gameObject);
             }
-            NInquiryMenu inquiry = Make<NInquiryMenu>("inquiry");
+            NInquiryMenu inquiry = Scene.Make<NInquiryMenu>("inquiry");
             inquiry.ok.gameObject.AddComponent<NGButton>();
             inquiry.cancle.gameObject.AddComponent<NGButton>();
             inquiry.gameObject.SetActive(true);
             PoolKit.ResPool("MenuElement/CommonMenu/InquiryMenu").Return(inquiry.gameObject);
-            Make<NMagicGetUI>("magic get");
+            Scene.Make<NMagicGetUI>("magic get");
             store.gameObject.SetActive(true);
             store.Enter();
             EngineHost.Run(60);
@@ -253,11 +190,11 @@ namespace Game.Tests
         [Fact]
         public void PoetStoreItemBoughtWithTheButtonTakesItsPriceAndGoesToThePlayer()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             // The store offers spells only here.
             Singleton<GameManager>.IN.runeConfig.Clear();
             new GameObject("camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
-            GameStoreMenuUI store = Make<GameStoreMenuUI>("poet store");
+            GameStoreMenuUI store = Scene.Make<GameStoreMenuUI>("poet store");
             store.POS_STORE_SLOT = new Vector3[7];
             store.gameObject.SetActive(true);
             store.Play();
@@ -274,13 +211,13 @@ namespace Game.Tests
         [Fact]
         public void MagicBookRuneDroppedOnTheEditedSpellIsSetIntoIt()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             BaseSpell spell = player.spellPackage.CreateSpell("点燃");
             Rune rune = Rune.CreateRune("炎爆术", false);
             player.spellPackage.AddRune(rune);
             Camera camera = new GameObject("camera").AddComponent<Camera>();
             camera.gameObject.AddComponent<UICamera>();
-            MagicBookMenuUI book = Make<MagicBookMenuUI>("magic book");
+            MagicBookMenuUI book = Scene.Make<MagicBookMenuUI>("magic book");
             book.gameObject.SetActive(true);
             book.Play();
             EngineHost.Run(120);

@@ -17,123 +17,11 @@ namespace Game.Tests
         private BaseGame m_game;
 
         /// <summary>
-        /// The persistent root loads the data and configs; the level is entered as the level menu
-        /// does; the game scene holds the running game, the panels and the references the level
-        /// reaches. The game's own frame stays off (each test steps the part it tests) unless the
-        /// test gives the rest of the scene (scene, given the hidden holder): then it runs.
-        /// </summary>
-        private void EnterLevel(int level, System.Action<GameObject> scene = null)
-        {
-            // The scene's library reads the shipped file on start, as in the config tests.
-            DataLibrary.IN.Load();
-            DataLibrary.IN.UpdateLocallization(0);
-            new GameObject("GameManager").AddComponent<GameManager>();
-            // The library lies under the persistent root, so the game scene still reads it.
-            DataLibrary.IN.transform.parent = GameManager.IN.transform;
-            EngineHost.AddLevel(BaseGame.GAME_LEVEL_NAME, () =>
-            {
-                UIPanelManager panels = new GameObject("UIPanelManager").AddComponent<UIPanelManager>();
-                panels.AddPanel("Balloon");
-                panels.AddPanel("Tower");
-                GameObject hidden = new GameObject("SceneParts");
-                hidden.SetActive(false);
-                GameObjectReference reference = new GameObject("GameObjectReference").AddComponent<GameObjectReference>();
-                reference.blackHoleHelper = hidden.AddComponent<BlackHoleHelper>();
-                m_game = new GameObject("Game").AddComponent<NormalGame>();
-                m_game.enabled = scene != null;
-                m_game.skyTown = hidden.AddComponent<SkyTownActor>();
-                m_game.worldBound = new Bounds(Vector3.zero, new Vector3(2f, 10f, 0f));
-                if (scene != null)
-                {
-                    scene(hidden);
-                }
-            });
-            GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
-            BaseGame.EnterLevel(level, config.day == 0, config.weather);
-            EngineHost.Step();
-            // As the level starts: not in play yet, no floor stack.
-            GameProgress.Reset();
-            Tower.baseTower = null;
-            // The game clock starts with the level (its statics outlive a test).
-            Timer.Reset();
-            Timer.ResumeApplication();
-        }
-
-        /// <summary>
-        /// What a screen of the scene holds: a part (on its own object, under its own parent) for
-        /// each of its empty part fields, five parts for a list of parts (other lists empty); a part
-        /// wakes filled.
-        /// </summary>
-        private static T Screen<T>(T screen) where T : class
-        {
-            foreach (System.Reflection.FieldInfo field in screen.GetType().GetFields())
-            {
-                if (field.FieldType.IsArray && (field.GetValue(screen) == null || ((System.Array)field.GetValue(screen)).Length == 0))
-                {
-                    System.Type element = field.FieldType.GetElementType();
-                    bool parts = element.IsSubclassOf(typeof(Component));
-                    System.Array array = System.Array.CreateInstance(element, parts ? 5 : 0);
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        array.SetValue(Part(element, false), i);
-                    }
-                    field.SetValue(screen, array);
-                }
-                else if (field.FieldType.IsSubclassOf(typeof(Component)) && field.GetValue(screen) == null)
-                {
-                    field.SetValue(screen, Part(field.FieldType, false));
-                }
-            }
-            return screen;
-        }
-
-        private static Component Part(System.Type type, bool fill = true)
-        {
-            GameObject go = new GameObject(type.Name);
-            go.SetActive(false);
-            go.transform.parent = new GameObject(type.Name + "Root").transform;
-            Component part = go.AddComponent(type);
-            if (fill)
-            {
-                Screen(part);
-            }
-            go.SetActive(true);
-            return part;
-        }
-
-        /// <summary>
-        /// Puts count objects made by make into the pool the code spawns from.
-        /// </summary>
-        private static void Pool(string key, int count, System.Action<GameObject> make)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                GameObject go = new GameObject(key);
-                make(go);
-                PoolKit.ResPool(key).Return(go);
-            }
-        }
-
-        /// <summary>
-        /// Life bars and floor dust for count actors.
-        /// </summary>
-        private static void PoolActorParts(int count)
-        {
-            Pool("MenuElement/Game/Common/ActorLifeBar", count, go => go.AddComponent<LifeMenuUI>().SP_Sprite = go.AddComponent<UISprite>());
-            Pool("MenuElement/Game/Common/TowerDust", count, go =>
-            {
-                TowerDustController dust = go.AddComponent<TowerDustController>();
-                dust.cacheGameObject = go;
-                dust.sprite = go.AddComponent<UISprite>();
-            });
-        }
-
-        /// <summary>
         /// A floor of the config, brought to life as the floor state info does.
         /// </summary>
         private Tower SpawnTower(string name)
         {
-            PoolActorParts(1);
+            Scene.PoolActorParts(1);
             GameObject go = new GameObject(name);
             go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
             Tower tower = go.AddComponent<Tower_Normal>();
@@ -147,7 +35,7 @@ namespace Game.Tests
         [Fact]
         public void EnteringALevelSetsTheRuntimeLevelFromTheShippedData()
         {
-            EnterLevel(2);
+            m_game = Scene.EnterLevel(2);
 
             Assert.Equal(BaseGame.GAME_LEVEL_NAME, Application.loadedLevelName);
             Assert.Equal(2, BaseGame.runtimeLevel.level);
@@ -161,7 +49,7 @@ namespace Game.Tests
         [Fact]
         public void KillAndDurationConditionsDecideTheWinAtTheirMoment()
         {
-            EnterLevel(1);
+            m_game = Scene.EnterLevel(1);
             GameProgress.StartGame();
             // Level 1: [楼层x10][气球x5].
             List<SucessCondition> kills = SucessCondition.Parse(BaseGame.runtimeLevel.config.gameSuccessCondition);
@@ -203,12 +91,12 @@ namespace Game.Tests
         [Fact]
         public void BalloonStateInfoSpawnsFromTheLevelsLimitAtItsDifficulty()
         {
-            EnterLevel(1);
+            m_game = Scene.EnterLevel(1);
             GameProgress.StartGame();
             // Level 1 allows 普通气球 and 火箭球 at 0.2 a second: one every 5 seconds.
-            PoolActorParts(2);
-            Pool("Balloon/普通气球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Pool("Balloon/火箭球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.PoolActorParts(2);
+            Scene.Pool("Balloon/普通气球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.Pool("Balloon/火箭球", 1, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
 
             NormalBalloonStateInfo info = new NormalBalloonStateInfo();
             info.OnPlay();
@@ -228,18 +116,18 @@ namespace Game.Tests
         [Fact]
         public void FloorStateInfoSpawnsTheBaseFloorFromTheLevelsLimitAndClimbs()
         {
-            EnterLevel(1);
+            m_game = Scene.EnterLevel(1);
             GameProgress.StartGame();
             // Level 1 allows 普通楼层、导弹楼层x3、工程楼层、结晶楼层; the floors climb at 0.5 at first.
             foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
             {
-                Pool("Tower/" + name, 1, go =>
+                Scene.Pool("Tower/" + name, 1, go =>
                 {
                     go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
                     go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
                 });
             }
-            PoolActorParts(1);
+            Scene.PoolActorParts(1);
 
             NormalTowerStateInfo info = new NormalTowerStateInfo();
             info.OnPlay();
@@ -253,7 +141,7 @@ namespace Game.Tests
         [Fact]
         public void PushOutCarriesTheFloorOffTheWorldAndEnds()
         {
-            EnterLevel(1);
+            m_game = Scene.EnterLevel(1);
             Tower tower = SpawnTower("普通楼层");
             tower.SetBaseTowerOnQueue();
 
@@ -271,9 +159,9 @@ namespace Game.Tests
         [Fact]
         public void BurningHitsAtOnceThenLastsTheSpellsDurationAndEnds()
         {
-            EnterLevel(1);
+            m_game = Scene.EnterLevel(1);
             Singleton<GameManager>.IN.player.spellPackage.CreateSpell("点燃");
-            Pool(BurningState.POOL_KEY, 1, go =>
+            Scene.Pool(BurningState.POOL_KEY, 1, go =>
             {
                 BurningStateController controller = go.AddComponent<BurningStateController>();
                 controller.data.startBurning = new GameObject("start").AddComponent<UISprite>();
@@ -281,7 +169,7 @@ namespace Game.Tests
                 controller.data.burning = new GameObject("burning").AddComponent<UISprite>();
                 controller.data.endBurning = new GameObject("end").AddComponent<UISprite>();
             });
-            Pool("StrikeEffect/火焰打击效果", 1, go => go.AddComponent<UISprite>());
+            Scene.Pool("StrikeEffect/火焰打击效果", 1, go => go.AddComponent<UISprite>());
             UIPanelManager.IN.AddPanel("TowerEffect");
             Tower tower = SpawnTower("普通楼层");
             float life = tower.life;
@@ -300,7 +188,7 @@ namespace Game.Tests
         [Fact]
         public void StatisticsCountTheKillsWhileTheLevelPlays()
         {
-            EnterLevel(1);
+            m_game = Scene.EnterLevel(1);
             Tower before = SpawnTower("普通楼层");
             before.Hit(null, 100f);
             Assert.Equal(0, m_game.gameStatistics.towerKillNum);
@@ -317,29 +205,29 @@ namespace Game.Tests
         public void ALevelRunsInTheGamesOwnFrameLoopToTheWinScreen()
         {
             NRuntimeSpellBook book = null;
-            EnterLevel(2, hidden =>
+            m_game = Scene.EnterLevel(2, (game, hidden) =>
             {
                 Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
-                m_game.environment.snow = hidden.AddComponent<ParticleSystem>();
-                m_game.environment.rain = hidden.AddComponent<ParticleSystem>();
-                m_game.environment.snowMaterial = new Material(Shader.Find("snow"));
-                m_game.environment.rainMaterial = new Material(Shader.Find("rain"));
-                m_game.sun = hidden.AddComponent<SunActor>();
+                game.environment.snow = hidden.AddComponent<ParticleSystem>();
+                game.environment.rain = hidden.AddComponent<ParticleSystem>();
+                game.environment.snowMaterial = new Material(Shader.Find("snow"));
+                game.environment.rainMaterial = new Material(Shader.Find("rain"));
+                game.sun = hidden.AddComponent<SunActor>();
                 // A player who already holds the level's reward spells (冰锥、变天_雪).
                 GameManager.IN.player.spellPackage.CreateSpell("冰锥");
                 GameManager.IN.player.spellPackage.CreateSpell("变天").context = "雪";
-                m_game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
-                DialogueUI.Data lines = m_game.dialogueUI.data = Screen(new DialogueUI.Data());
+                game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
+                DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
                 lines.npcDialogues = new DialogueUI.NPCDialogue[4];
                 for (int i = 0; i < 4; i++)
                 {
-                    lines.npcDialogues[i] = Screen(new DialogueUI.NPCDialogue());
+                    lines.npcDialogues[i] = Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("npc" + i).transform);
                 }
-                book = (NRuntimeSpellBook)Part(typeof(NRuntimeSpellBook));
+                book = (NRuntimeSpellBook)Scene.Part(typeof(NRuntimeSpellBook));
                 book.spellNameBG.gameObject.AddComponent<UIStretch>();
                 book.spellNameBG.gameObject.AddComponent<UIAnchor>();
-                Part(typeof(NGameWinEndingUI));
-                ((NRuntimeMenuUI)Part(typeof(NRuntimeMenuUI))).spellSlots = new List<NRunimeMenuSpellSlot>();
+                Scene.Part(typeof(NGameWinEndingUI));
+                ((NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI))).spellSlots = new List<NRunimeMenuSpellSlot>();
             });
             // The player taps through the start dialogue (a press, then its release is a click).
             EngineHost.frameTime = 0.1f;
@@ -362,22 +250,22 @@ namespace Game.Tests
             // player destroys each one as it comes, until the level decides the win itself.
             foreach (string name in new string[] { "普通楼层", "烟雾楼层", "魔力楼层", "磁石楼层" })
             {
-                Pool("Tower/" + name, 10, go =>
+                Scene.Pool("Tower/" + name, 10, go =>
                 {
                     go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
                     go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
                 });
             }
-            Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Pool("Balloon/蝙蝠球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            PoolActorParts(50);
+            Scene.Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.Pool("Balloon/蝙蝠球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.PoolActorParts(50);
             // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
-            Pool(GameTools.TOWER_BOMB, 20, go =>
+            Scene.Pool(GameTools.TOWER_BOMB, 20, go =>
             {
-                TowerBombHelper blast = Screen(go.AddComponent<TowerBombHelper>());
+                TowerBombHelper blast = Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform);
                 blast.bomb.length = blast.people.length = 0f;
             });
-            Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
+            Scene.Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
             UIPanelManager.IN.AddPanel("TowerEffect");
             UIPanelManager.IN.AddPanel("Other");
             EngineHost.frameTime = 0.5f;

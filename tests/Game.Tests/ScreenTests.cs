@@ -21,55 +21,34 @@ namespace Game.Tests
             NRuntimeMessage.messageQueue.Clear();
         }
 
-        /// <summary>A component on an inactive object, to be filled before it wakes.</summary>
-        static T Make<T>(string name, Transform parent = null) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            if (parent != null) go.transform.parent = parent;
-            return go.AddComponent<T>();
-        }
-
-        /// <summary>The frames that make up the given seconds.</summary>
-        static int Frames(float seconds)
-        {
-            return Mathf.CeilToInt(seconds / EngineHost.frameTime);
-        }
-
-        /// <summary>The game manager with the shipped configs and its player.</summary>
-        static Player StartPlayer()
-        {
-            return Singleton<GameManager>.IN.player;
-        }
-
         /// <summary>
         /// The running game, awake but not started: what the screens read of the level.
         /// </summary>
         static BaseGame StartGame(int level)
         {
             BaseGame.EnterLevel(level, true, WeatherType.Sunny);
-            BaseGame game = Make<BaseGame>("game");
+            BaseGame game = Scene.Make<BaseGame>("game");
             game.enabled = false;
             game.gameObject.SetActive(true);
             game.environment.SetDefaultWeather(true, WeatherType.Sunny);
-            Singleton<GameObjectReference>.IN.blackHoleHelper = Make<BlackHoleHelper>("blackHole");
+            Singleton<GameObjectReference>.IN.blackHoleHelper = Scene.Make<BlackHoleHelper>("blackHole");
             return game;
         }
 
         /// <summary>The in-level menu with the slots of the given spells, as the level scene holds it.</summary>
         static NRuntimeMenuUI MakeMenu(params BaseSpell[] spells)
         {
-            NRuntimeMenuUI menu = Make<NRuntimeMenuUI>("menu");
+            NRuntimeMenuUI menu = Scene.Make<NRuntimeMenuUI>("menu");
             menu.messageQueueRoot = new GameObject("messages").transform;
-            menu.pauseButton = Make<UIButtonMessage>("pause", menu.transform);
-            menu.menuButton = Make<NGButton>("menuButton", menu.transform);
+            menu.pauseButton = Scene.Make<UIButtonMessage>("pause", menu.transform);
+            menu.menuButton = Scene.Make<NGButton>("menuButton", menu.transform);
             menu.menuButton.gameObject.AddComponent<BoxCollider>();
             menu.spellSlots = new List<NRunimeMenuSpellSlot>();
             foreach (BaseSpell spell in spells)
             {
-                NRunimeMenuSpellSlot slot = Make<NRunimeMenuSpellSlot>("slot", menu.transform);
+                NRunimeMenuSpellSlot slot = Scene.Make<NRunimeMenuSpellSlot>("slot", menu.transform);
                 slot.gameObject.AddComponent<UIButtonMessage>();
-                slot.spellSprite = Make<UISprite>("spell", slot.transform);
+                slot.spellSprite = Scene.Make<UISprite>("spell", slot.transform);
                 slot.spell = spell;
                 menu.spellSlots.Add(slot);
             }
@@ -79,12 +58,12 @@ namespace Game.Tests
         [Fact]
         public void SpellCastFromASlotSpendsManaAndStartsTheCooldownAndIsRefusedWithoutMana()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             StartGame(1);
             GameProgress.StartGame();
             BaseSpell spell = player.spellPackage.CreateSpell("抛锚");
             // The pool the spell's magic comes from holds one magic, made by the test.
-            Code.Actor.MagicActor magic = Make<Code.Actor.MagicActor>("magic");
+            Code.Actor.MagicActor magic = Scene.Make<Code.Actor.MagicActor>("magic");
             PoolKit.ResPool(Code.Actor.MagicActor.POOL_FOLDER + spell.name).Return(magic.gameObject);
             NRuntimeMenuUI menu = MakeMenu(spell);
             NRunimeMenuSpellSlot slot = menu.spellSlots[0];
@@ -105,9 +84,9 @@ namespace Game.Tests
         [Fact]
         public void DialogueParsesTheLevelsShippedScriptIntoItsLines()
         {
-            StartPlayer();
+            Scene.StartPlayer();
             GameLevelConfig level = Singleton<GameManager>.IN.gameLevelConfig.Find(c => c.level == 1);
-            DialogueUI dialogue = Make<DialogueUI>("dialogue");
+            DialogueUI dialogue = Scene.Make<DialogueUI>("dialogue");
 
             dialogue.PlayDialogue(level, true, null);
 
@@ -126,17 +105,17 @@ namespace Game.Tests
         [Fact]
         public void WinAwardCreditsTheLevelRecordAndItsStarsOnce()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             BaseGame game = StartGame(1);
-            NGameAwardUI award = Make<NGameAwardUI>("award");
+            NGameAwardUI award = Scene.Make<NGameAwardUI>("award");
             award.normalAward = new NGameAwardUI.NormalAward();
             award.normalAward.root = new GameObject("normal");
-            award.normalAward.titleLabel = Make<UILabel>("title");
-            award.normalAward.awardSymbol = new[] { Make<UISprite>("s0"), Make<UISprite>("s1"), Make<UISprite>("s2") };
+            award.normalAward.titleLabel = Scene.Make<UILabel>("title");
+            award.normalAward.awardSymbol = new[] { Scene.Make<UISprite>("s0"), Scene.Make<UISprite>("s1"), Scene.Make<UISprite>("s2") };
             award.specialAward = new NGameAwardUI.SpecialAward { root = new GameObject("special") };
             award.endlessAward = new NGameAwardUI.EndlessAward { root = new GameObject("endless") };
-            award.root = Make<UIPanel>("root", award.transform);
-            award.backgroundTexture = Make<UITexture>("background", award.transform);
+            award.root = Scene.Make<UIPanel>("root", award.transform);
+            award.backgroundTexture = Scene.Make<UITexture>("background", award.transform);
             int money = player.money;
 
             // A win inside the level's best duration earns the first two stars.
@@ -152,21 +131,21 @@ namespace Game.Tests
         public void RuntimeMessageQueuesAndExpiresAfterItsDuration()
         {
             MakeMenu();
-            NRuntimeMessage bar = Make<NRuntimeMessage>("MessageBar");
+            NRuntimeMessage bar = Scene.Make<NRuntimeMessage>("MessageBar");
             bar.cacheGameObject = bar.gameObject;
             bar.cacheTransform = bar.transform;
-            bar.background = Make<UISprite>("background", bar.transform);
-            bar.messageLabel = Make<UILabel>("label", bar.transform);
+            bar.background = Scene.Make<UISprite>("background", bar.transform);
+            bar.messageLabel = Scene.Make<UILabel>("label", bar.transform);
             PoolKit.ResPool("MenuElement/RuntimeMessage/MessageBar").Return(bar.gameObject);
 
             NRuntimeMessage.SendMessage(this, NRuntimeMessage.MessageType.NoMana, 1f);
             Assert.Equal(new[] { bar }, NRuntimeMessage.messageQueue);
             Assert.Equal(NRuntimeMessage.GetMessageString(NRuntimeMessage.MessageType.NoMana), bar.messageLabel.text);
 
-            EngineHost.Run(Frames(0.5f));
+            EngineHost.Run(Scene.Frames(0.5f));
             Assert.Contains(bar, NRuntimeMessage.messageQueue);
             // Past its second it slides out and leaves the queue.
-            EngineHost.Run(Frames(5f));
+            EngineHost.Run(Scene.Frames(5f));
             Assert.Empty(NRuntimeMessage.messageQueue);
             Assert.False(bar.gameObject.activeSelf);
         }
@@ -174,22 +153,22 @@ namespace Game.Tests
         [Fact]
         public void TutorialMovesOnToTheTargetSpellOnceTheFirstSpellLands()
         {
-            Player player = StartPlayer();
+            Player player = Scene.StartPlayer();
             BaseGame game = StartGame(1);
-            game.dialogueUI = Make<DialogueUI>("dialogue");
+            game.dialogueUI = Scene.Make<DialogueUI>("dialogue");
             NRuntimeMenuUI menu = MakeMenu(player.spellPackage.CreateSpell("抛锚"), player.spellPackage.CreateSpell("愤怒的小鸟"));
             GameObjectReference refs = Singleton<GameObjectReference>.IN;
-            refs.cameraController = Make<UICameraController>("camera");
+            refs.cameraController = Scene.Make<UICameraController>("camera");
             refs.cameraController.cacheTransform = refs.cameraController.transform;
-            refs.SpellPointerTutorialPanel = Make<UIPanel>("pointer");
-            refs.DragTargetSpellTutorialPanel = Make<UIPanel>("dragHint");
-            Code.Actor.Tower.baseTower = Make<Code.Actor.Tower>("floor");
+            refs.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");
+            refs.DragTargetSpellTutorialPanel = Scene.Make<UIPanel>("dragHint");
+            Code.Actor.Tower.baseTower = Scene.Make<Code.Actor.Tower>("floor");
             NRuntimeMenuTutorial tutorial = new NRuntimeMenuTutorial();
             game.runtimeMenuTutorial = tutorial;
 
             tutorial.Play();
             // The camera scroll ends, the first step opens: only the direct spell may be cast.
-            for (int i = Frames(3f); i > 0; i--)
+            for (int i = Scene.Frames(3f); i > 0; i--)
             {
                 EngineHost.Step();
                 tutorial.Update();
@@ -199,7 +178,7 @@ namespace Game.Tests
 
             // The direct spell lands; a second later the target spell's step opens.
             tutorial.OnMagicAttack(null);
-            for (int i = Frames(1.5f); i > 0; i--)
+            for (int i = Scene.Frames(1.5f); i > 0; i--)
             {
                 EngineHost.Step();
                 tutorial.Update();
