@@ -368,11 +368,7 @@ public class NRuntimeMenuUI : NMenuUI
                 }
                 if (SpellTools.IsSpellCanSpawn(spell) && !slot.isCooldown)
                 {
-                    // A cast that takes the spell's cost starts the slot's cooldown.
-                    if (spell.Spawn(slot) != null)
-                    {
-                        slot.Cooldown(spell.cooldown);
-                    }
+                    spell.Spawn();
                 }
             }
         }

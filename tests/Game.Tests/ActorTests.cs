@@ -48,6 +48,8 @@ namespace Game.Tests
             GameObjectReference.IN.mainUICamera = camera;
             game.runtimeMenuTutorial = new NRuntimeMenuTutorial();
             Make<NActorInfoUI>("ActorInfo", u => { u.actorRoot = new GameObject("Actor"); u.magicRoot = new GameObject("Magic"); });
+            // The level's spell bar, whose slot a launched magic cools.
+            ((NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI))).spellSlots = new System.Collections.Generic.List<NRunimeMenuSpellSlot>();
             // The scene's weather: a sunny day.
             game.environment = new Com.Game.Environment();
             game.environment.AddWeatherChange(game, WeatherType.Sunny, float.MaxValue);

@@ -241,7 +241,9 @@ namespace Code.Actor
         }
 
         /// <summary>
-        /// The place is chosen: the magic goes to it and starts acting.
+        /// The place is chosen: the magic goes to it and starts acting, and the slot that cast it
+        /// cools down (the old bar passes its element as sender; on the runtime bar it is the slot
+        /// that holds the spell).
         /// </summary>
         protected void LaunchMagicReady()
         {
@@ -249,6 +251,18 @@ namespace Code.Actor
             HideSelectedSprite();
             cacheRuntimeGame.isSpellReadyPhase = false;
             GameTools.Move(cacheTransform, (Vector2)HIT_Hit);
+            if (mSender is GameMenuUI.SpellElement)
+            {
+                Singleton<GameMenuUI>.IN.Cooldown((GameMenuUI.SpellElement)mSender, spell.cooldown);
+            }
+            else
+            {
+                NRunimeMenuSpellSlot slot = SingletonBehavirour.GetInstance<NRuntimeMenuUI>().FindSpellSlot(spell);
+                if (slot != null)
+                {
+                    slot.Cooldown(spell.cooldown);
+                }
+            }
             Play();
             if (cacheRuntimeGame.runtimeMenuTutorial != null && cacheRuntimeGame.runtimeMenuTutorial.isPlaying)
             {
