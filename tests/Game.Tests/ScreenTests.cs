@@ -176,8 +176,12 @@ namespace Game.Tests
             Assert.True(menu.spellSlots[0].mouseEnable);
             Assert.False(menu.spellSlots[1].mouseEnable);
 
-            // The direct spell lands; a second later the target spell's step opens.
-            tutorial.OnMagicAttack(null);
+            // A tap casts the direct spell, which lands with no placing; a second later the
+            // target spell's step opens.
+            GameProgress.StartGame();
+            player.SetManaValue(100f);
+            Scene.Pool(Code.Actor.MagicActor.POOL_FOLDER + "抛锚", 1, go => go.AddComponent<Code.Actor.MagicActor_T_ChuiZi>());
+            typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { menu.spellSlots[0].gameObject });
             for (int i = Scene.Frames(1.5f); i > 0; i--)
             {
                 EngineHost.Step();
