@@ -454,10 +454,10 @@ namespace Game.Tests
         public void CrystalFoundByAFloorsGunLeavesTheMagicListOpenToNewCasts()
         {
             game.magicSingleSprite = Make<UISprite>("Selector");
-            // The crystals float where they are put: one on each side.
-            float x = -0.5f;
-            Fill<MagicActor_Wind_FloatingCrystal>("Magic/浮空结晶", 2, m => { m.transform.position = new Vector3(x, 0f, 0f); x = -x; });
+            // The crystals float where the finger lets go: one on each side.
+            Fill<MagicActor_Wind_FloatingCrystal>("Magic/浮空结晶", 2, m => { });
             Com.Game.Spell.BaseSpell spell = new Com.Game.Spell.BaseSpell("浮空结晶");
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(-0.5f, 0f, 0f)), false);
             MagicActor left = spell.Spawn();
             EngineHost.Run(2);
             Assert.True(left.isPlaying);
@@ -465,6 +465,7 @@ namespace Game.Tests
             MagicActor found;
             Assert.True(GameTools.FindFloatingCrystal(true, out found));
             Assert.Same(left, found);
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(0.5f, 0f, 0f)), false);
             MagicActor right = spell.Spawn();
             EngineHost.Run(2);
             Assert.Empty(EngineHost.exceptions);
