@@ -664,6 +664,18 @@ namespace Code.Actor
             if (IsProtectedFrom(source))
                 return result;
 
+            // While the burning soul burns, the player's magic (its actors, states and helpers)
+            // hits harder and may strike.
+            if (cacheRuntimeGame.isBurningSoul && (source is MagicActor || source is StateElement || source is IcicleHelper || source is BingLingTiBulletHelper))
+            {
+                damage += cacheRuntimeGame.BurningSoulDamageUp;
+                if (Random.value < cacheRuntimeGame.BurningSoulStrikeRate)
+                {
+                    damage *= cacheRuntimeGame.BurningSoulStrikeMul;
+                    GameAudioManager.PlaySound("会心一击");
+                }
+            }
+
             float remain;
             result.damage = damage;
             result.state = Hit(source, damage, out remain) ? HitResultState.Destory : HitResultState.Damage;
