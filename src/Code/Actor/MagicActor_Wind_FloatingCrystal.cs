@@ -24,8 +24,8 @@ namespace Code.Actor
             while (true)
             {
                 bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
-                // Not on the sky town: the ring shows where it would go, invalid over the town,
-                // and the crystal is put where the finger lets go.
+                // The ring follows the finger, marked invalid over the sky town; the crystal is
+                // put where the finger lets go, and letting go over the town cancels the cast.
                 bool _isCanHit = !IsBlockPlacement(HIT_Hit);
                 UISprite _sprite = BaseGame.runtimeGame.magicSingleSprite;
                 if (!_sprite.enabled)
