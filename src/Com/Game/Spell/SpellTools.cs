@@ -694,7 +694,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "破冰", out isGold))
+                            if (_GetSpellRuneType(spell, "冰霜冲击", out isGold))
                             {
                                 runeType = 0;
                             }
