@@ -175,13 +175,13 @@ namespace Game.Tests
             float life = tower.life;
             m_game.environment = null; // the trimmed scene has no weather: the spell's full damage
 
-            // The spell's damage at once; its duration (升级-持续时间, 1 s) read from the spell's own params.
+            // The spell's damage at once; its duration (升级-持续时间, 3 s) read from the spell's own params.
             BurningState burning = tower.actorStatement.AddState<BurningState>(null, 10f);
             Assert.Equal(life - 2f, tower.life);
-            Assert.Equal(1f, burning.time);
+            Assert.Equal(3f, burning.time);
 
             EngineHost.frameTime = 0.1f;
-            EngineHost.Run(15);
+            EngineHost.Run(35);
             Assert.False(tower.actorStatement.Contains<BurningState>());
         }
 

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Code.Actor;
+using Com.Game;
+using Com.Game.Spell;
+using Com.Game.State;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The spells 点燃, 冻结, 冰锥, 闪电链 and 火柱 cast from their slot in a level entered as the
+    /// level menu enters it, placed or dragged by the touch, acting on floors in the frame loop.
+    /// </summary>
+    public class SpellEffectTests : EngineTest
+    {
+        readonly NormalGame game;
+        readonly Camera camera;
+        readonly Player player;
+
+        public SpellEffectTests()
+        {
+            game = Scene.EnterLevel(1);
+            player = GameManager.IN.player;
+            GameProgress.StartGame();
+            game.environment.SetDefaultWeather(true, BaseGame.runtimeLevel.weather);
+            foreach (string name in new[] { "TowerEffect", "TowerRocket", "Other", "SunShine", "FlyTower" })
+            {
+                UIPanelManager.IN.AddPanel(name);
+            }
+            camera = Scene.Make<Camera>("UICamera");
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            GameObjectReference.IN.mainUICamera = camera;
+            game.magicSingleSprite = Scene.Make<UISprite>("Selector");
+            game.skyTown = Scene.Make<SkyTownActor>("SkyTown");
+            game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
+            game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
+            game.skyTown.gameObject.SetActive(true);
+            Scene.Make<NActorInfoUI>("ActorInfo").gameObject.SetActive(true);
+            Scene.PoolActorParts(8);
+            Scene.Pool("Tower/普通楼层", 6, go =>
+            {
+                go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.1f, 0f);
+                go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
+            });
+            player.SetManaValue(100f);
+        }
+
+        /// <summary>A floor of the shipped data put under the stack at the point.</summary>
+        Tower Floor(float x, float y)
+        {
+            Tower tower = PoolKit.ResPool("Tower/普通楼层").SpawnMono<Tower>();
+            tower.gameObject.SetActive(true);
+            tower.cacheConfigID = GameManager.IN.towerConfig.FindIndex(c => c.name == "普通楼层");
+            tower.cachePoolKey = "普通楼层";
+            tower.MoveTo(x, y);
+            tower.SetBaseTowerOnQueue();
+            tower.Active();
+            return tower;
+        }
+
+        /// <summary>
+        /// The spell's slot is tapped while a finger holds the point, then the finger lets go there.
+        /// </summary>
+        BaseSpell Cast<T>(string name, Vector3 point, System.Action<T> prefab = null) where T : MagicActor
+        {
+            BaseSpell spell = player.spellPackage.CreateSpell(name) ?? player.spellPackage.spells.Find(s => s.name == name);
+            T magic = Scene.Make<T>(name);
+            if (prefab != null) prefab(magic);
+            PoolKit.ResPool(MagicActor.POOL_FOLDER + name).Return(magic.gameObject);
+            NRunimeMenuSpellSlot slot = Scene.Make<NRunimeMenuSpellSlot>("slot");
+            slot.spellSprite = Scene.Make<UISprite>("spell", slot.transform);
+            slot.spell = spell;
+            Vector3 screen = camera.WorldToScreenPoint(point);
+            EngineHost.SetTouches(new Touch { position = screen, phase = TouchPhase.Moved });
+            typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Scene.Make<NRuntimeMenuUI>("menu"), new object[] { slot.gameObject });
+            EngineHost.Run(2);
+            EngineHost.SetTouches();
+            EngineHost.SetMouse(screen, false);
+            EngineHost.Step();
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            return spell;
+        }
+
+        [Fact]
+        public void IgniteDraggedOntoAFloorBurnsItForTheSpellsDuration()
+        {
+            Scene.Pool(BurningState.POOL_KEY, 1, go => Scene.Wire(go.AddComponent<BurningStateController>().data = new BurningStateController.Data(), go.transform));
+            Scene.Pool("StrikeEffect/火焰打击效果", 1, go => go.AddComponent<UISprite>());
+            Scene.Pool(GameTools.TOWER_BOMB, 1, go => Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform));
+            Tower floor = Floor(0f, 0f);
+
+            BaseSpell spell = Cast<MagicActor_F_DianRan>("点燃", floor.position);
+            // The spell's damage at once, then 升级-每秒伤害 (0.5) a second for 升级-持续时间 (3 s).
+            Assert.Equal(3f - spell.damage, floor.life, 3);
+            EngineHost.Run(Scene.Frames(1.5f));
+            Assert.Equal(2.5f - spell.damage, floor.life, 3);
+            // The second second's burn takes the rest of its life (3): the floor blows up.
+            EngineHost.Run(Scene.Frames(2f));
+            Assert.False(floor.isLiving);
+            Assert.False(floor.actorStatement.Contains<BurningState>());
+            Assert.Empty(EngineHost.exceptions);
+        }
+    }
+}
