@@ -103,5 +103,29 @@ namespace Game.Tests
             Assert.False(floor.actorStatement.Contains<BurningState>());
             Assert.Empty(EngineHost.exceptions);
         }
+
+        [Fact]
+        public void FreezeStrikesAndStopsTheFloorsInItsRangeForItsTime()
+        {
+            Scene.Pool(FreezeState.POOL_KEY, 1, go => Scene.Wire(go.AddComponent<FreezeStateHelper>(), go.transform));
+            Scene.Pool("StrikeEffect/冰冻打击效果", 1, go => go.AddComponent<UISprite>());
+            Tower near = Floor(0f, 0f);
+            Tower far = Floor(0f, -1f);
+
+            player.spellPackage.CreateSpell("冻结").EquipRune(Rune.CreateRune("深度冻结", false));
+
+            BaseSpell spell = Cast<MagicActor_I_DongJie>("冻结", new Vector3(0.2f, 0.2f, 0f));
+            // Within the range (冻结范围 0.3) only; stopped for 冻结时间 (3 s).
+            Assert.Equal(3f - spell.damage, near.life, 3);
+            Assert.True(near.isActorPaused);
+            Assert.Equal(3f, far.life);
+            Assert.False(far.isActorPaused);
+            // While frozen, a hit deals the deep freeze rune's extra damage.
+            near.HitTheActor(null, 0.1f, near.position, Vector3.down);
+            Assert.Equal(2.9f - spell.damage - 0.1f * spell.GetRune<DeepFreeze>().GetExtraDamage(), near.life, 3);
+            EngineHost.Run(Scene.Frames(3.1f));
+            Assert.False(near.isActorPaused);
+            Assert.Empty(EngineHost.exceptions);
+        }
     }
 }

@@ -664,6 +664,13 @@ namespace Code.Actor
             if (IsProtectedFrom(source))
                 return result;
 
+            // A deep-frozen actor takes the extra damage of the freeze's rune.
+            FreezeState freeze = actorStatement.Find<FreezeState>();
+            if (freeze != null && freeze.isAvailable)
+            {
+                damage = freeze.OnDeepFreeze(damage);
+            }
+
             float remain;
             result.damage = damage;
             result.state = Hit(source, damage, out remain) ? HitResultState.Destory : HitResultState.Damage;
