@@ -14,6 +14,11 @@ using UnityEngine;
 		
 		public float percent=0.5f;
 
+		/// <summary>
+		/// The part of the fall speed the Pillar of Frost rune takes away; set before each Play.
+		/// </summary>
+		public float speedDown;
+
 
 		public void Play(UISprite iceSprite,float damgage)
 		{
@@ -32,8 +37,8 @@ using UnityEngine;
 
 		void Update()
 		{
-			// Falls at 3 units per second, scaled by the game timer.
-			GameTools.Move(sprite.cachedTransform, sprite.cachedTransform.position + new Vector3(0, -3 * Timer.deltaTime));
+			// Falls at 3 units per second less its speed down, scaled by the game timer.
+			GameTools.Move(sprite.cachedTransform, sprite.cachedTransform.position + new Vector3(0, -3 * (1 - speedDown) * Timer.deltaTime));
 			
 
 			HitActor();

@@ -127,5 +127,37 @@ namespace Game.Tests
             Assert.False(near.isActorPaused);
             Assert.Empty(EngineHost.exceptions);
         }
+
+        [Fact]
+        public void IcicleHangsWithItsLifeThenFallsAndHitsTheFirstFloorOnceUnlessItIsIceProtected()
+        {
+            Scene.Pool("Other/魔法_冰锥_冰锥", 2, go =>
+            {
+                IcicleHelper icicle = go.AddComponent<IcicleHelper>();
+                icicle.sprite = go.AddComponent<UISprite>();
+                icicle.bounds = new Bounds(Vector3.zero, new Vector3(0.1f, 0.2f, 0f));
+            });
+            Tower top = Floor(0.5f, 0f);
+            Tower below = Floor(0.5f, -0.3f);
+            Tower warm = Floor(-0.5f, 0f);
+            warm.actorStatement.AddState<IceProtectState>(null, 100f);
+            // The icicle grows for a second before it falls.
+            MagicActor_I_BingZhui icicle = null;
+            System.Action<MagicActor_I_BingZhui> grows = m => { icicle = m; m.SP_Icicle.SetAnimationDirect(new[] { "a", "b" }); m.SP_Icicle.length = 1f; };
+
+            BaseSpell spell = Cast("冰锥", new Vector3(0.5f, 0.8f, 0f), grows);
+            Assert.Equal(1f, icicle.life);
+            EngineHost.Run(Scene.Frames(2f));
+            Assert.False(icicle.isPlaying);
+            Assert.Equal(3f - spell.damage, top.life, 3);
+            Assert.Equal(3f, below.life);
+
+            player.SetManaValue(100f);
+            Cast("冰锥", new Vector3(-0.5f, 0.8f, 0f), grows);
+            EngineHost.Run(Scene.Frames(2f));
+            Assert.Equal(3f, warm.life);
+            Assert.Equal(2, PoolKit.ResPool("Other/魔法_冰锥_冰锥").poolNum);
+            Assert.Empty(EngineHost.exceptions);
+        }
     }
 }

@@ -680,10 +680,13 @@ namespace Code.Actor
 
         /// <summary>
         /// A spell of a school is kept off by the protect state of that school (throw, fire,
-        /// thunder, ice); the floor that gave the protection is told.
+        /// thunder, ice); the floor that gave the protection is told. The icicles of the icicle
+        /// spell are the player's ice magic.
         /// </summary>
         private bool IsProtectedFrom(object source)
         {
+            if (source is IcicleHelper)
+                return IsProtectedBy<IceProtectState>();
             MagicActor magic = source as MagicActor;
             if (magic == null || magic.spell == null)
                 return false;
