@@ -159,5 +159,34 @@ namespace Game.Tests
             Assert.Equal(2, PoolKit.ResPool("Other/魔法_冰锥_冰锥").poolNum);
             Assert.Empty(EngineHost.exceptions);
         }
+
+        [Fact]
+        public void ChainLightningJumpsToTheNearestFloorsItsJumpCount()
+        {
+            Scene.Pool("Other/电链", 3, go => { go.AddComponent<UISprite>(); go.AddComponent<ChainLightingHelper>(); });
+            Scene.Pool(MagicActor_L_ShanDianLian.BOLT_POOL, 4, go =>
+            {
+                ChainLightningBolt bolt = go.AddComponent<ChainLightningBolt>();
+                bolt.sprite = go.AddComponent<UISprite>();
+                bolt.poolKey = MagicActor_L_ShanDianLian.BOLT_POOL;
+            });
+            List<Tower> floors = new List<Tower>();
+            for (int i = 0; i < 5; i++)
+            {
+                floors.Add(Floor(0f, -0.3f * i));
+            }
+
+            BaseSpell spell = Cast<MagicActor_L_ShanDianLian>("闪电链", floors[0].position);
+            EngineHost.Run(Scene.Frames(1.5f));
+            // The struck floor and 跳跃次数 (3) jumps, each to the nearest floor not struck yet.
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(3f - spell.damage, floors[i].life, 3);
+            }
+            Assert.Equal(3f, floors[4].life);
+            Assert.Equal(0, game.magicCollection.count);
+            Assert.Equal(3, PoolKit.ResPool("Other/电链").poolNum);
+            Assert.Empty(EngineHost.exceptions);
+        }
     }
 }
