@@ -188,5 +188,29 @@ namespace Game.Tests
             Assert.Equal(3, PoolKit.ResPool("Other/电链").poolNum);
             Assert.Empty(EngineHost.exceptions);
         }
+
+        [Fact]
+        public void FirePillarBurnsItsLengthUpTheStackButNotAFireProtectedFloor()
+        {
+            Scene.Pool("StrikeEffect/火焰打击效果", 4, go => go.AddComponent<UISprite>());
+            // A stack of six floors, the lowest at 0.
+            List<Tower> floors = new List<Tower>();
+            for (int i = 5; i >= 0; i--)
+            {
+                floors.Insert(0, Floor(0f, 0.1f * i));
+            }
+            floors[3].actorStatement.AddState<FireProtectState>(null, 100f);
+
+            BaseSpell spell = Cast<MagicActor_F_HuoZhu>("火柱", floors[1].position);
+            EngineHost.Run(Scene.Frames(1f));
+            // 基础长度 (4) floors from the chosen one up.
+            float[] lives = { 3f, 3f - spell.damage, 3f - spell.damage, 3f, 3f - spell.damage, 3f };
+            for (int i = 0; i < 6; i++)
+            {
+                Assert.Equal(lives[i], floors[i].life, 3);
+            }
+            Assert.Equal(0, game.magicCollection.count);
+            Assert.Empty(EngineHost.exceptions);
+        }
     }
 }
