@@ -676,6 +676,13 @@ namespace Code.Actor
                 }
             }
 
+            // A deep-frozen actor takes the extra damage of the freeze's rune.
+            FreezeState freeze = actorStatement.Find<FreezeState>();
+            if (freeze != null && freeze.isAvailable)
+            {
+                damage = freeze.OnDeepFreeze(damage);
+            }
+
             float remain;
             result.damage = damage;
             result.state = Hit(source, damage, out remain) ? HitResultState.Destory : HitResultState.Damage;
@@ -685,10 +692,13 @@ namespace Code.Actor
 
         /// <summary>
         /// A spell of a school is kept off by the protect state of that school (throw, fire,
-        /// thunder, ice); the floor that gave the protection is told.
+        /// thunder, ice); the floor that gave the protection is told. The icicles of the icicle
+        /// spell are the player's ice magic.
         /// </summary>
         private bool IsProtectedFrom(object source)
         {
+            if (source is IcicleHelper)
+                return IsProtectedBy<IceProtectState>();
             MagicActor magic = source as MagicActor;
             if (magic == null || magic.spell == null)
                 return false;
