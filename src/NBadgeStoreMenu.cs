@@ -298,10 +298,12 @@ public class NBadgeStoreMenu : NMenuUI
         storePanel.root.alpha = 0.0f;
 
         HOTween.To(this, 1.0f, "alpha", 1)
-            .ApplyCallback(CallbackType.OnUpdate,
-                (TweenEvent data) => 
+            .ApplyCallback(CallbackType.OnComplete,
+                () => 
                 {
-                    storePanel.root.alpha = 0.0f;
+                    storePanel.root.alpha = 1.0f;
+                    mouseEnable = true;
+                    m_state = MenuState.Update;
                 });
     }
 

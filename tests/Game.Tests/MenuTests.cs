@@ -77,25 +77,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PaidBadgeItemAnsweredUnpaidLeavesTheMoneyAndOnlyAPaidAnswerGivesTheBadges()
+        public void BadgeStoreOpensOnItsProductsWhosePaidOneAnsweredUnpaidGivesNothingAndCloses()
         {
             Player player = Scene.StartPlayer();
             int money = player.money;
-            StoreUnitConfig config = Singleton<GameManager>.IN.storeUnitConfig.Find(c => c.name == "秘法徽章");
             NBadgeStoreMenu menu = Scene.Make<NBadgeStoreMenu>("badge store");
-            menu.storePanel = new NBadgeStoreMenu.StorePanel { elements = new List<NBadgeStoreMenuElement>() };
+            menu.storePanel = Scene.Wire(new NBadgeStoreMenu.StorePanel(), menu.transform);
+            Scene.Pool("MenuElement/BadgeStore/BadgeProduct", 8, go =>
+            {
+                NBadgeStoreMenuElement product = Scene.Wire(go.AddComponent<NBadgeStoreMenuElement>(), go.transform);
+                product.poolKey = go.name;
+                product.button.clickState.enable = true;
+                product.button.token = GameToken.BadgeStore;
+            });
             menu.gameObject.SetActive(true);
-            menu.gameObject.SetActive(true);
-            NBadgeStoreMenuElement product = Scene.Make<NBadgeStoreMenuElement>("product", menu.transform);
-            product.UpdateElement(config);
-            product.gameObject.SetActive(true);
+            menu.Enter();
+            EngineHost.Run(Scene.Frames(1.2f));
+            Assert.Equal(NMenuUI.MenuState.Update, menu.state);
+            Assert.Equal(1f, menu.storePanel.root.alpha);
 
-            menu.SendMessage("OnBadgeStoreElementClick", product.button.gameObject);
+            NBadgeStoreMenuElement product = menu.storePanel.elements.Find(e => e.config.name == "秘法徽章");
+            product.button.SendMessage("OnClick");
             Assert.Equal(money, player.money);
-
             UnityEngine.JavaBillingLib.AnswerNextPurchase("SUCCESS");
-            menu.SendMessage("OnBadgeStoreElementClick", product.button.gameObject);
-            Assert.Equal(money + config.badge, player.money);
+            product.button.SendMessage("OnClick");
+            Assert.Equal(money + product.config.badge, player.money);
+
+            menu.SendMessage("OnQuit", menu.gameObject);
+            EngineHost.Run(Scene.Frames(1f));
+            Assert.Equal(NMenuUI.MenuState.None, menu.state);
         }
 
         [Fact]
