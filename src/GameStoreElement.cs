@@ -186,9 +186,9 @@ public class GameStoreElement
     }
 
     /// <summary>
-    /// Buys the item when the player has the money (and room for a rune): the price is taken, a
-    /// rune moves to the item bar and a spell goes into the player's package. A new item fills
-    /// the store's slot.
+    /// Buys the item when the player has the money (and room for a rune, or not the spell yet):
+    /// the price is taken, a rune moves to the item bar and a spell goes into the player's
+    /// package. A new item fills the store's slot.
     /// </summary>
     public void Buy()
     {
@@ -198,7 +198,7 @@ public class GameStoreElement
         {
             return;
         }
-        if (type == GameStoreElementType.Rune && player.spellPackage.isRuneFull)
+        if (type == GameStoreElementType.Rune ? player.spellPackage.isRuneFull : player.spellPackage.isContainSpell(spell.name))
         {
             return;
         }

@@ -219,6 +219,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PoetStoreSpellThePlayerHoldsIsNotBought()
+        {
+            Player player = Scene.StartPlayer();
+            // The store offers spells only here.
+            Singleton<GameManager>.IN.runeConfig.Clear();
+            GameStoreMenuUI store = Scene.Make<GameStoreMenuUI>("poet store");
+            store.POS_STORE_SLOT = new Vector3[7];
+            store.gameObject.SetActive(true);
+            store.Play();
+            EngineHost.Run(60);
+            GameStoreElement item = store.selectedElement;
+            player.spellPackage.CreateSpell(item.spell.name);
+            player.money = item.price;
+            int spells = player.spellPackage.spells.Count;
+
+            store.SendMessage("OnBuyButtonClick", store.gameObject);
+            Assert.Equal(item.price, player.money);
+            Assert.Equal(spells, player.spellPackage.spells.Count);
+            Assert.Contains(item, store.storeElements);
+        }
+
+        [Fact]
         public void MagicBookRuneDroppedOnTheEditedSpellIsSetIntoIt()
         {
             Player player = Scene.StartPlayer();
