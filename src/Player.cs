@@ -54,6 +54,14 @@ public class Player
     private List<ActorInfo> m_towerInfos;
     private List<ActorInfo> m_balloonInfos;
 
+    /// <summary>
+    /// A whole new player, as Init makes it.
+    /// </summary>
+    public Player()
+    {
+        Init();
+    }
+
     public SpellPackage spellPackage
     {
         get { return m_spellPackage; }

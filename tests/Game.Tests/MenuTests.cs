@@ -48,8 +48,10 @@ namespace Game.Tests
             menu.SendMessage("OnButtonClick", languageButton);
             Assert.Equal(1, DataLibrary.activeLocalizationLanguage);
 
-            // Saved: a new player reads the switched sound back.
-            Assert.Equal(!soundOn, new Player().isSoundOn);
+            // Saved: the player loaded from the save, as the game loads it, has the switched sound.
+            Player saved = new Player();
+            saved.Load();
+            Assert.Equal(!soundOn, saved.isSoundOn);
         }
 
         [Fact]
@@ -238,6 +240,19 @@ namespace Game.Tests
             Assert.Equal(item.price, player.money);
             Assert.Equal(spells, player.spellPackage.spells.Count);
             Assert.Contains(item, store.storeElements);
+        }
+
+        [Fact]
+        public void SpellBookOpensOnTheSpellsOfTheFirstType()
+        {
+            Scene.StartPlayer();
+            SpellBookUI book = Scene.Make<SpellBookUI>("spell book");
+            book.gameObject.SetActive(true);
+            EngineHost.Step();
+
+            Assert.True(book.isPlaying);
+            Assert.True(book.SP_SpellView_SpellSlot[0].gameObject.activeSelf);
+            Assert.Equal("魔法_抛锚", book.SP_SpellView_SpellSlot[0].spriteName);
         }
 
         [Fact]
