@@ -256,6 +256,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EveryRunesTextShowsInBothLanguages()
+        {
+            Scene.StartPlayer();
+            NCommentMenu menu = Scene.Make<NCommentMenu>("comment");
+            menu.upgradeData = Scene.Wire(new NCommentMenu.Upgrade(), menu.transform);
+            menu.runeInformation = Scene.Wire(new NCommentMenu.RuneInformation(), menu.transform);
+            menu.commentInformation = Scene.Wire(new NCommentMenu.CommentInformation(), menu.transform);
+            menu.gameObject.SetActive(true);
+            foreach (int language in new[] { 0, 1 })
+            {
+                DataLibrary.IN.UpdateLocallization(language);
+                Singleton<GameManager>.IN.LoadAllConfig();
+                foreach (RuneConfig config in Singleton<GameManager>.IN.runeConfig)
+                {
+                    foreach (bool gold in new[] { false, true })
+                    {
+                        menu.ShowRuneInformationView(Vector3.zero, Rune.CreateRune(config.name, gold), false);
+                        string shown = menu.runeInformation.runeName.text + menu.runeInformation.runeComment.text;
+                        Assert.DoesNotContain("#", shown);
+                        menu.Stop();
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void MagicBookRuneDroppedOnTheEditedSpellIsSetIntoIt()
         {
             Player player = Scene.StartPlayer();
