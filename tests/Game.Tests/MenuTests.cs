@@ -256,7 +256,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EveryRunesTextShowsInBothLanguages()
+        public void EveryRunesNameAndTextShowInBothLanguages()
         {
             Scene.StartPlayer();
             NCommentMenu menu = Scene.Make<NCommentMenu>("comment");
@@ -275,6 +275,7 @@ namespace Game.Tests
                         menu.ShowRuneInformationView(Vector3.zero, Rune.CreateRune(config.name, gold), false);
                         string shown = menu.runeInformation.runeName.text + menu.runeInformation.runeComment.text;
                         Assert.DoesNotContain("#", shown);
+                        Assert.True(language == 0 || !System.Text.RegularExpressions.Regex.IsMatch(shown, @"\p{IsCJKUnifiedIdeographs}"), shown);
                         menu.Stop();
                     }
                 }
