@@ -48,8 +48,10 @@ namespace Game.Tests
             menu.SendMessage("OnButtonClick", languageButton);
             Assert.Equal(1, DataLibrary.activeLocalizationLanguage);
 
-            // Saved: a new player reads the switched sound back.
-            Assert.Equal(!soundOn, new Player().isSoundOn);
+            // Saved: the player loaded from the save, as the game loads it, has the switched sound.
+            Player saved = new Player();
+            saved.Load();
+            Assert.Equal(!soundOn, saved.isSoundOn);
         }
 
         [Fact]
@@ -77,25 +79,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PaidBadgeItemAnsweredUnpaidLeavesTheMoneyAndOnlyAPaidAnswerGivesTheBadges()
+        public void BadgeStoreOpensOnItsProductsWhosePaidOneAnsweredUnpaidGivesNothingAndCloses()
         {
             Player player = Scene.StartPlayer();
             int money = player.money;
-            StoreUnitConfig config = Singleton<GameManager>.IN.storeUnitConfig.Find(c => c.name == "秘法徽章");
             NBadgeStoreMenu menu = Scene.Make<NBadgeStoreMenu>("badge store");
-            menu.storePanel = new NBadgeStoreMenu.StorePanel { elements = new List<NBadgeStoreMenuElement>() };
+            menu.storePanel = Scene.Wire(new NBadgeStoreMenu.StorePanel(), menu.transform);
+            Scene.Pool("MenuElement/BadgeStore/BadgeProduct", 8, go =>
+            {
+                NBadgeStoreMenuElement product = Scene.Wire(go.AddComponent<NBadgeStoreMenuElement>(), go.transform);
+                product.poolKey = go.name;
+                product.button.clickState.enable = true;
+                product.button.token = GameToken.BadgeStore;
+            });
             menu.gameObject.SetActive(true);
-            menu.gameObject.SetActive(true);
-            NBadgeStoreMenuElement product = Scene.Make<NBadgeStoreMenuElement>("product", menu.transform);
-            product.UpdateElement(config);
-            product.gameObject.SetActive(true);
+            menu.Enter();
+            EngineHost.Run(Scene.Frames(1.2f));
+            Assert.Equal(NMenuUI.MenuState.Update, menu.state);
+            Assert.Equal(1f, menu.storePanel.root.alpha);
 
-            menu.SendMessage("OnBadgeStoreElementClick", product.button.gameObject);
+            NBadgeStoreMenuElement product = menu.storePanel.elements.Find(e => e.config.name == "秘法徽章");
+            product.button.SendMessage("OnClick");
             Assert.Equal(money, player.money);
-
             UnityEngine.JavaBillingLib.AnswerNextPurchase("SUCCESS");
-            menu.SendMessage("OnBadgeStoreElementClick", product.button.gameObject);
-            Assert.Equal(money + config.badge, player.money);
+            product.button.SendMessage("OnClick");
+            Assert.Equal(money + product.config.badge, player.money);
+
+            menu.SendMessage("OnQuit", menu.gameObject);
+            EngineHost.Run(Scene.Frames(1f));
+            Assert.Equal(NMenuUI.MenuState.None, menu.state);
         }
 
         [Fact]
@@ -206,6 +218,68 @@ namespace Game.Tests
             Assert.Equal(5, player.money);
             Assert.True(player.spellPackage.isContainSpell(item.spell.name));
             Assert.DoesNotContain(item, store.storeElements);
+        }
+
+        [Fact]
+        public void PoetStoreSpellThePlayerHoldsIsNotBought()
+        {
+            Player player = Scene.StartPlayer();
+            // The store offers spells only here.
+            Singleton<GameManager>.IN.runeConfig.Clear();
+            GameStoreMenuUI store = Scene.Make<GameStoreMenuUI>("poet store");
+            store.POS_STORE_SLOT = new Vector3[7];
+            store.gameObject.SetActive(true);
+            store.Play();
+            EngineHost.Run(60);
+            GameStoreElement item = store.selectedElement;
+            player.spellPackage.CreateSpell(item.spell.name);
+            player.money = item.price;
+            int spells = player.spellPackage.spells.Count;
+
+            store.SendMessage("OnBuyButtonClick", store.gameObject);
+            Assert.Equal(item.price, player.money);
+            Assert.Equal(spells, player.spellPackage.spells.Count);
+            Assert.Contains(item, store.storeElements);
+        }
+
+        [Fact]
+        public void SpellBookOpensOnTheSpellsOfTheFirstType()
+        {
+            Scene.StartPlayer();
+            SpellBookUI book = Scene.Make<SpellBookUI>("spell book");
+            book.gameObject.SetActive(true);
+            EngineHost.Step();
+
+            Assert.True(book.isPlaying);
+            Assert.True(book.SP_SpellView_SpellSlot[0].gameObject.activeSelf);
+            Assert.Equal("魔法_抛锚", book.SP_SpellView_SpellSlot[0].spriteName);
+        }
+
+        [Fact]
+        public void EveryRunesNameAndTextShowInBothLanguages()
+        {
+            Scene.StartPlayer();
+            NCommentMenu menu = Scene.Make<NCommentMenu>("comment");
+            menu.upgradeData = Scene.Wire(new NCommentMenu.Upgrade(), menu.transform);
+            menu.runeInformation = Scene.Wire(new NCommentMenu.RuneInformation(), menu.transform);
+            menu.commentInformation = Scene.Wire(new NCommentMenu.CommentInformation(), menu.transform);
+            menu.gameObject.SetActive(true);
+            foreach (int language in new[] { 0, 1 })
+            {
+                DataLibrary.IN.UpdateLocallization(language);
+                Singleton<GameManager>.IN.LoadAllConfig();
+                foreach (RuneConfig config in Singleton<GameManager>.IN.runeConfig)
+                {
+                    foreach (bool gold in new[] { false, true })
+                    {
+                        menu.ShowRuneInformationView(Vector3.zero, Rune.CreateRune(config.name, gold), false);
+                        string shown = menu.runeInformation.runeName.text + menu.runeInformation.runeComment.text;
+                        Assert.DoesNotContain("#", shown);
+                        Assert.True(language == 0 || !System.Text.RegularExpressions.Regex.IsMatch(shown, @"\p{IsCJKUnifiedIdeographs}"), shown);
+                        menu.Stop();
+                    }
+                }
+            }
         }
 
         [Fact]
