@@ -222,6 +222,71 @@ namespace Code.Actor
         }
 
         /// <summary>
+        /// The placing of a magic dragged onto one target: a floor (or, withBalloons, a floor or a
+        /// balloon) under the finger as it lets go launches it; letting go elsewhere cancels.
+        /// </summary>
+        protected IEnumerator SelectSingleTarget(bool withBalloons)
+        {
+            while (true)
+            {
+                bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
+                bool _isContainTarget = SelectSingleTower(HIT_Hit, ref HIT_Towers) || (withBalloons && SelectCitadel(HIT_Hit, ref HIT_Balloons));
+                if (_isSelectComplete)
+                {
+                    if (_isContainTarget)
+                    {
+                        LaunchMagicReady();
+                    }
+                    else
+                    {
+                        CancelLaunchMagic();
+                    }
+                    yield break;
+                }
+                yield return 0;
+            }
+        }
+
+        /// <summary>
+        /// The placing of a magic put at a point: the ring follows the finger, marked invalid over
+        /// the sky town; letting go there cancels, elsewhere the magic launches at the point.
+        /// </summary>
+        protected IEnumerator SelectPlacement()
+        {
+            while (true)
+            {
+                bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
+                bool _isCanHit = !IsBlockPlacement(HIT_Hit);
+                UISprite _sprite = BaseGame.runtimeGame.magicSingleSprite;
+                if (!_sprite.enabled)
+                {
+                    _sprite.enabled = true;
+                }
+                GameTools.Move(_sprite.cachedTransform, (Vector2)HIT_Hit);
+                if (_isCanHit)
+                {
+                    RotateSelectedSprite(_sprite);
+                }
+                _sprite.spriteName = _isCanHit ? "单体选取" : "单体选取无效";
+                _sprite.MakePixelPerfect();
+
+                if (_isSelectComplete)
+                {
+                    if (_isCanHit)
+                    {
+                        LaunchMagicReady();
+                    }
+                    else
+                    {
+                        CancelLaunchMagic();
+                    }
+                    yield break;
+                }
+                yield return 0;
+            }
+        }
+
+        /// <summary>
         /// Turns the selector sprite a little every frame.
         /// </summary>
         protected void RotateSelectedSprite(UISprite sprite)

@@ -19,42 +19,7 @@ namespace Code.Actor
 
 		protected override IEnumerator HandleMagicSelector()
 		{
-			while (true)
-			{
-				bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
-				bool _isCanHit = !IsBlockPlacement(HIT_Hit);
-				UISprite _sprite = BaseGame.runtimeGame.magicSingleSprite;
-				if (!_sprite.enabled)
-				{
-					_sprite.enabled = true;
-				}
-				GameTools.Move(_sprite.cachedTransform, (Vector2)HIT_Hit);
-				if (_isCanHit)
-				{
-					RotateSelectedSprite(_sprite);
-					_sprite.spriteName = "单体选取";
-				}
-				else
-				{
-					_sprite.spriteName = "单体选取无效";
-				}
-				_sprite.MakePixelPerfect();
-
-				if (_isSelectComplete)
-				{
-					if (_isCanHit)
-					{
-						LaunchMagicReady();
-					}
-					else
-					{
-						CancelLaunchMagic();
-					}
-					break;
-				}
-				yield return 0;
-			}
-			yield return 0;
+			return SelectPlacement();
 		}
 
 		public override void UpdateConfig()

@@ -23,26 +23,7 @@ namespace Code.Actor
 
 		protected override IEnumerator HandleMagicSelector()
 		{
-			while (true)
-			{
-				bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
-				bool _isContainTarget = SelectSingleTower(HIT_Hit, ref HIT_Towers) || SelectCitadel(HIT_Hit, ref HIT_Balloons);
-
-				if (_isSelectComplete)
-				{
-					if (_isContainTarget)
-					{
-						LaunchMagicReady();
-					}
-					else
-					{
-						CancelLaunchMagic();
-					}
-					break;
-				}
-				yield return 0;
-			}
-			yield return 0;
+			return SelectSingleTarget(true);
 		}
 
 		public override void UpdateConfig()

@@ -27,27 +27,7 @@ namespace Code.Actor
 
 		protected override IEnumerator HandleMagicSelector()
 		{
-			while (true)
-			{
-				bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
-				// Only a floor under the finger is a target; letting go anywhere else cancels.
-				bool _isContainTarget = SelectSingleTower(HIT_Hit, ref HIT_Towers);
-
-				if (_isSelectComplete)
-				{
-					if (_isContainTarget)
-					{
-						LaunchMagicReady();
-					}
-					else
-					{
-						CancelLaunchMagic();
-					}
-					break;
-				}
-				yield return 0;
-			}
-			yield return 0;
+			return SelectSingleTarget(false);
 		}
 
 		protected override IEnumerator MagicActionUpdate()

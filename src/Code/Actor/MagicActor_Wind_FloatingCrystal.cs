@@ -21,40 +21,7 @@ namespace Code.Actor
 
         protected override IEnumerator HandleMagicSelector()
         {
-            while (true)
-            {
-                bool _isSelectComplete = SelectTouchPosition(out HIT_Hit, false);
-                // The ring follows the finger, marked invalid over the sky town; the crystal is
-                // put where the finger lets go, and letting go over the town cancels the cast.
-                bool _isCanHit = !IsBlockPlacement(HIT_Hit);
-                UISprite _sprite = BaseGame.runtimeGame.magicSingleSprite;
-                if (!_sprite.enabled)
-                {
-                    _sprite.enabled = true;
-                }
-                GameTools.Move(_sprite.cachedTransform, (Vector2)HIT_Hit);
-                if (_isCanHit)
-                {
-                    RotateSelectedSprite(_sprite);
-                }
-                _sprite.spriteName = _isCanHit ? "单体选取" : "单体选取无效";
-                _sprite.MakePixelPerfect();
-
-                if (_isSelectComplete)
-                {
-                    if (_isCanHit)
-                    {
-                        LaunchMagicReady();
-                    }
-                    else
-                    {
-                        CancelLaunchMagic();
-                    }
-                    break;
-                }
-                yield return 0;
-            }
-            yield return 0;
+            return SelectPlacement();
         }
 
         protected override IEnumerator MagicActionUpdate()
