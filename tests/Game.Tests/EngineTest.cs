@@ -22,11 +22,9 @@ namespace Game.Tests
             EngineHost.Reset();
             EngineHost.frameTime = 1f / 30f;
             EngineHost.Configure(Path.Combine(PersistentPath, "Data"), Path.Combine(SourcePath, "StreamingAssets"), PersistentPath, Path.Combine(SourcePath, "Resources"));
-            // Statics of the game that outlive a world: the Timer's clock is set back to the engine's, as the
-            // game does on resuming, and TweenKit forgets the kit whose manager the reset destroyed.
+            // The Timer's clock outlives a world: it is set back to the engine's, as the game does on resuming.
             Timer.Reset();
             Timer.ResumeApplication();
-            typeof(Com.Tween.TweenKit.TweenKit).GetField("mInst", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         static string FindSourceFolder()

@@ -59,8 +59,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TweenKitMovesAValueOverFrames()
+        public void TweenKitMovesAValueOverFramesAfterALevelLoad()
         {
+            // The level load destroys the manager of the kit in use; a tween started afterwards still moves.
+            Assert.NotNull(TweenKit.inst);
+            EngineHost.AddLevel("level", null);
+            EngineHost.LoadLevel("level");
             Transform target = new GameObject("target").transform;
             TweenKit.NewTween(target, "localPositionX").Move(0f, 10f).ConfigProperty(1f);
 

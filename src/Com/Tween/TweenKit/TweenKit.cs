@@ -4,14 +4,12 @@ using UnityEngine;
 namespace Com.Tween.TweenKit
 {
     /// <summary>
-    /// Process-wide registry that maps each object to its group, plus the wrapper lookup. It is
-    /// reached through the inst accessor, which takes the instance from the scene manager
+    /// Registry that maps each object to its group, plus the wrapper lookup. It is
+    /// reached through the inst accessor, which takes the instance from the current scene manager
     /// component.
     /// </summary>
     public class TweenKit
     {
-        private static TweenKit mInst;
-
         public TweenManager tweens;
         public WapperManager wappers;
 
@@ -30,11 +28,7 @@ namespace Com.Tween.TweenKit
         {
             get
             {
-                if (mInst == null)
-                {
-                    mInst = TweenKitManager.inst.kit;
-                }
-                return mInst;
+                return TweenKitManager.inst.kit;
             }
         }
 
