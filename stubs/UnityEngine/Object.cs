@@ -78,7 +78,7 @@ namespace UnityEngine
         public override string ToString()
         {
             if (m_destroyed) return "null";
-            return m_name + " (" + GetType().FullName + ")";
+            return name + " (" + GetType().FullName + ")";
         }
 
         /// <summary>
