@@ -309,7 +309,7 @@ public class NGameAwardUI : NMenuUI
 			string.Format("Level/Level_{0:00}", BaseGame.runtimeLevel.level)) as Texture2D;
 
 		root.alpha = 0;
-		TransformHelper.LocalPositionY(root.cachedTransform, 0);
+		root.cachedTransform.LocalPositionY(0);
 
 		Holoville.HOTween.Core.TweenDelegate.TweenCallback finish 
 			= delegate()

@@ -90,7 +90,7 @@ public class NRuntimeSetting : NMenuUI
 		m_state = MenuState.Update;
 
 		this.globalAlpha = 0;
-		TransformHelper.LocalPositionXY(this.transform, 0, -200);
+		this.transform.LocalPositionXY(0, -200);
 		// Earlier tweens on the same target are killed first so a quick reopen does not fight a
 		// running exit tween.
 		HOTween.Kill(this);

@@ -376,7 +376,7 @@ public static class TransformHelper
 		target.localPosition = v;
 	}
 	
-	public static void LocalPositionY(Transform target, float y)
+	public static void LocalPositionY(this Transform target, float y)
 	{
 		Vector3 v = target.localPosition;
 		v.y = y;
@@ -390,7 +390,7 @@ public static class TransformHelper
 		target.localPosition = v;
 	}
 	
-	public static void LocalPositionXY(Transform target, float x, float y)
+	public static void LocalPositionXY(this Transform target, float x, float y)
 	{
 		Vector3 v = target.localPosition;
 		v.x = x;
