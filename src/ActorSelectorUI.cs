@@ -13,14 +13,6 @@ public class ActorSelectorUI : MonoBehaviour
     private object m_actor;
 
     /// <summary>
-    /// The actor marked now, or null.
-    /// </summary>
-    public static object selectedActor
-    {
-        get { return m_instance != null ? m_instance.m_actor : null; }
-    }
-
-    /// <summary>
     /// Marks the actor at the world position; offset is the ring's distance from the centre. A
     /// magic is marked on its own depth, an enemy on the depth of the ring.
     /// </summary>

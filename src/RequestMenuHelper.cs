@@ -11,7 +11,6 @@ public class RequestMenuHelper : MonoBehaviour
     public UILabel TL_Content;
     public UILabel TL_Yes;
     public UILabel TL_No;
-    public GameObject BTN_Yes;
     public GameObject BTN_No;
 
     private Action mOnYes;

@@ -31,8 +31,6 @@ namespace Code.Actor
     public struct HitResult
     {
         public HitResultState state;
-        public float damage;
-        public float remainPower;
     }
 
     /// <summary>
@@ -83,7 +81,6 @@ namespace Code.Actor
 
         private ActorStatement mActorStatement;
         private ActorActionQueue mActionQueue;
-        private ActorColorQueue mColorQueue;
         private LifeMenuUI mLifeUI;
         private BoxCollider mBoxCollider;
         private float mHitShakeTime;
@@ -657,17 +654,13 @@ namespace Code.Actor
         {
             HitResult result = new HitResult();
             result.state = HitResultState.None;
-            result.remainPower = damage;
             if (!isActorLiving || actorStatement.Contains<GodState>())
                 return result;
 
             if (IsProtectedFrom(source))
                 return result;
 
-            float remain;
-            result.damage = damage;
-            result.state = Hit(source, damage, out remain) ? HitResultState.Destory : HitResultState.Damage;
-            result.remainPower = remain;
+            result.state = Hit(source, damage) ? HitResultState.Destory : HitResultState.Damage;
             return result;
         }
 

@@ -41,7 +41,6 @@ namespace Code.Actor
         /// </summary>
         protected float mRuneType;
         protected float mLife;
-        protected object mSender;
         protected bool mIsPlaying;
         protected bool m_skyTowenChangeColorTimeLimit;
         protected float m_skyTowerChangeColorDuration;
@@ -89,7 +88,6 @@ namespace Code.Actor
                 return null;
             }
             magic.spell = spell;
-            magic.mSender = sender;
             magic.Enter();
             return magic;
         }
