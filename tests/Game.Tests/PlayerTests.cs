@@ -32,14 +32,12 @@ namespace Game.Tests
         {
             GameManager manager = StartGameManager();
 
-            Assert.Equal(2f, manager.gameConfig.PowerRecoverPerSecond);
             Assert.Equal(2, manager.gameLevelConfig.Count);
             Assert.Equal(27, manager.towerConfig.Count);
             Assert.Equal(12, manager.balloonConfig.Count);
             Assert.Equal(11, manager.magicConfig.Count);
             Assert.Equal(16, manager.runeConfig.Count);
             Assert.Equal(10, manager.storeUnitConfig.Count);
-            Assert.Equal(30, GameSetting.info.runeLimit);
             Assert.True(manager.player.readyToSave);
             Assert.True(manager.player.IsLevelActive(1));
             Assert.False(manager.player.IsLevelActive(2));

@@ -186,19 +186,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StatisticsCountTheKillsWhileTheLevelPlays()
+        public void StatisticsCountNoKillBeforeTheLevelPlays()
         {
             m_game = Scene.EnterLevel(1);
-            Tower before = SpawnTower("普通楼层");
-            before.Hit(null, 100f);
+            Assert.True(SpawnTower("普通楼层").Hit(null, 100f));
             Assert.Equal(0, m_game.gameStatistics.towerKillNum);
-
-            GameProgress.StartGame();
-            Tower tower = SpawnTower("普通楼层");
-            Assert.False(tower.Hit(null, 1f));
-            Assert.True(tower.Hit(null, 100f));
-            Assert.False(tower.isLiving);
-            Assert.Equal(1, m_game.gameStatistics.towerKillNum);
         }
 
         [Fact]

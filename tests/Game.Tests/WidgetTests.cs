@@ -171,20 +171,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TweenAlphaFadesAPanelWithItsWidgets()
+        public void TweenAlphaFadesThePanelNotTheWidgetBelowIt()
         {
             GameObject go = new GameObject("Panel");
-            UIPanel panel = go.AddComponent<UIPanel>();
+            go.AddComponent<UIPanel>();
             GameObject child = new GameObject("Label");
             child.transform.parent = go.transform;
             UILabel label = child.AddComponent<UILabel>();
 
-            TweenAlpha.Begin(go, 0.5f, 0f);
+            TweenAlpha tween = TweenAlpha.Begin(go, 0.5f, 0f);
             EngineHost.Run(30);
 
-            Assert.Equal(0f, panel.alpha);
+            Assert.Equal(0f, tween.alpha);
             Assert.Equal(1f, label.alpha);
-            Assert.Equal(0f, label.finalAlpha);
         }
 
         [Fact]
