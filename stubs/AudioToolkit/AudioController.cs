@@ -25,8 +25,8 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     }
 
     /// <summary>
-    /// Plays audio item p_audioID at p_volume after p_delay seconds, from p_startTime seconds into the clip;
-    /// null when no category holds it.
+    /// Plays audio item p_audioID after p_delay seconds, from p_startTime seconds into the clip (with no sound
+    /// device, p_volume changes nothing); null when no category holds it.
     /// </summary>
     public static AudioObject Play(string p_audioID, float p_volume, float p_delay, float p_startTime)
     {
@@ -40,7 +40,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
                     GameObject go = new GameObject(p_audioID);
                     go.transform.parent = controller.transform;
                     AudioObject audioObject = go.AddComponent<AudioObject>();
-                    audioObject.Setup(controller, item, category, p_volume, p_delay, p_startTime);
+                    audioObject.Setup(controller, item, category, p_delay, p_startTime);
                     controller.m_playing.Add(audioObject);
                     return audioObject;
                 }

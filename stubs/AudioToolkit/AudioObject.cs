@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// One sound started by AudioController.Play, on its own GameObject named after the audio id. Keeps the
-/// audio id, its category, its volume and whether it plays, is paused or is fading out; a clip with a
+/// audio id, its category and whether it plays, is paused or is fading out; a clip with a
 /// length ends by itself, and a stopped sound is destroyed when its fade-out is over.
 /// </summary>
 public class AudioObject : MonoBehaviour
@@ -11,7 +11,6 @@ public class AudioObject : MonoBehaviour
     private string m_audioID;
     private AudioCategory m_category;
     private AudioController m_controller;
-    private float m_volume;
     private float m_length;
     private float m_time;
     private float m_delay;
@@ -36,20 +35,11 @@ public class AudioObject : MonoBehaviour
         get { return m_category; }
     }
 
-    /// <summary>
-    /// The volume it plays at, scaled by the category's volume.
-    /// </summary>
-    public float volume
-    {
-        get { return m_volume * m_category.Volume; }
-    }
-
-    internal void Setup(AudioController p_controller, AudioItem p_item, AudioCategory p_category, float p_volume, float p_delay, float p_startTime)
+    internal void Setup(AudioController p_controller, AudioItem p_item, AudioCategory p_category, float p_delay, float p_startTime)
     {
         m_controller = p_controller;
         m_audioID = p_item.Name;
         m_category = p_category;
-        m_volume = p_volume;
         m_length = p_item.Length;
         Play(p_delay);
         m_time = p_startTime;

@@ -17,20 +17,11 @@ public class UIAtlas : MonoBehaviour
 		public string name;
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
-		public bool rotated = false;
 
 		public float paddingLeft = 0f;
 		public float paddingRight = 0f;
 		public float paddingTop = 0f;
 		public float paddingBottom = 0f;
-
-		/// <summary>
-		/// Whether any padding is set.
-		/// </summary>
-		public bool hasPadding
-		{
-			get { return paddingLeft != 0f || paddingRight != 0f || paddingTop != 0f || paddingBottom != 0f; }
-		}
 	}
 
 	/// <summary>
@@ -46,19 +37,13 @@ public class UIAtlas : MonoBehaviour
 	[SerializeField] List<Sprite> sprites = new List<Sprite>();
 	[SerializeField] Coordinates mCoordinates = Coordinates.Pixels;
 	[SerializeField] float mPixelSize = 1f;
-	[SerializeField] UIAtlas mReplacement;
 
 	/// <summary>
-	/// Material the sprites are drawn with (the replacement's, when one is set).
+	/// Material the sprites are drawn with.
 	/// </summary>
 	public Material spriteMaterial
 	{
-		get { return (mReplacement != null) ? mReplacement.spriteMaterial : mMaterial; }
-		set
-		{
-			if (mReplacement != null) mReplacement.spriteMaterial = value;
-			else mMaterial = value;
-		}
+		get { return mMaterial; }
 	}
 
 	/// <summary>
@@ -78,12 +63,7 @@ public class UIAtlas : MonoBehaviour
 	/// </summary>
 	public List<Sprite> spriteList
 	{
-		get { return (mReplacement != null) ? mReplacement.spriteList : sprites; }
-		set
-		{
-			if (mReplacement != null) mReplacement.spriteList = value;
-			else sprites = value;
-		}
+		get { return sprites; }
 	}
 
 	/// <summary>
@@ -91,14 +71,9 @@ public class UIAtlas : MonoBehaviour
 	/// </summary>
 	public Coordinates coordinates
 	{
-		get { return (mReplacement != null) ? mReplacement.coordinates : mCoordinates; }
+		get { return mCoordinates; }
 		set
 		{
-			if (mReplacement != null)
-			{
-				mReplacement.coordinates = value;
-				return;
-			}
 			if (mCoordinates == value) return;
 			Texture tex = texture;
 			if (tex != null)
@@ -129,26 +104,7 @@ public class UIAtlas : MonoBehaviour
 	/// </summary>
 	public float pixelSize
 	{
-		get { return (mReplacement != null) ? mReplacement.pixelSize : mPixelSize; }
-		set
-		{
-			if (mReplacement != null) mReplacement.pixelSize = value;
-			else mPixelSize = value;
-		}
-	}
-
-	/// <summary>
-	/// Another atlas that this one hands every request on to.
-	/// </summary>
-	public UIAtlas replacement
-	{
-		get { return mReplacement; }
-		set
-		{
-			UIAtlas rep = value;
-			if (rep == this) rep = null;
-			mReplacement = rep;
-		}
+		get { return mPixelSize; }
 	}
 
 	/// <summary>
@@ -156,11 +112,6 @@ public class UIAtlas : MonoBehaviour
 	/// </summary>
 	public void ReplaceDirect(List<Sprite> list, Material mat)
 	{
-		if (mReplacement != null)
-		{
-			mReplacement.ReplaceDirect(list, mat);
-			return;
-		}
 		sprites = (list != null) ? list : new List<Sprite>();
 		mMaterial = mat;
 	}
@@ -170,7 +121,6 @@ public class UIAtlas : MonoBehaviour
 	/// </summary>
 	public Sprite GetSprite(string name)
 	{
-		if (mReplacement != null) return mReplacement.GetSprite(name);
 		if (string.IsNullOrEmpty(name)) return null;
 		for (int i = 0; i < sprites.Count; ++i)
 		{
@@ -178,19 +128,5 @@ public class UIAtlas : MonoBehaviour
 			if (s != null && s.name == name) return s;
 		}
 		return null;
-	}
-
-	/// <summary>
-	/// Names of every sprite, in list order.
-	/// </summary>
-	public BetterList<string> GetListOfSprites()
-	{
-		List<Sprite> list = spriteList;
-		BetterList<string> names = new BetterList<string>();
-		for (int i = 0; i < list.Count; ++i)
-		{
-			if (list[i] != null && !string.IsNullOrEmpty(list[i].name)) names.Add(list[i].name);
-		}
-		return names;
 	}
 }

@@ -37,11 +37,6 @@ public class UICamera : MonoBehaviour
 	static public Vector2 lastTouchPosition = Vector2.zero;
 
 	/// <summary>
-	/// Camera that the current event came through.
-	/// </summary>
-	static public Camera currentCamera = null;
-
-	/// <summary>
 	/// Object the pointer is over (mouse only).
 	/// </summary>
 	static public GameObject hoveredObject;
@@ -149,11 +144,7 @@ public class UICamera : MonoBehaviour
 					best = col.gameObject;
 				}
 			}
-			if (best != null)
-			{
-				currentCamera = cam;
-				return best;
-			}
+			if (best != null) return best;
 		}
 		return null;
 	}

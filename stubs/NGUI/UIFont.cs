@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIFont: a font's line size, material and (for a dynamic font) the engine Font
+// Stand-in for NGUI's UIFont: a font's line size and (for a dynamic font) the engine Font
 // it takes its glyphs from.
 using UnityEngine;
 
@@ -7,12 +7,10 @@ using UnityEngine;
 /// </summary>
 public class UIFont : MonoBehaviour
 {
-	[SerializeField] Material mMat;
 	[SerializeField] int mSize = 16;
 	[SerializeField] Font mDynamicFont;
 	[SerializeField] int mDynamicFontSize = 16;
 	[SerializeField] FontStyle mDynamicFontStyle = FontStyle.Normal;
-	[SerializeField] UIAtlas mAtlas;
 
 	/// <summary>
 	/// Height of one line in pixels (the dynamic font size for a dynamic font).
@@ -27,29 +25,12 @@ public class UIFont : MonoBehaviour
 		}
 	}
 
-	public Material material
-	{
-		get
-		{
-			if (isDynamic && mDynamicFont != null && mDynamicFont.material != null) return mDynamicFont.material;
-			if (mAtlas != null) return mAtlas.spriteMaterial;
-			return mMat;
-		}
-		set { mMat = value; }
-	}
-
-	public UIAtlas atlas
-	{
-		get { return mAtlas; }
-		set { mAtlas = value; }
-	}
-
 	/// <summary>
-	/// Whether the font can draw: it has an engine font or a material.
+	/// Whether the font can draw: it has an engine font.
 	/// </summary>
 	public bool isValid
 	{
-		get { return mDynamicFont != null || mMat != null || mAtlas != null; }
+		get { return mDynamicFont != null; }
 	}
 
 	/// <summary>

@@ -16,7 +16,6 @@ public class UILabel : UIWidget
 	[SerializeField] UIFont mFont;
 	[SerializeField] string mText = "";
 	[SerializeField] int mLineWidth = 0;
-	[SerializeField] int mMaxLineCount = 0;
 	[SerializeField] int mWordSpacing = 0;
 	[SerializeField] int mLineSpacing = 0;
 
@@ -70,22 +69,6 @@ public class UILabel : UIWidget
 	}
 
 	/// <summary>
-	/// Most lines shown; 0 means no limit.
-	/// </summary>
-	public int maxLineCount
-	{
-		get { return mMaxLineCount; }
-		set
-		{
-			if (mMaxLineCount != value)
-			{
-				mMaxLineCount = value;
-				MarkAsChanged();
-			}
-		}
-	}
-
-	/// <summary>
 	/// Extra pixels after each space.
 	/// </summary>
 	public int wordSpacing
@@ -123,18 +106,6 @@ public class UILabel : UIWidget
 	public float GetLocalSizeX()
 	{
 		return relativeSize.x;
-	}
-
-	/// <summary>
-	/// The text as laid out, with the line breaks the width adds.
-	/// </summary>
-	public string processedText
-	{
-		get
-		{
-			Layout();
-			return mProcessedText;
-		}
 	}
 
 	/// <summary>
@@ -269,8 +240,6 @@ public class UILabel : UIWidget
 				result.Add(para.Substring(lineStart).TrimEnd(' '));
 			}
 		}
-
-		if (mMaxLineCount > 0 && result.Count > mMaxLineCount) result.RemoveRange(mMaxLineCount, result.Count - mMaxLineCount);
 
 		float widest = 0f;
 		StringBuilder sb = new StringBuilder();

@@ -22,7 +22,6 @@ public class UIPanel : MonoBehaviour
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] Clipping mClipping = Clipping.None;
 	[SerializeField] Vector4 mClipRange = Vector4.zero;
-	[SerializeField] Vector2 mClipSoftness = new Vector2(40f, 40f);
 
 	/// <summary>
 	/// Sorting layer of the panel (lower first).
@@ -80,20 +79,6 @@ public class UIPanel : MonoBehaviour
 	{
 		get { return mClipRange; }
 		set { mClipRange = value; }
-	}
-
-	public Vector2 clipSoftness
-	{
-		get { return mClipSoftness; }
-		set { mClipSoftness = value; }
-	}
-
-	/// <summary>
-	/// The widgets that belong to this panel.
-	/// </summary>
-	public List<UIWidget> widgets
-	{
-		get { return mWidgets; }
 	}
 
 	public Transform cachedTransform

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UIRoot: scales the UI so that its height in pixels maps to the screen.
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class UIRoot : MonoBehaviour
 {
-	static List<UIRoot> mRoots = new List<UIRoot>();
-
 	/// <summary>
 	/// Whether the UI height follows the screen height (within minimum..maximum) instead of
 	/// <see cref="manualHeight"/>.
@@ -21,13 +18,6 @@ public class UIRoot : MonoBehaviour
 
 	[System.NonSerialized] Transform mTrans;
 
-	/// <summary>
-	/// Every active UIRoot.
-	/// </summary>
-	static public List<UIRoot> list
-	{
-		get { return mRoots; }
-	}
 
 	/// <summary>
 	/// Height of the UI in its own pixels.
@@ -72,12 +62,6 @@ public class UIRoot : MonoBehaviour
 	void Awake()
 	{
 		mTrans = transform;
-		mRoots.Add(this);
-	}
-
-	void OnDestroy()
-	{
-		mRoots.Remove(this);
 	}
 
 	void Start()

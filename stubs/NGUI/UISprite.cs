@@ -21,24 +21,10 @@ public class UISprite : UIWidget
 		Filled,
 	}
 
-	/// <summary>
-	/// Direction a filled sprite fills in.
-	/// </summary>
-	public enum FillDirection
-	{
-		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
-		Radial360,
-	}
-
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
 	[SerializeField] Type mType = Type.Simple;
-	[SerializeField] FillDirection mFillDirection = FillDirection.Radial360;
 	[SerializeField] float mFillAmount = 1f;
-	[SerializeField] bool mInvert = false;
 
 	[SerializeField] List<string> mFrames = new List<string>();
 	[SerializeField] float mLength = 1f;
@@ -94,12 +80,6 @@ public class UISprite : UIWidget
 		}
 	}
 
-	public FillDirection fillDirection
-	{
-		get { return mFillDirection; }
-		set { mFillDirection = value; mChanged = true; }
-	}
-
 	/// <summary>
 	/// Filled part of a filled sprite, 0..1.
 	/// </summary>
@@ -115,12 +95,6 @@ public class UISprite : UIWidget
 				mChanged = true;
 			}
 		}
-	}
-
-	public bool invert
-	{
-		get { return mInvert; }
-		set { mInvert = value; mChanged = true; }
 	}
 
 	public override Material material

@@ -19,7 +19,6 @@ public class UIStretch : MonoBehaviour
 		FitInternalKeepingRatio,
 	}
 
-	public Camera uiCamera = null;
 	public UIWidget widgetContainer = null;
 	public Style style = Style.None;
 	public bool runOnlyOnce = false;

@@ -5,8 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Moves a factor from 0 to 1 over <see cref="duration"/> seconds (after <see cref="delay"/>),
 /// shaped by <see cref="method"/> and repeated by <see cref="style"/>, and calls
-/// <see cref="OnUpdate"/> with it each frame. A finished one-shot tween disables itself and tells
-/// <see cref="eventReceiver"/> through <see cref="callWhenFinished"/>.
+/// <see cref="OnUpdate"/> with it each frame. A finished one-shot tween disables itself.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
@@ -27,17 +26,11 @@ public abstract class UITweener : MonoBehaviour
 		PingPong,
 	}
 
-	public delegate void OnFinished(UITweener tween);
-
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
 	public float delay = 0f;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
-	public int tweenGroup = 0;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
-	public OnFinished onFinished;
 
 	[System.NonSerialized] float mAmountPerDelta = 1f;
 	[System.NonSerialized] float mFactor = 0f;
@@ -55,14 +48,6 @@ public abstract class UITweener : MonoBehaviour
 			if (duration <= 0f) return 1000f * Mathf.Sign(mAmountPerDelta);
 			return Mathf.Abs(1f / duration) * Mathf.Sign(mAmountPerDelta);
 		}
-	}
-
-	/// <summary>
-	/// Current raw factor, 0..1.
-	/// </summary>
-	public float factor
-	{
-		get { return mFactor; }
 	}
 
 	protected virtual void Start()
@@ -109,14 +94,7 @@ public abstract class UITweener : MonoBehaviour
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
-
-			if (onFinished != null) onFinished(this);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-			{
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-			}
-			// Disabled unless a handler restarted it.
-			if ((mAmountPerDelta > 0f && mFactor == 1f) || (mAmountPerDelta < 0f && mFactor == 0f)) enabled = false;
+			enabled = false;
 		}
 		else
 		{
@@ -175,36 +153,6 @@ public abstract class UITweener : MonoBehaviour
 			val = 7.5625f * val * val + 0.984375f;
 		}
 		return val;
-	}
-
-	/// <summary>
-	/// Plays forward or in reverse from where it is.
-	/// </summary>
-	public void Play(bool forward)
-	{
-		mAmountPerDelta = Mathf.Abs(mAmountPerDelta);
-		if (!forward) mAmountPerDelta = -mAmountPerDelta;
-		enabled = true;
-	}
-
-	/// <summary>
-	/// Goes back to the start of the current direction.
-	/// </summary>
-	public void Reset()
-	{
-		mStarted = false;
-		mFactor = (mAmountPerDelta < 0f) ? 1f : 0f;
-		Sample(mFactor, false);
-	}
-
-	/// <summary>
-	/// Reverses the direction.
-	/// </summary>
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
 	}
 
 	/// <summary>

@@ -66,18 +66,6 @@ public abstract class UIWidget : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Alpha as shown: the widget's alpha times the alpha of the panel it belongs to.
-	/// </summary>
-	public float finalAlpha
-	{
-		get
-		{
-			UIPanel p = panel;
-			return (p != null) ? mColor.a * p.alpha : mColor.a;
-		}
-	}
-
-	/// <summary>
 	/// Draw order within the panel: higher depth is drawn on top.
 	/// </summary>
 	public int depth

@@ -1,5 +1,5 @@
 // The host side of the engine stand-in (not Unity API): paths, the frame loop that sends the scripts' messages,
-// coroutines, Invoke, deferred Destroy, levels, and the input the host sets.
+// coroutines, deferred Destroy, levels, and the input the host sets.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<Object> s_assets = new List<Object>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<Exception> s_exceptions = new List<Exception>();
         static bool s_inFrame;
@@ -39,14 +38,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
         internal static Touch[] s_touches = new Touch[0];
         internal static Vector3 s_acceleration;
-
-        class InvokeEntry
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float time;
-            public float repeat;
-        }
 
         /// <summary>
         /// Sets Application's paths and the folder that Resources reads.
@@ -71,8 +62,6 @@ namespace UnityEngine
         /// <summary>True once a script has called Application.Quit.</summary>
         public static bool quitRequested { get { return Application.s_quitRequested; } }
 
-        /// <summary>The name Application.loadedLevelName reports.</summary>
-        public static string loadedLevelName { get { return Application.s_loadedLevelName; } set { Application.s_loadedLevelName = value ?? string.Empty; } }
 
         /// <summary>
         /// Adds a level to the build (index = order added; a name added again keeps its index): build makes the
@@ -137,8 +126,6 @@ namespace UnityEngine
             s_mouse[0] = buttonDown;
         }
 
-        public static void SetMouseButton(int button, bool down) { s_mouse[button] = down; }
-
         /// <summary>Holds (true) or releases (false) a key from the next frame on.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
@@ -163,7 +150,6 @@ namespace UnityEngine
             s_behaviours.Clear();
             s_assets.Clear();
             s_coroutines.Clear();
-            s_invokes.Clear();
             s_destroyQueue.Clear();
             s_exceptions.Clear();
             s_inFrame = false;
@@ -190,7 +176,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: time, input, Start, Update, Invoke, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, then
+        /// One frame: time, input, Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, then
         /// the objects destroyed during the frame are removed.
         /// </summary>
         public static void Step()
@@ -211,7 +197,6 @@ namespace UnityEngine
             {
                 if (mb.m_running && mb.m_started && !mb.m_destroyed) Messages.Call(mb, "Update");
             }
-            RunInvokes();
             RunCoroutines(false);
             foreach (MonoBehaviour mb in Behaviours())
             {
@@ -382,8 +367,7 @@ namespace UnityEngine
                         Messages.Call(mb, "OnDisable");
                     }
                     if (mb.m_awoken) Messages.Call(mb, "OnDestroy");
-                    StopCoroutines(mb, null);
-                    CancelInvoke(mb, null);
+                    StopCoroutines(mb);
                 }
                 comp.m_gameObject.m_components.Remove(comp);
                 comp.m_destroyed = true;
@@ -403,8 +387,7 @@ namespace UnityEngine
                 if (mb != null)
                 {
                     mb.m_running = false;
-                    StopCoroutines(mb, null);
-                    CancelInvoke(mb, null);
+                    StopCoroutines(mb);
                 }
                 c.m_destroyed = true;
             }
@@ -414,12 +397,10 @@ namespace UnityEngine
 
         // ---- Coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine();
             co.m_owner = owner;
-            co.m_routine = routine;
-            co.m_methodName = methodName;
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
@@ -484,65 +465,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+        /// <summary>Stops the owner's coroutines.</summary>
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_coroutines.ToArray())
             {
-                if (co.m_owner == (object)owner && co.m_routine == routine) Finish(co);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.m_owner == (object)owner) Finish(routine);
-        }
-
-        /// <summary>Stops the owner's coroutines (only those started by that method name when given).</summary>
-        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_coroutines.ToArray())
-            {
-                if (co.m_owner == (object)owner && (methodName == null || co.m_methodName == methodName)) Finish(co);
-            }
-        }
-
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            if (Messages.Find(owner.GetType(), method, 0) == null)
-            {
-                Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
-                return;
-            }
-            s_invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in s_invokes.ToArray())
-            {
-                if (!s_invokes.Contains(e)) continue;
-                if (e.owner.m_destroyed)
-                {
-                    s_invokes.Remove(e);
-                    continue;
-                }
-                if (Time.time < e.time) continue;
-                if (e.repeat > 0f) e.time += e.repeat;
-                else s_invokes.Remove(e);
-                MethodInfo m = Messages.Find(e.owner.GetType(), e.method, 0);
-                if (m != null) Messages.Invoke(e.owner, m, null);
+                if (co.m_owner == (object)owner) Finish(co);
             }
         }
     }

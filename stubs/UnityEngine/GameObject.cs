@@ -68,7 +68,6 @@ namespace UnityEngine
 
         /// <summary>Shortcuts to a component of this object (null when it has none).</summary>
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         public bool activeSelf { get { return m_activeSelf; } }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: the script messages, coroutines, Invoke; plus YieldInstruction, WaitForSeconds, WaitForEndOfFrame, Coroutine.
+// Stand-in for UnityEngine.MonoBehaviour: the script messages, coroutines; plus YieldInstruction, WaitForSeconds, WaitForEndOfFrame, Coroutine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,11 +42,10 @@ namespace UnityEngine
             }
             if (!active)
             {
-                EngineHost.StopCoroutines(this, null);
+                EngineHost.StopCoroutines(this);
             }
         }
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -56,7 +55,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + m_gameObject.rawName + "' is inactive!");
                 return null;
             }
-            return EngineHost.StartCoroutine(this, routine, null);
+            return EngineHost.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName, object value)
@@ -73,25 +72,12 @@ namespace UnityEngine
                 return null;
             }
             IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null);
-            return EngineHost.StartCoroutine(this, routine, methodName);
+            return EngineHost.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutine(this, routine); }
-        public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
-
-        /// <summary>
-        /// Calls the method of that name after time seconds of game time.
-        /// </summary>
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
+        public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
     }
 
     /// <summary>
@@ -131,8 +117,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_routine;
-        internal string m_methodName;
         internal Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;
         internal int m_waitFrame;
@@ -180,7 +164,7 @@ namespace UnityEngine
             IEnumerator routine = result as IEnumerator;
             if (routine != null && !target.m_destroyed && target.m_gameObject.activeInHierarchy)
             {
-                EngineHost.StartCoroutine(target, routine, name);
+                EngineHost.StartCoroutine(target, routine);
             }
         }
 
@@ -223,7 +207,7 @@ namespace UnityEngine
             IEnumerator routine = result as IEnumerator;
             if (routine != null && !target.m_destroyed && target.m_gameObject.activeInHierarchy)
             {
-                EngineHost.StartCoroutine(target, routine, name);
+                EngineHost.StartCoroutine(target, routine);
             }
             return true;
         }

@@ -30,12 +30,6 @@ namespace UnityEngine
             { "com.almeno.billing.BillingLib", typeof(JavaBillingLib) },
         };
 
-        /// <summary>Adds (or replaces) the stand-in for a Java class.</summary>
-        public static void Register(string className, Type standIn)
-        {
-            s_classes[className] = standIn;
-        }
-
         internal static Type Find(string className)
         {
             Type t;
