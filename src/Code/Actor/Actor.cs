@@ -277,10 +277,6 @@ namespace Code.Actor
             }
         }
 
-        public Color color
-        {
-            get { return mColor; }
-        }
         #endregion
 
         #region bounds

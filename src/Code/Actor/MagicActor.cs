@@ -111,11 +111,6 @@ namespace Code.Actor
             get { return position.x <= 0f; }
         }
 
-        public float life
-        {
-            get { return mLife; }
-        }
-
         /// <summary>
         /// Seconds left; ENDLESS_LIFE_TIME for a magic that lasts until stopped.
         /// </summary>
