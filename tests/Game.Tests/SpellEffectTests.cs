@@ -146,7 +146,9 @@ namespace Game.Tests
             System.Action<MagicActor_I_BingZhui> grows = m => { icicle = m; m.SP_Icicle.SetAnimationDirect(new[] { "a", "b" }); m.SP_Icicle.length = 1f; };
 
             BaseSpell spell = Cast("冰锥", new Vector3(0.5f, 0.8f, 0f), grows);
-            Assert.Equal(1f, icicle.life);
+            // A sniper's shot of half its life (生命 1) leaves it hanging.
+            Assert.False(icicle.HitTheMagicActor(null, 0.5f));
+            Assert.True(icicle.isPlaying);
             EngineHost.Run(Scene.Frames(2f));
             Assert.False(icicle.isPlaying);
             Assert.Equal(3f - spell.damage, top.life, 3);
