@@ -235,6 +235,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EngineerFloorDiesWithoutItsLight()
+        {
+            Fill<GongChengTowerEffectLighting>("Other/楼层_工程楼层_光芒", 1, l => l.cacheSprtie = l.gameObject.AddComponent<UISprite>());
+            Tower_GongCheng floor = SpawnTower<Tower_GongCheng>("工程楼层", t => Set(t, "mData", Scene.Wire(new Tower_GongCheng.Data(), t.transform)));
+            EngineHost.Run(2);
+
+            floor.HitTheActor(this, floor.life, floor.position, Vector3.down);
+            EngineHost.Run(30);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.True(floor.isPool);
+            Assert.Equal(1, PoolKit.ResPool("Other/楼层_工程楼层_光芒").poolNum);
+        }
+
+        [Fact]
+        public void KilledFloorClosesItsInformationAndRing()
+        {
+            Fill<ActorSelectorUI>("MenuElement/Game/Common/ActorSelector", 1, r => { });
+            NActorInfoUI info = SingletonBehavirour.GetInstance<NActorInfoUI>();
+            Scene.Wire(info, info.transform);
+            Tower_Normal floor = SpawnTower<Tower_Normal>("普通楼层");
+            floor.SendMessage("OnActorClick", floor.gameObject);
+            EngineHost.Step();
+            Assert.True(info.actorRoot.activeSelf);
+            Assert.Same(floor, ActorSelectorUI.selectedActor);
+
+            floor.HitTheActor(this, floor.life, floor.position, Vector3.down);
+            EngineHost.Run(30);
+            Assert.False(info.actorRoot.activeSelf);
+            Assert.Null(ActorSelectorUI.selectedActor);
+        }
+
+        [Fact]
         public void SplitFloorSplitsIntoACopyAboveItThatDiesAlone()
         {
             Fill<Tower_FenLie>("Tower/分裂楼层", 1, t =>
@@ -381,6 +413,26 @@ namespace Game.Tests
             Assert.Empty(EngineHost.exceptions);
             Assert.Equal(GameManager.IN.gameConfig.PowerOfSunDrag + player.manaConsumer.totalValue, player.GetManaValue());
             Assert.Equal(1, PoolKit.ResPool(GameTools.SUN_SHINE).poolNum);
+        }
+
+        [Fact]
+        public void BalloonFreshFromItsPoolTakesItsBoxUnderItsPanel()
+        {
+            // The UI root scales the panel's pixels down to world units.
+            UIPanelManager.FindPanelByName("Balloon").transform.localScale = new Vector3(0.005f, 0.005f, 1f);
+            Fill<Ballon_QiQiu>("Balloon/普通气球", 1, b =>
+            {
+                b.gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 60f, 0f);
+                b.sprites = new UISprite[0];
+            });
+            Balloon balloon = PoolKit.ResPool("Balloon/普通气球").SpawnMono<Balloon>();
+            balloon.cachePoolKey = "普通气球";
+            balloon.cacheConfigID = GameManager.IN.balloonConfig.FindIndex(c => c.name == "普通气球");
+            balloon.Active();
+
+            EngineHost.Run(Scene.Frames(4f));
+            Assert.Equal(0.3f, balloon.cacheBounds.size.y, 3);
+            Assert.False(game.gameFinishUI.isFinished);
         }
 
         [Fact]

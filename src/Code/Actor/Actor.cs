@@ -501,6 +501,8 @@ namespace Code.Actor
                 mLifeUI = LifeMenuUI.CreateLifeMenuUI(this);
             }
             OnActive();
+            // Again once OnActive has put the actor in place (a balloon moves under its panel there).
+            UpdateCacheBounds();
             cacheRuntimeGame.gameStatistics.SpawnActor(configName);
             StartCoroutine(UpdateActor());
         }
@@ -594,11 +596,6 @@ namespace Code.Actor
         #endregion
 
         #region pause
-        public bool isActorPaused
-        {
-            get { return mIsActorPaused; }
-        }
-
         public void Pause(bool pause)
         {
             if (mIsActorPaused == pause)
@@ -721,14 +718,16 @@ namespace Code.Actor
 
         #region death
         /// <summary>
-        /// Starts the death: the game counts the kill, the actor stops its actions and is disposed
-        /// after the death delay.
+        /// Starts the death: the game counts the kill, the actor stops its actions, its update and
+        /// its information and is disposed after the death delay.
         /// </summary>
         public virtual void Dead()
         {
             if (!isLiving)
                 return;
             isLiving = false;
+            mIsActorPaused = true;
+            NActorInfoUI.StopInfo(this);
             cacheRuntimeGame.OnActorDestory(this);
             if (mActorDead == null)
             {
