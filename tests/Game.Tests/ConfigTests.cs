@@ -28,7 +28,7 @@ namespace Game.Tests
             Assert.Equal(2f, game.PowerRecoverPerSecond);
 
             List<GameLevelConfig> levels = GameLevelConfig.Load();
-            Assert.Equal(2, levels.Count);
+            Assert.Equal(8, levels.Count);
             Assert.Equal(1, levels[0].level);
             Assert.Equal(GameLevelType.Normal, levels[0].type);
             Assert.Equal(0, levels[0].day);
@@ -38,7 +38,7 @@ namespace Game.Tests
             Assert.Equal(0.8f, levels[0].gameLevelDifficulty.GetTowerClimbSpeed(45));
             Assert.Equal(0.4f, levels[0].gameLevelDifficulty.GetBallonSpawnNumberPerSecond(31));
             // Level 2 leaves best duration and initial mana blank: both read as 0.
-            Assert.Equal(GameLevelType.Special, levels[1].type);
+            Assert.Equal(GameLevelType.Normal, levels[1].type);
             Assert.Equal(1, levels[1].day);
             Assert.Equal(WeatherType.Snow, levels[1].weather);
             Assert.Equal(0, levels[1].bestDuration);

@@ -33,7 +33,7 @@ namespace Game.Tests
             GameManager manager = StartGameManager();
 
             Assert.Equal(2f, manager.gameConfig.PowerRecoverPerSecond);
-            Assert.Equal(2, manager.gameLevelConfig.Count);
+            Assert.Equal(8, manager.gameLevelConfig.Count);
             Assert.Equal(27, manager.towerConfig.Count);
             Assert.Equal(12, manager.balloonConfig.Count);
             Assert.Equal(11, manager.magicConfig.Count);

@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.Equal(2, BaseGame.runtimeLevel.level);
             Assert.False(BaseGame.runtimeLevel.dayTime);
             Assert.Equal(WeatherType.Snow, BaseGame.runtimeLevel.weather);
-            Assert.Equal(GameLevelType.Special, BaseGame.runtimeLevel.config.type);
+            Assert.Equal(GameLevelType.Normal, BaseGame.runtimeLevel.config.type);
             Assert.Equal("[90s][烟雾楼层x2]", BaseGame.runtimeLevel.config.gameSuccessCondition);
             Assert.Same(m_game, BaseGame.runtimeGame);
         }
@@ -202,10 +202,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALevelRunsInTheGamesOwnFrameLoopToTheWinScreen()
+        public void TheSpecialLevelRunsInTheGamesOwnFrameLoopToItsPaidAward()
         {
             NRuntimeSpellBook book = null;
-            m_game = Scene.EnterLevel(2, (game, hidden) =>
+            NGameAwardUI award = null;
+            m_game = Scene.EnterLevel(8, (game, hidden) =>
             {
                 Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
                 game.environment.snow = hidden.AddComponent<ParticleSystem>();
@@ -213,54 +214,43 @@ namespace Game.Tests
                 game.environment.snowMaterial = new Material(Shader.Find("snow"));
                 game.environment.rainMaterial = new Material(Shader.Find("rain"));
                 game.sun = hidden.AddComponent<SunActor>();
-                // A player who already holds the level's reward spells (冰锥、变天_雪).
-                GameManager.IN.player.spellPackage.CreateSpell("冰锥");
-                GameManager.IN.player.spellPackage.CreateSpell("变天").context = "雪";
                 game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
-                DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
-                lines.npcDialogues = new DialogueUI.NPCDialogue[4];
-                for (int i = 0; i < 4; i++)
-                {
-                    lines.npcDialogues[i] = Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("npc" + i).transform);
-                }
+                game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
                 book = (NRuntimeSpellBook)Scene.Part(typeof(NRuntimeSpellBook));
                 book.spellNameBG.gameObject.AddComponent<UIStretch>();
                 book.spellNameBG.gameObject.AddComponent<UIAnchor>();
                 Scene.Part(typeof(NGameWinEndingUI));
+                Scene.Part(typeof(NTutorialUI));
+                Scene.Part(typeof(NActorInfoUI));
+                award = (NGameAwardUI)Scene.Part(typeof(NGameAwardUI));
+                award.specialAward = Scene.Wire(new NGameAwardUI.SpecialAward(), award.transform);
+                award.normalAward = Scene.Wire(new NGameAwardUI.NormalAward(), award.transform);
+                award.endlessAward = Scene.Wire(new NGameAwardUI.EndlessAward(), award.transform);
                 ((NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI))).spellSlots = new List<NRunimeMenuSpellSlot>();
             });
-            // The player taps through the start dialogue (a press, then its release is a click).
+            Assert.Equal(GameLevelType.Special, BaseGame.runtimeLevel.config.type);
+            // Level 8 has no start dialogue: the book slides in; its start button closes it.
             EngineHost.frameTime = 0.1f;
-            for (int i = 0; i < 100 && !book.isFirstEnter; i++)
-            {
-                EngineHost.SetTouches(new Touch());
-                EngineHost.Step();
-                EngineHost.SetTouches();
-                EngineHost.Step();
-            }
-            Assert.True(book.isFirstEnter);
-            Assert.False(GameProgress.isGamePlaying);
-
-            // The book slides in; its start button closes it.
             EngineHost.Run(30);
+            Assert.True(book.isFirstEnter);
             book.Exit();
             Assert.True(GameProgress.isGamePlaying);
 
-            // Level 2 ([90s][烟雾楼层x2]): its floors and balloons come out of their pools; the
+            // Level 8 ([楼层x10][气球x5]): its floors and balloons come out of their pools; the
             // player destroys each one as it comes, until the level decides the win itself.
-            foreach (string name in new string[] { "普通楼层", "烟雾楼层", "魔力楼层", "磁石楼层" })
+            foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
             {
-                Scene.Pool("Tower/" + name, 10, go =>
+                Scene.Pool("Tower/" + name, 5, go =>
                 {
                     go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
                     go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
                 });
             }
             Scene.Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Scene.Pool("Balloon/蝙蝠球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Scene.PoolActorParts(50);
+            Scene.Pool("Balloon/火箭球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.PoolActorParts(40);
             // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
-            Scene.Pool(GameTools.TOWER_BOMB, 20, go =>
+            Scene.Pool(GameTools.TOWER_BOMB, 12, go =>
             {
                 TowerBombHelper blast = Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform);
                 blast.bomb.length = blast.people.length = 0f;
@@ -275,11 +265,19 @@ namespace Game.Tests
                 m_game.towerCollection.DoAll(t => t.Hit(null, 1000f) && false);
                 m_game.balloonCollection.DoAll(b => b.Hit(null, 1000f) && false);
             }
-
             Assert.True(m_game.gameFinishUI.isWin);
-            Assert.All(m_game.sucessConditions, c => Assert.True(c.IsSucess()));
-            Assert.Equal(NMenuUI.MenuState.Enter, SingletonBehavirour.GetInstance<NGameWinEndingUI>().state);
-            Assert.False(GameProgress.isGamePlaying);
+
+            // The banner settles; a tap leaves it for the award: a win and the two spell-slot
+            // goals, each paid one coin and one rune of the level.
+            int money = GameManager.IN.player.money;
+            EngineHost.frameTime = 0.1f;
+            EngineHost.Run(40);
+            EngineHost.SetTouches(new Touch());
+            EngineHost.Run(20);
+            Assert.Equal(NMenuUI.MenuState.Update, award.state);
+            Assert.True(award.specialAward.root.activeSelf);
+            Assert.Equal(money + 3, GameManager.IN.player.money);
+            Assert.NotEmpty(award.specialAward.runeAwardSymbol[2].spriteName);
             Assert.Empty(EngineHost.exceptions);
         }
     }
