@@ -32,6 +32,74 @@ namespace Game.Tests
             return tower;
         }
 
+        /// <summary>
+        /// The parts of the game scene that every level reaches: its weather, sun, dialogue,
+        /// spell book, in-level menu, actor information and the pools of its actors.
+        /// </summary>
+        private static NRuntimeSpellBook LevelScene(NormalGame game, GameObject hidden)
+        {
+            Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
+            game.environment.snow = hidden.AddComponent<ParticleSystem>();
+            game.environment.rain = hidden.AddComponent<ParticleSystem>();
+            game.environment.snowMaterial = new Material(Shader.Find("snow"));
+            game.environment.rainMaterial = new Material(Shader.Find("rain"));
+            game.sun = hidden.AddComponent<SunActor>();
+            game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
+            DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
+            lines.npcDialogues = new DialogueUI.NPCDialogue[4];
+            for (int i = 0; i < 4; i++)
+            {
+                lines.npcDialogues[i] = Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("npc" + i).transform);
+            }
+            NRuntimeSpellBook book = (NRuntimeSpellBook)Scene.Part(typeof(NRuntimeSpellBook));
+            book.spellNameBG.gameObject.AddComponent<UIStretch>();
+            book.spellNameBG.gameObject.AddComponent<UIAnchor>();
+            NRuntimeMenuUI menu = (NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI));
+            menu.spellSlots = new List<NRunimeMenuSpellSlot>();
+            menu.menuButton.gameObject.AddComponent<BoxCollider>();
+            Scene.Part(typeof(NActorInfoUI));
+            // The floors and balloons of levels 1 and 8 in their pools.
+            foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
+            {
+                Scene.Pool("Tower/" + name, 8, go =>
+                {
+                    go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
+                    go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
+                });
+            }
+            Scene.Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.Pool("Balloon/火箭球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.PoolActorParts(40);
+            // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
+            Scene.Pool(GameTools.TOWER_BOMB, 12, go =>
+            {
+                TowerBombHelper blast = Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform);
+                blast.bomb.length = blast.people.length = 0f;
+            });
+            Scene.Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
+            UIPanelManager.IN.AddPanel("TowerEffect");
+            UIPanelManager.IN.AddPanel("Other");
+            return book;
+        }
+
+        /// <summary>
+        /// The player taps through the start dialogue (a press, then its release is a click); the
+        /// spell book slides in and its start button closes it: the level plays.
+        /// </summary>
+        private static void TapIntoPlay(System.Func<NRuntimeSpellBook> book)
+        {
+            EngineHost.frameTime = 0.1f;
+            for (int i = 0; i < 100 && book().state != NMenuUI.MenuState.Update; i++)
+            {
+                EngineHost.SetTouches(new Touch());
+                EngineHost.Step();
+                EngineHost.SetTouches();
+                EngineHost.Step();
+            }
+            book().Exit();
+            Assert.True(GameProgress.isGamePlaying);
+        }
+
         [Fact]
         public void EnteringALevelSetsTheRuntimeLevelFromTheShippedData()
         {
@@ -208,56 +276,19 @@ namespace Game.Tests
             NGameAwardUI award = null;
             m_game = Scene.EnterLevel(8, (game, hidden) =>
             {
-                Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
-                game.environment.snow = hidden.AddComponent<ParticleSystem>();
-                game.environment.rain = hidden.AddComponent<ParticleSystem>();
-                game.environment.snowMaterial = new Material(Shader.Find("snow"));
-                game.environment.rainMaterial = new Material(Shader.Find("rain"));
-                game.sun = hidden.AddComponent<SunActor>();
-                game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
-                game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
-                book = (NRuntimeSpellBook)Scene.Part(typeof(NRuntimeSpellBook));
-                book.spellNameBG.gameObject.AddComponent<UIStretch>();
-                book.spellNameBG.gameObject.AddComponent<UIAnchor>();
+                book = LevelScene(game, hidden);
                 Scene.Part(typeof(NGameWinEndingUI));
                 Scene.Part(typeof(NTutorialUI));
-                Scene.Part(typeof(NActorInfoUI));
                 award = (NGameAwardUI)Scene.Part(typeof(NGameAwardUI));
                 award.specialAward = Scene.Wire(new NGameAwardUI.SpecialAward(), award.transform);
                 award.normalAward = Scene.Wire(new NGameAwardUI.NormalAward(), award.transform);
                 award.endlessAward = Scene.Wire(new NGameAwardUI.EndlessAward(), award.transform);
-                ((NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI))).spellSlots = new List<NRunimeMenuSpellSlot>();
             });
             Assert.Equal(GameLevelType.Special, BaseGame.runtimeLevel.config.type);
-            // Level 8 has no start dialogue: the book slides in; its start button closes it.
-            EngineHost.frameTime = 0.1f;
-            EngineHost.Run(30);
-            Assert.True(book.isFirstEnter);
-            book.Exit();
-            Assert.True(GameProgress.isGamePlaying);
+            TapIntoPlay(() => book);
 
-            // Level 8 ([楼层x10][气球x5]): its floors and balloons come out of their pools; the
-            // player destroys each one as it comes, until the level decides the win itself.
-            foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
-            {
-                Scene.Pool("Tower/" + name, 5, go =>
-                {
-                    go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
-                    go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
-                });
-            }
-            Scene.Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Scene.Pool("Balloon/火箭球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Scene.PoolActorParts(40);
-            // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
-            Scene.Pool(GameTools.TOWER_BOMB, 12, go =>
-            {
-                TowerBombHelper blast = Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform);
-                blast.bomb.length = blast.people.length = 0f;
-            });
-            Scene.Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
-            UIPanelManager.IN.AddPanel("TowerEffect");
-            UIPanelManager.IN.AddPanel("Other");
+            // Level 8 ([楼层x10][气球x5]): the player destroys each floor and balloon as it
+            // comes, until the level decides the win itself.
             EngineHost.frameTime = 0.5f;
             for (int i = 0; i < 400 && !m_game.gameFinishUI.isFinished; i++)
             {
@@ -279,6 +310,52 @@ namespace Game.Tests
             Assert.Equal(money + 3, GameManager.IN.player.money);
             Assert.NotEmpty(award.specialAward.runeAwardSymbol[2].spriteName);
             Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void LevelOneLostIsReplayedAndTheReplayPlays()
+        {
+            NRuntimeSpellBook book = null;
+            NGameLoseEndingUI lose = null;
+            m_game = Scene.EnterLevel(1, (game, hidden) =>
+            {
+                book = LevelScene(game, hidden);
+                lose = (NGameLoseEndingUI)Scene.Part(typeof(NGameLoseEndingUI));
+                lose.top.gameObject.AddComponent<UIAnchor>();
+                lose.bottom.gameObject.AddComponent<UIAnchor>();
+                lose.quitButton.gameObject.AddComponent<UISprite>();
+                lose.replayButton.gameObject.AddComponent<UISprite>();
+                UICameraController camera = Scene.Make<UICameraController>("camera");
+                camera.cacheTransform = camera.transform;
+                Singleton<GameObjectReference>.IN.cameraController = camera;
+                Scene.Part(typeof(NLoading));
+                GameManager.IN.root = new GameObject("UI Root").AddComponent<UIRoot>();
+            });
+            // A player who already holds the level's reward spells (抛锚、愤怒的小鸟).
+            GameManager.IN.player.spellPackage.CreateSpell("抛锚");
+            GameManager.IN.player.spellPackage.CreateSpell("愤怒的小鸟");
+            TapIntoPlay(() => book);
+
+            // The sky town is reached: the lose screen pauses the game clock; the player taps
+            // through its dialogue and replays.
+            m_game.Lose();
+            for (int i = 0; i < 100 && lose.state != NMenuUI.MenuState.Update; i++)
+            {
+                EngineHost.SetTouches(new Touch());
+                EngineHost.Step();
+                EngineHost.SetTouches();
+                EngineHost.Step();
+            }
+            lose.SendMessage("OnReplay", lose.replayButton.gameObject);
+            EngineHost.Run(30);
+            Assert.NotSame(m_game, BaseGame.runtimeGame);
+
+            // The replayed level plays: its floors climb.
+            TapIntoPlay(() => book);
+            EngineHost.Run(10);
+            float y = Tower.baseTower.position.y;
+            EngineHost.Run(10);
+            Assert.True(Tower.baseTower.position.y > y);
         }
     }
 }

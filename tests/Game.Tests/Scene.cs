@@ -160,12 +160,10 @@ namespace Game.Tests
             GameLevelConfig config = GameManager.IN.gameLevelConfig.Find(c => c.level == level);
             BaseGame.EnterLevel(level, config.day == 0, config.weather);
             EngineHost.Step();
-            // As the level starts: not in play yet, no floor stack.
+            // What the game's own Start does as the level starts, for the tests that keep it off:
+            // not in play yet, no floor stack.
             GameProgress.Reset();
             Tower.baseTower = null;
-            // The game clock starts with the level (its statics outlive a test).
-            Timer.Reset();
-            Timer.ResumeApplication();
             return game;
         }
     }

@@ -34,10 +34,12 @@ namespace Com.Game
         public static RuntimeLevel runtimeLevel { get; private set; }
 
         /// <summary>
-        /// Chooses the level from the loaded configs and loads the game scene.
+        /// Chooses the level from the loaded configs, starts the game clock afresh and loads the
+        /// game scene.
         /// </summary>
         public static void EnterLevel(int level, bool isDay, WeatherType weather)
         {
+            Timer.Reset();
             runtimeLevel = new RuntimeLevel()
             {
                 level = level,
