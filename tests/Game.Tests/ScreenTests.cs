@@ -151,40 +151,60 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TutorialMovesOnToTheTargetSpellOnceTheFirstSpellLands()
+        public void TutorialRunsThroughItsStepsAndItsLinesToItsEnd()
         {
             Player player = Scene.StartPlayer();
             BaseGame game = StartGame(1);
             game.dialogueUI = Scene.Make<DialogueUI>("dialogue");
+            DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("lines").transform);
+            lines.npcDialogues = new[] { Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("守护者").transform) };
             NRuntimeMenuUI menu = MakeMenu(player.spellPackage.CreateSpell("抛锚"), player.spellPackage.CreateSpell("愤怒的小鸟"));
             GameObjectReference refs = Singleton<GameObjectReference>.IN;
             refs.cameraController = Scene.Make<UICameraController>("camera");
             refs.cameraController.cacheTransform = refs.cameraController.transform;
+            game.environment.main = Scene.Make<UITexture>("main");
+            game.environment.other = Scene.Make<UITexture>("other");
             refs.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");
             refs.DragTargetSpellTutorialPanel = Scene.Make<UIPanel>("dragHint");
+            refs.DragSunShineTutorialPanel = Scene.Make<UIPanel>("sunHint");
             Code.Actor.Tower.baseTower = Scene.Make<Code.Actor.Tower>("floor");
             NRuntimeMenuTutorial tutorial = new NRuntimeMenuTutorial();
             game.runtimeMenuTutorial = tutorial;
+            System.Action<float, bool> play = (seconds, tap) =>
+            {
+                for (int i = Scene.Frames(seconds); i > 0 && tutorial.isPlaying; i--)
+                {
+                    EngineHost.SetTouches(tap && i % 2 == 0 ? new[] { new Touch() } : new Touch[0]);
+                    EngineHost.Step();
+                    tutorial.Update();
+                }
+            };
 
             tutorial.Play();
             // The camera scroll ends, the first step opens: only the direct spell may be cast.
-            for (int i = Scene.Frames(3f); i > 0; i--)
-            {
-                EngineHost.Step();
-                tutorial.Update();
-            }
+            play(3f, false);
             Assert.True(menu.spellSlots[0].mouseEnable);
             Assert.False(menu.spellSlots[1].mouseEnable);
+            Assert.False(menu.pauseButton.enabled);
 
             // The direct spell lands; a second later the target spell's step opens.
             tutorial.OnMagicAttack(null);
-            for (int i = Scene.Frames(1.5f); i > 0; i--)
-            {
-                EngineHost.Step();
-                tutorial.Update();
-            }
+            play(1.5f, false);
             Assert.False(menu.spellSlots[0].mouseEnable);
             Assert.True(menu.spellSlots[1].mouseEnable);
+
+            // The target spell lands; the camera goes up to the sky town for the sun's step, its
+            // own line on show; the sun's light reaches the town and the last line is tapped away:
+            // the camera comes back and the slots and the menu buttons are free again.
+            tutorial.OnMagicAttack(null);
+            play(7f, false);
+            Assert.False(menu.spellSlots[1].mouseEnable);
+            Assert.Contains("太阳", lines.npcDialogues[0].context.text);
+            tutorial.OnSunShineDragComplete();
+            play(10f, true);
+            Assert.False(tutorial.isPlaying);
+            Assert.True(menu.spellSlots[0].mouseEnable && menu.spellSlots[1].mouseEnable);
+            Assert.True(menu.pauseButton.enabled);
         }
     }
 }
