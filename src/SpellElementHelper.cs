@@ -76,6 +76,8 @@ public class SpellElementHelper : MonoBehaviour
 		this.sprite.enabled = false;
 		SP_Spell.spriteName = sprite.spriteName;
 		cacheTransform.parent = panel.cachedTransform;
+		// The cost is tested against the background collider of the bar that holds the panel.
+		mBoxCollider = NGUITools.FindInParents<GameMenuUI>(panel.gameObject).SP_SpellSlotBG.collider as BoxCollider;
 		cacheTransform.localScale = Vector3.one;
 		cacheTransform.localPosition = new Vector3(0, 0, 1);
 

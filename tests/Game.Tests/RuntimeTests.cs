@@ -339,7 +339,7 @@ namespace Game.Tests
             // The sky town is reached: the lose screen pauses the game clock; the player taps
             // through its dialogue and replays.
             m_game.Lose();
-            for (int i = 0; i < 100 && lose.state != NMenuUI.MenuState.Update; i++)
+            for (int i = 0; i < 100 && !Singleton<UIToken>.IN.HasToken(GameToken.Ending); i++)
             {
                 EngineHost.SetTouches(new Touch());
                 EngineHost.Step();

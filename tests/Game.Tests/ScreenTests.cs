@@ -206,5 +206,55 @@ namespace Game.Tests
             Assert.True(menu.spellSlots[0].mouseEnable && menu.spellSlots[1].mouseEnable);
             Assert.True(menu.pauseButton.enabled);
         }
+
+        [Fact]
+        public void SpellDraggedFromTheBookOntoTheBarShowsItsCostThere()
+        {
+            Player player = Scene.StartPlayer();
+            StartGame(1);
+            player.spellPackage.CreateSpell("抛锚");
+            Camera camera = new GameObject("camera").AddComponent<Camera>();
+            camera.gameObject.AddComponent<UICamera>();
+            Singleton<GameObjectReference>.IN.cameraController = Scene.Make<UICameraController>("cameraController");
+            Scene.Pool("Other/魔法书魔法元件", 2, go => Scene.Wire(go.AddComponent<RuntimeSpellHelper>(), go.transform).sprite.gameObject.AddComponent<UIButtonMessage>());
+            Scene.Pool("Other/技能菜单栏魔法按钮控件", 1, go =>
+            {
+                SpellElementHelper helper = Scene.Wire(go.AddComponent<SpellElementHelper>(), go.transform);
+                helper.cacheGameObject = go;
+                helper.cacheTransform = go.transform;
+                helper.TL_Cost.alpha = 0f;
+            });
+            // The bar: its background's collider is where spells are dropped; its book of spells.
+            GameMenuUI bar = Scene.Make<GameMenuUI>("bar");
+            bar.SP_SpellSlotBG.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 0f);
+            bar.spellMenuUI.gameMenuUI = bar;
+            RuntimeSpellMenuUI book = Scene.Wire(bar.spellMenuUI, bar.spellMenuUI.transform);
+            book.gameObject.AddComponent<ReferenceFinder>();
+            book.m_spellUnitSlotData = new List<Transform>();
+            for (int i = 0; i < 40; i++)
+            {
+                book.m_spellUnitSlotData.Add(new GameObject("slot" + i).transform);
+            }
+            bar.gameObject.SetActive(true);
+            book.Play();
+            EngineHost.Run(Scene.Frames(1.5f));
+
+            // The spell is held in the book, dragged onto the bar and let go there.
+            RuntimeSpellHelper spell = (RuntimeSpellHelper)Object.FindObjectOfType(typeof(RuntimeSpellHelper));
+            book.SendMessage("OnSlotButtonPress", spell.sprite.gameObject);
+            Vector3 onBar = camera.WorldToScreenPoint(bar.SP_SpellSlotBG.transform.position);
+            EngineHost.SetTouches(new Touch { position = onBar, phase = TouchPhase.Moved });
+            EngineHost.Run(Scene.Frames(0.5f));
+            EngineHost.SetTouches();
+            EngineHost.SetMouse(onBar, false);
+            EngineHost.Run(Scene.Frames(0.5f));
+            // The book closes and the game clock runs again: the cost fades in on the bar.
+            book.SendMessage("OnQuit", book.gameObject);
+            EngineHost.Run(Scene.Frames(1f));
+
+            Assert.Single(bar.allSpells);
+            SpellElementHelper button = (SpellElementHelper)Object.FindObjectOfType(typeof(SpellElementHelper));
+            Assert.True(button.TL_Cost.alpha >= 1f);
+        }
     }
 }
