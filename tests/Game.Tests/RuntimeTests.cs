@@ -56,8 +56,21 @@ namespace Game.Tests
             book.spellNameBG.gameObject.AddComponent<UIAnchor>();
             NRuntimeMenuUI menu = (NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI));
             menu.spellSlots = new List<NRunimeMenuSpellSlot>();
+            for (int i = 0; i < 8; i++)
+            {
+                NRunimeMenuSpellSlot slot = Scene.Make<NRunimeMenuSpellSlot>("slot" + i, menu.transform);
+                slot.gameObject.AddComponent<UIButtonMessage>();
+                menu.spellSlots.Add(slot);
+            }
             menu.menuButton.gameObject.AddComponent<BoxCollider>();
             Scene.Part(typeof(NActorInfoUI));
+            // The mission panels of a normal level, one for each mode (actors, boss, both).
+            NRuntimeMissionInformation mission = (NRuntimeMissionInformation)Scene.Part(typeof(NRuntimeMissionInformation));
+            mission.infos = new NRuntimeMissionInformation.ConditionInfo[3];
+            for (int i = 0; i < 3; i++)
+            {
+                mission.infos[i] = Scene.Wire(new NRuntimeMissionInformation.ConditionInfo(), mission.transform);
+            }
             // The floors and balloons of levels 1 and 8 in their pools.
             foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
             {
@@ -98,6 +111,20 @@ namespace Game.Tests
             }
             book().Exit();
             Assert.True(GameProgress.isGamePlaying);
+        }
+
+        /// <summary>
+        /// The player destroys each floor and balloon as it comes, until the level decides its end.
+        /// </summary>
+        private static void DestroyUntilTheLevelEnds()
+        {
+            EngineHost.frameTime = 0.5f;
+            for (int i = 0; i < 400 && !BaseGame.runtimeGame.gameFinishUI.isFinished; i++)
+            {
+                EngineHost.Step();
+                BaseGame.runtimeGame.towerCollection.DoAll(t => t.Hit(null, 1000f) && false);
+                BaseGame.runtimeGame.balloonCollection.DoAll(b => b.Hit(null, 1000f) && false);
+            }
         }
 
         [Fact]
@@ -289,13 +316,7 @@ namespace Game.Tests
 
             // Level 8 ([楼层x10][气球x5]): the player destroys each floor and balloon as it
             // comes, until the level decides the win itself.
-            EngineHost.frameTime = 0.5f;
-            for (int i = 0; i < 400 && !m_game.gameFinishUI.isFinished; i++)
-            {
-                EngineHost.Step();
-                m_game.towerCollection.DoAll(t => t.Hit(null, 1000f) && false);
-                m_game.balloonCollection.DoAll(b => b.Hit(null, 1000f) && false);
-            }
+            DestroyUntilTheLevelEnds();
             Assert.True(m_game.gameFinishUI.isWin);
 
             // The banner settles; a tap leaves it for the award: a win and the two spell-slot
@@ -313,7 +334,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelOneLostIsReplayedAndTheReplayPlays()
+        public void LevelOneLostIsReplayedAndTheReplayIsWon()
         {
             NRuntimeSpellBook book = null;
             NGameLoseEndingUI lose = null;
@@ -321,6 +342,7 @@ namespace Game.Tests
             {
                 book = LevelScene(game, hidden);
                 lose = (NGameLoseEndingUI)Scene.Part(typeof(NGameLoseEndingUI));
+                Scene.Part(typeof(NGameWinEndingUI));
                 lose.top.gameObject.AddComponent<UIAnchor>();
                 lose.bottom.gameObject.AddComponent<UIAnchor>();
                 lose.quitButton.gameObject.AddComponent<UISprite>();
@@ -330,10 +352,15 @@ namespace Game.Tests
                 Singleton<GameObjectReference>.IN.cameraController = camera;
                 Scene.Part(typeof(NLoading));
                 GameManager.IN.root = new GameObject("UI Root").AddComponent<UIRoot>();
+                Singleton<GameObjectReference>.IN.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");
             });
-            // A player who already holds the level's reward spells (抛锚、愤怒的小鸟).
-            GameManager.IN.player.spellPackage.CreateSpell("抛锚");
-            GameManager.IN.player.spellPackage.CreateSpell("愤怒的小鸟");
+            // A player who holds the level's reward spells (抛锚、愤怒的小鸟) and loaded them last time.
+            string[] spells = { "抛锚", "愤怒的小鸟" };
+            for (int i = 0; i < spells.Length; i++)
+            {
+                GameManager.IN.player.spellPackage.CreateSpell(spells[i]);
+                GameManager.IN.player.spellPackage.SetLoadedSpellConfigID(i, GameManager.IN.magicConfig.FindIndex(c => c.name == spells[i]));
+            }
             TapIntoPlay(() => book);
 
             // The sky town is reached: the lose screen pauses the game clock; the player taps
@@ -350,12 +377,11 @@ namespace Game.Tests
             EngineHost.Run(30);
             Assert.NotSame(m_game, BaseGame.runtimeGame);
 
-            // The replayed level plays: its floors climb.
+            // The replayed level plays, its tutorial on: its floors and balloons come and go
+            // until the level is won.
             TapIntoPlay(() => book);
-            EngineHost.Run(10);
-            float y = Tower.baseTower.position.y;
-            EngineHost.Run(10);
-            Assert.True(Tower.baseTower.position.y > y);
+            DestroyUntilTheLevelEnds();
+            Assert.True(BaseGame.runtimeGame.gameFinishUI.isWin);
         }
     }
 }
