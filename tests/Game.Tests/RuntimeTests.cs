@@ -34,7 +34,8 @@ namespace Game.Tests
 
         /// <summary>
         /// The parts of the game scene that every level reaches: its weather, sun, dialogue,
-        /// spell book, in-level menu, actor information and the pools of its actors.
+        /// spell book, in-level menu, actor information, win screen, mission panels and the pools
+        /// of its actors.
         /// </summary>
         private static NRuntimeSpellBook LevelScene(NormalGame game, GameObject hidden)
         {
@@ -64,6 +65,7 @@ namespace Game.Tests
             }
             menu.menuButton.gameObject.AddComponent<BoxCollider>();
             Scene.Part(typeof(NActorInfoUI));
+            Scene.Part(typeof(NGameWinEndingUI));
             // The mission panels of a normal level, one for each mode (actors, boss, both).
             NRuntimeMissionInformation mission = (NRuntimeMissionInformation)Scene.Part(typeof(NRuntimeMissionInformation));
             mission.infos = new NRuntimeMissionInformation.ConditionInfo[3];
@@ -304,7 +306,6 @@ namespace Game.Tests
             m_game = Scene.EnterLevel(8, (game, hidden) =>
             {
                 book = LevelScene(game, hidden);
-                Scene.Part(typeof(NGameWinEndingUI));
                 Scene.Part(typeof(NTutorialUI));
                 award = (NGameAwardUI)Scene.Part(typeof(NGameAwardUI));
                 award.specialAward = Scene.Wire(new NGameAwardUI.SpecialAward(), award.transform);
@@ -342,7 +343,6 @@ namespace Game.Tests
             {
                 book = LevelScene(game, hidden);
                 lose = (NGameLoseEndingUI)Scene.Part(typeof(NGameLoseEndingUI));
-                Scene.Part(typeof(NGameWinEndingUI));
                 lose.top.gameObject.AddComponent<UIAnchor>();
                 lose.bottom.gameObject.AddComponent<UIAnchor>();
                 lose.quitButton.gameObject.AddComponent<UISprite>();
