@@ -718,8 +718,8 @@ namespace Code.Actor
 
         #region death
         /// <summary>
-        /// Starts the death: the game counts the kill, the actor stops its actions, its update and
-        /// its information and is disposed after the death delay.
+        /// Starts the death: the game counts the kill, the actor stops its actions and its update
+        /// and is disposed after the death delay.
         /// </summary>
         public virtual void Dead()
         {
@@ -727,7 +727,6 @@ namespace Code.Actor
                 return;
             isLiving = false;
             mIsActorPaused = true;
-            NActorInfoUI.StopInfo(this);
             cacheRuntimeGame.OnActorDestory(this);
             if (mActorDead == null)
             {
@@ -766,7 +765,7 @@ namespace Code.Actor
         }
 
         /// <summary>
-        /// Leaves the game and goes back to the pool it came from.
+        /// Leaves the game, closes its information and goes back to the pool it came from.
         /// </summary>
         public virtual void Dispose()
         {
@@ -774,6 +773,7 @@ namespace Code.Actor
                 return;
             isLiving = false;
             isPool = true;
+            NActorInfoUI.StopInfo(this);
             StopAllCoroutines();
             if (mActionQueue != null)
             {
