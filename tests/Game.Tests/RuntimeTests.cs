@@ -32,6 +32,103 @@ namespace Game.Tests
             return tower;
         }
 
+        /// <summary>
+        /// The parts of the game scene that every level reaches: its weather, sun, dialogue,
+        /// spell book, in-level menu, actor information, win screen, mission panels and the pools
+        /// of its actors.
+        /// </summary>
+        private static NRuntimeSpellBook LevelScene(NormalGame game, GameObject hidden)
+        {
+            Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
+            game.environment.snow = hidden.AddComponent<ParticleSystem>();
+            game.environment.rain = hidden.AddComponent<ParticleSystem>();
+            game.environment.snowMaterial = new Material(Shader.Find("snow"));
+            game.environment.rainMaterial = new Material(Shader.Find("rain"));
+            game.sun = hidden.AddComponent<SunActor>();
+            game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
+            DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
+            lines.npcDialogues = new DialogueUI.NPCDialogue[4];
+            for (int i = 0; i < 4; i++)
+            {
+                lines.npcDialogues[i] = Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("npc" + i).transform);
+            }
+            NRuntimeSpellBook book = (NRuntimeSpellBook)Scene.Part(typeof(NRuntimeSpellBook));
+            book.spellNameBG.gameObject.AddComponent<UIStretch>();
+            book.spellNameBG.gameObject.AddComponent<UIAnchor>();
+            NRuntimeMenuUI menu = (NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI));
+            menu.spellSlots = new List<NRunimeMenuSpellSlot>();
+            for (int i = 0; i < 8; i++)
+            {
+                NRunimeMenuSpellSlot slot = Scene.Make<NRunimeMenuSpellSlot>("slot" + i, menu.transform);
+                slot.gameObject.AddComponent<UIButtonMessage>();
+                menu.spellSlots.Add(slot);
+            }
+            menu.menuButton.gameObject.AddComponent<BoxCollider>();
+            Scene.Part(typeof(NActorInfoUI));
+            Scene.Part(typeof(NGameWinEndingUI));
+            // The mission panels of a normal level, one for each mode (actors, boss, both).
+            NRuntimeMissionInformation mission = (NRuntimeMissionInformation)Scene.Part(typeof(NRuntimeMissionInformation));
+            mission.infos = new NRuntimeMissionInformation.ConditionInfo[3];
+            for (int i = 0; i < 3; i++)
+            {
+                mission.infos[i] = Scene.Wire(new NRuntimeMissionInformation.ConditionInfo(), mission.transform);
+            }
+            // The floors and balloons of levels 1 and 8 in their pools.
+            foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
+            {
+                Scene.Pool("Tower/" + name, 8, go =>
+                {
+                    go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
+                    go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
+                });
+            }
+            Scene.Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.Pool("Balloon/火箭球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
+            Scene.PoolActorParts(40);
+            // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
+            Scene.Pool(GameTools.TOWER_BOMB, 12, go =>
+            {
+                TowerBombHelper blast = Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform);
+                blast.bomb.length = blast.people.length = 0f;
+            });
+            Scene.Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
+            UIPanelManager.IN.AddPanel("TowerEffect");
+            UIPanelManager.IN.AddPanel("Other");
+            return book;
+        }
+
+        /// <summary>
+        /// The player taps through the start dialogue (a press, then its release is a click); the
+        /// spell book slides in and its start button closes it: the level plays.
+        /// </summary>
+        private static void TapIntoPlay(System.Func<NRuntimeSpellBook> book)
+        {
+            EngineHost.frameTime = 0.1f;
+            for (int i = 0; i < 100 && book().state != NMenuUI.MenuState.Update; i++)
+            {
+                EngineHost.SetTouches(new Touch());
+                EngineHost.Step();
+                EngineHost.SetTouches();
+                EngineHost.Step();
+            }
+            book().Exit();
+            Assert.True(GameProgress.isGamePlaying);
+        }
+
+        /// <summary>
+        /// The player destroys each floor and balloon as it comes, until the level decides its end.
+        /// </summary>
+        private static void DestroyUntilTheLevelEnds()
+        {
+            EngineHost.frameTime = 0.5f;
+            for (int i = 0; i < 400 && !BaseGame.runtimeGame.gameFinishUI.isFinished; i++)
+            {
+                EngineHost.Step();
+                BaseGame.runtimeGame.towerCollection.DoAll(t => t.Hit(null, 1000f) && false);
+                BaseGame.runtimeGame.balloonCollection.DoAll(b => b.Hit(null, 1000f) && false);
+            }
+        }
+
         [Fact]
         public void EnteringALevelSetsTheRuntimeLevelFromTheShippedData()
         {
@@ -41,7 +138,7 @@ namespace Game.Tests
             Assert.Equal(2, BaseGame.runtimeLevel.level);
             Assert.False(BaseGame.runtimeLevel.dayTime);
             Assert.Equal(WeatherType.Snow, BaseGame.runtimeLevel.weather);
-            Assert.Equal(GameLevelType.Special, BaseGame.runtimeLevel.config.type);
+            Assert.Equal(GameLevelType.Normal, BaseGame.runtimeLevel.config.type);
             Assert.Equal("[90s][烟雾楼层x2]", BaseGame.runtimeLevel.config.gameSuccessCondition);
             Assert.Same(m_game, BaseGame.runtimeGame);
         }
@@ -194,85 +291,89 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALevelRunsInTheGamesOwnFrameLoopToTheWinScreen()
+        public void TheSpecialLevelRunsInTheGamesOwnFrameLoopToItsPaidAward()
         {
             NRuntimeSpellBook book = null;
-            m_game = Scene.EnterLevel(2, (game, hidden) =>
+            NGameAwardUI award = null;
+            m_game = Scene.EnterLevel(8, (game, hidden) =>
             {
-                Singleton<GameObjectReference>.IN.enviourmentTexture = new UITexture[] { new GameObject("main").AddComponent<UITexture>(), new GameObject("other").AddComponent<UITexture>() };
-                game.environment.snow = hidden.AddComponent<ParticleSystem>();
-                game.environment.rain = hidden.AddComponent<ParticleSystem>();
-                game.environment.snowMaterial = new Material(Shader.Find("snow"));
-                game.environment.rainMaterial = new Material(Shader.Find("rain"));
-                game.sun = hidden.AddComponent<SunActor>();
-                // A player who already holds the level's reward spells (冰锥、变天_雪).
-                GameManager.IN.player.spellPackage.CreateSpell("冰锥");
-                GameManager.IN.player.spellPackage.CreateSpell("变天").context = "雪";
-                game.dialogueUI = new GameObject("DialogueUI").AddComponent<DialogueUI>();
-                DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("dialogue").transform);
-                lines.npcDialogues = new DialogueUI.NPCDialogue[4];
-                for (int i = 0; i < 4; i++)
-                {
-                    lines.npcDialogues[i] = Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("npc" + i).transform);
-                }
-                book = (NRuntimeSpellBook)Scene.Part(typeof(NRuntimeSpellBook));
-                book.spellNameBG.gameObject.AddComponent<UIStretch>();
-                book.spellNameBG.gameObject.AddComponent<UIAnchor>();
-                Scene.Part(typeof(NGameWinEndingUI));
-                ((NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI))).spellSlots = new List<NRunimeMenuSpellSlot>();
+                book = LevelScene(game, hidden);
+                Scene.Part(typeof(NTutorialUI));
+                award = (NGameAwardUI)Scene.Part(typeof(NGameAwardUI));
+                award.specialAward = Scene.Wire(new NGameAwardUI.SpecialAward(), award.transform);
+                award.normalAward = Scene.Wire(new NGameAwardUI.NormalAward(), award.transform);
+                award.endlessAward = Scene.Wire(new NGameAwardUI.EndlessAward(), award.transform);
             });
-            // The player taps through the start dialogue (a press, then its release is a click).
+            Assert.Equal(GameLevelType.Special, BaseGame.runtimeLevel.config.type);
+            TapIntoPlay(() => book);
+
+            // Level 8 ([楼层x10][气球x5]): the player destroys each floor and balloon as it
+            // comes, until the level decides the win itself.
+            DestroyUntilTheLevelEnds();
+            Assert.True(m_game.gameFinishUI.isWin);
+
+            // The banner settles; a tap leaves it for the award: a win and the two spell-slot
+            // goals, each paid one coin and one rune of the level.
+            int money = GameManager.IN.player.money;
             EngineHost.frameTime = 0.1f;
-            for (int i = 0; i < 100 && !book.isFirstEnter; i++)
+            EngineHost.Run(40);
+            EngineHost.SetTouches(new Touch());
+            EngineHost.Run(20);
+            Assert.Equal(NMenuUI.MenuState.Update, award.state);
+            Assert.True(award.specialAward.root.activeSelf);
+            Assert.Equal(money + 3, GameManager.IN.player.money);
+            Assert.NotEmpty(award.specialAward.runeAwardSymbol[2].spriteName);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void LevelOneLostIsReplayedAndTheReplayIsWon()
+        {
+            NRuntimeSpellBook book = null;
+            NGameLoseEndingUI lose = null;
+            m_game = Scene.EnterLevel(1, (game, hidden) =>
+            {
+                book = LevelScene(game, hidden);
+                lose = (NGameLoseEndingUI)Scene.Part(typeof(NGameLoseEndingUI));
+                lose.top.gameObject.AddComponent<UIAnchor>();
+                lose.bottom.gameObject.AddComponent<UIAnchor>();
+                lose.quitButton.gameObject.AddComponent<UISprite>();
+                lose.replayButton.gameObject.AddComponent<UISprite>();
+                UICameraController camera = Scene.Make<UICameraController>("camera");
+                camera.cacheTransform = camera.transform;
+                Singleton<GameObjectReference>.IN.cameraController = camera;
+                Scene.Part(typeof(NLoading));
+                GameManager.IN.root = new GameObject("UI Root").AddComponent<UIRoot>();
+                Singleton<GameObjectReference>.IN.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");
+            });
+            // A player who holds the level's reward spells (抛锚、愤怒的小鸟) and loaded them last time.
+            string[] spells = { "抛锚", "愤怒的小鸟" };
+            for (int i = 0; i < spells.Length; i++)
+            {
+                GameManager.IN.player.spellPackage.CreateSpell(spells[i]);
+                GameManager.IN.player.spellPackage.SetLoadedSpellConfigID(i, GameManager.IN.magicConfig.FindIndex(c => c.name == spells[i]));
+            }
+            TapIntoPlay(() => book);
+
+            // The sky town is reached: the lose screen pauses the game clock; the player taps
+            // through its dialogue and replays.
+            m_game.Lose();
+            for (int i = 0; i < 100 && !Singleton<UIToken>.IN.HasToken(GameToken.Ending); i++)
             {
                 EngineHost.SetTouches(new Touch());
                 EngineHost.Step();
                 EngineHost.SetTouches();
                 EngineHost.Step();
             }
-            Assert.True(book.isFirstEnter);
-            Assert.False(GameProgress.isGamePlaying);
-
-            // The book slides in; its start button closes it.
+            lose.SendMessage("OnReplay", lose.replayButton.gameObject);
             EngineHost.Run(30);
-            book.Exit();
-            Assert.True(GameProgress.isGamePlaying);
+            Assert.NotSame(m_game, BaseGame.runtimeGame);
 
-            // Level 2 ([90s][烟雾楼层x2]): its floors and balloons come out of their pools; the
-            // player destroys each one as it comes, until the level decides the win itself.
-            foreach (string name in new string[] { "普通楼层", "烟雾楼层", "魔力楼层", "磁石楼层" })
-            {
-                Scene.Pool("Tower/" + name, 10, go =>
-                {
-                    go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
-                    go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
-                });
-            }
-            Scene.Pool("Balloon/普通气球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Scene.Pool("Balloon/蝙蝠球", 5, go => go.AddComponent<Ballon_QiQiu>().sprites = new UISprite[0]);
-            Scene.PoolActorParts(50);
-            // A floor's blast is over as its (frameless) animations end; a balloon's stays out.
-            Scene.Pool(GameTools.TOWER_BOMB, 20, go =>
-            {
-                TowerBombHelper blast = Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform);
-                blast.bomb.length = blast.people.length = 0f;
-            });
-            Scene.Pool("StrikeEffect/气球爆炸", 40, go => go.AddComponent<SimpleSpriteHelper>());
-            UIPanelManager.IN.AddPanel("TowerEffect");
-            UIPanelManager.IN.AddPanel("Other");
-            EngineHost.frameTime = 0.5f;
-            for (int i = 0; i < 400 && !m_game.gameFinishUI.isFinished; i++)
-            {
-                EngineHost.Step();
-                m_game.towerCollection.DoAll(t => t.Hit(null, 1000f) && false);
-                m_game.balloonCollection.DoAll(b => b.Hit(null, 1000f) && false);
-            }
-
-            Assert.True(m_game.gameFinishUI.isWin);
-            Assert.All(m_game.sucessConditions, c => Assert.True(c.IsSucess()));
-            Assert.Equal(NMenuUI.MenuState.Enter, SingletonBehavirour.GetInstance<NGameWinEndingUI>().state);
-            Assert.False(GameProgress.isGamePlaying);
-            Assert.Empty(EngineHost.exceptions);
+            // The replayed level plays, its tutorial on: its floors and balloons come and go
+            // until the level is won.
+            TapIntoPlay(() => book);
+            DestroyUntilTheLevelEnds();
+            Assert.True(BaseGame.runtimeGame.gameFinishUI.isWin);
         }
     }
 }

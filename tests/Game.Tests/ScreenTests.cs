@@ -151,30 +151,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TutorialMovesOnToTheTargetSpellOnceTheFirstSpellLands()
+        public void TutorialRunsThroughItsStepsAndItsLinesToItsEnd()
         {
             Player player = Scene.StartPlayer();
             BaseGame game = StartGame(1);
             game.dialogueUI = Scene.Make<DialogueUI>("dialogue");
+            DialogueUI.Data lines = game.dialogueUI.data = Scene.Wire(new DialogueUI.Data(), new GameObject("lines").transform);
+            lines.npcDialogues = new[] { Scene.Wire(new DialogueUI.NPCDialogue(), new GameObject("守护者").transform) };
             NRuntimeMenuUI menu = MakeMenu(player.spellPackage.CreateSpell("抛锚"), player.spellPackage.CreateSpell("愤怒的小鸟"));
             GameObjectReference refs = Singleton<GameObjectReference>.IN;
             refs.cameraController = Scene.Make<UICameraController>("camera");
             refs.cameraController.cacheTransform = refs.cameraController.transform;
+            game.environment.main = Scene.Make<UITexture>("main");
+            game.environment.other = Scene.Make<UITexture>("other");
             refs.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");
             refs.DragTargetSpellTutorialPanel = Scene.Make<UIPanel>("dragHint");
+            refs.DragSunShineTutorialPanel = Scene.Make<UIPanel>("sunHint");
             Code.Actor.Tower.baseTower = Scene.Make<Code.Actor.Tower>("floor");
             NRuntimeMenuTutorial tutorial = new NRuntimeMenuTutorial();
             game.runtimeMenuTutorial = tutorial;
+            System.Action<float, bool> play = (seconds, tap) =>
+            {
+                for (int i = Scene.Frames(seconds); i > 0 && tutorial.isPlaying; i--)
+                {
+                    EngineHost.SetTouches(tap && i % 2 == 0 ? new[] { new Touch() } : new Touch[0]);
+                    EngineHost.Step();
+                    tutorial.Update();
+                }
+            };
 
             tutorial.Play();
             // The camera scroll ends, the first step opens: only the direct spell may be cast.
-            for (int i = Scene.Frames(3f); i > 0; i--)
-            {
-                EngineHost.Step();
-                tutorial.Update();
-            }
+            play(3f, false);
             Assert.True(menu.spellSlots[0].mouseEnable);
             Assert.False(menu.spellSlots[1].mouseEnable);
+            Assert.False(menu.pauseButton.enabled);
 
             // A tap casts the direct spell, which lands with no placing; a second later the
             // target spell's step opens.
@@ -182,13 +193,72 @@ namespace Game.Tests
             player.SetManaValue(100f);
             Scene.Pool(Code.Actor.MagicActor.POOL_FOLDER + "抛锚", 1, go => go.AddComponent<Code.Actor.MagicActor_T_ChuiZi>());
             typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { menu.spellSlots[0].gameObject });
-            for (int i = Scene.Frames(1.5f); i > 0; i--)
-            {
-                EngineHost.Step();
-                tutorial.Update();
-            }
+            play(1.5f, false);
             Assert.False(menu.spellSlots[0].mouseEnable);
             Assert.True(menu.spellSlots[1].mouseEnable);
+
+            // The target spell lands; the camera goes up to the sky town for the sun's step, its
+            // own line on show; the sun's light reaches the town and the last line is tapped away:
+            // the camera comes back and the slots and the menu buttons are free again.
+            tutorial.OnMagicAttack(null);
+            play(7f, false);
+            Assert.False(menu.spellSlots[1].mouseEnable);
+            Assert.Contains("太阳", lines.npcDialogues[0].context.text);
+            tutorial.OnSunShineDragComplete();
+            play(10f, true);
+            Assert.False(tutorial.isPlaying);
+            Assert.True(menu.spellSlots[0].mouseEnable && menu.spellSlots[1].mouseEnable);
+            Assert.True(menu.pauseButton.enabled);
+        }
+
+        [Fact]
+        public void SpellDraggedFromTheBookOntoTheBarShowsItsCostThere()
+        {
+            Player player = Scene.StartPlayer();
+            StartGame(1);
+            player.spellPackage.CreateSpell("抛锚");
+            Camera camera = new GameObject("camera").AddComponent<Camera>();
+            camera.gameObject.AddComponent<UICamera>();
+            Singleton<GameObjectReference>.IN.cameraController = Scene.Make<UICameraController>("cameraController");
+            Scene.Pool("Other/魔法书魔法元件", 2, go => Scene.Wire(go.AddComponent<RuntimeSpellHelper>(), go.transform).sprite.gameObject.AddComponent<UIButtonMessage>());
+            Scene.Pool("Other/技能菜单栏魔法按钮控件", 1, go =>
+            {
+                SpellElementHelper helper = Scene.Wire(go.AddComponent<SpellElementHelper>(), go.transform);
+                helper.cacheGameObject = go;
+                helper.cacheTransform = go.transform;
+                helper.TL_Cost.alpha = 0f;
+            });
+            // The bar: its background's collider is where spells are dropped; its book of spells.
+            GameMenuUI bar = Scene.Make<GameMenuUI>("bar");
+            bar.SP_SpellSlotBG.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 0f);
+            bar.spellMenuUI.gameMenuUI = bar;
+            RuntimeSpellMenuUI book = Scene.Wire(bar.spellMenuUI, bar.spellMenuUI.transform);
+            book.gameObject.AddComponent<ReferenceFinder>();
+            book.m_spellUnitSlotData = new List<Transform>();
+            for (int i = 0; i < 40; i++)
+            {
+                book.m_spellUnitSlotData.Add(new GameObject("slot" + i).transform);
+            }
+            bar.gameObject.SetActive(true);
+            book.Play();
+            EngineHost.Run(Scene.Frames(1.5f));
+
+            // The spell is held in the book, dragged onto the bar and let go there.
+            RuntimeSpellHelper spell = (RuntimeSpellHelper)Object.FindObjectOfType(typeof(RuntimeSpellHelper));
+            book.SendMessage("OnSlotButtonPress", spell.sprite.gameObject);
+            Vector3 onBar = camera.WorldToScreenPoint(bar.SP_SpellSlotBG.transform.position);
+            EngineHost.SetTouches(new Touch { position = onBar, phase = TouchPhase.Moved });
+            EngineHost.Run(Scene.Frames(0.5f));
+            EngineHost.SetTouches();
+            EngineHost.SetMouse(onBar, false);
+            EngineHost.Run(Scene.Frames(0.5f));
+            // The book closes and the game clock runs again: the cost fades in on the bar.
+            book.SendMessage("OnQuit", book.gameObject);
+            EngineHost.Run(Scene.Frames(1f));
+
+            Assert.Single(bar.allSpells);
+            SpellElementHelper button = (SpellElementHelper)Object.FindObjectOfType(typeof(SpellElementHelper));
+            Assert.True(button.TL_Cost.alpha >= 1f);
         }
     }
 }

@@ -117,14 +117,14 @@ namespace Game.Tests
             BaseSpell spell = Cast<MagicActor_I_DongJie>("冻结", new Vector3(0.2f, 0.2f, 0f));
             // Within the range (冻结范围 0.3) only; stopped for 冻结时间 (3 s).
             Assert.Equal(3f - spell.damage, near.life, 3);
-            Assert.True(near.isActorPaused);
+            Assert.True(near.actorStatement.Contains<FreezeState>());
             Assert.Equal(3f, far.life);
-            Assert.False(far.isActorPaused);
+            Assert.False(far.actorStatement.Contains<FreezeState>());
             // While frozen, a hit deals the deep freeze rune's extra damage.
             near.HitTheActor(null, 0.1f, near.position, Vector3.down);
             Assert.Equal(2.9f - spell.damage - 0.1f * spell.GetRune<DeepFreeze>().GetExtraDamage(), near.life, 3);
             EngineHost.Run(Scene.Frames(3.1f));
-            Assert.False(near.isActorPaused);
+            Assert.False(near.actorStatement.Contains<FreezeState>());
             Assert.Empty(EngineHost.exceptions);
         }
 

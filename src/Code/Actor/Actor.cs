@@ -494,6 +494,8 @@ namespace Code.Actor
                 mLifeUI = LifeMenuUI.CreateLifeMenuUI(this);
             }
             OnActive();
+            // Again once OnActive has put the actor in place (a balloon moves under its panel there).
+            UpdateCacheBounds();
             cacheRuntimeGame.gameStatistics.SpawnActor(configName);
             StartCoroutine(UpdateActor());
         }
@@ -587,11 +589,6 @@ namespace Code.Actor
         #endregion
 
         #region pause
-        public bool isActorPaused
-        {
-            get { return mIsActorPaused; }
-        }
-
         public void Pause(bool pause)
         {
             if (mIsActorPaused == pause)
@@ -732,14 +729,15 @@ namespace Code.Actor
 
         #region death
         /// <summary>
-        /// Starts the death: the game counts the kill, the actor stops its actions and is disposed
-        /// after the death delay.
+        /// Starts the death: the game counts the kill, the actor stops its actions and its update
+        /// and is disposed after the death delay.
         /// </summary>
         public virtual void Dead()
         {
             if (!isLiving)
                 return;
             isLiving = false;
+            mIsActorPaused = true;
             cacheRuntimeGame.OnActorDestory(this);
             if (mActorDead == null)
             {
@@ -778,7 +776,7 @@ namespace Code.Actor
         }
 
         /// <summary>
-        /// Leaves the game and goes back to the pool it came from.
+        /// Leaves the game, closes its information and goes back to the pool it came from.
         /// </summary>
         public virtual void Dispose()
         {
@@ -786,6 +784,7 @@ namespace Code.Actor
                 return;
             isLiving = false;
             isPool = true;
+            NActorInfoUI.StopInfo(this);
             StopAllCoroutines();
             if (mActionQueue != null)
             {
