@@ -4,6 +4,7 @@ using System.Reflection;
 using Code.Actor;
 using Com.Game;
 using Com.Game.Spell;
+using Com.Game.State;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +13,7 @@ namespace Game.Tests
     /// <summary>
     /// Spells cast from the level's spell bar as the player casts them (a tap on the slot, the
     /// finger dragged to a floor or a point, the weather picker) in level 1, with the shipped data;
-    /// the frame loop runs the magic.
+    /// the frame loop runs the magic on the floors.
     /// </summary>
     public class SpellTests : EngineTest
     {
@@ -30,47 +31,60 @@ namespace Game.Tests
             player = GameManager.IN.player;
             GameProgress.StartGame();
             game.environment.SetDefaultWeather(true, WeatherType.Sunny);
-            game.skyTown = Scene.Make<SkyTownActor>("SkyTown");
-            game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
-            game.skyTown.gameObject.SetActive(true);
-            game.magicSingleSprite = new GameObject("Selector").AddComponent<UISprite>();
-            camera = new GameObject("UICamera").AddComponent<Camera>();
+            foreach (string name in new[] { "TowerEffect", "TowerRocket", "Other", "SunShine", "FlyTower" })
+            {
+                UIPanelManager.IN.AddPanel(name);
+            }
+            camera = Scene.Make<Camera>("UICamera");
             camera.transform.position = new Vector3(0f, 0f, -10f);
             GameObjectReference.IN.mainUICamera = camera;
+            game.magicSingleSprite = Scene.Make<UISprite>("Selector");
+            game.skyTown = Scene.Make<SkyTownActor>("SkyTown");
+            game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
+            game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
+            game.skyTown.gameObject.SetActive(true);
             menu = (NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI));
             menu.spellSlots = new List<NRunimeMenuSpellSlot>();
             Scene.Part(typeof(NActorInfoUI));
-            UIPanelManager.IN.AddPanel("TowerEffect");
-            UIPanelManager.IN.AddPanel("Other");
+            Scene.PoolActorParts(8);
+            Scene.Pool("Tower/普通楼层", 6, go =>
+            {
+                go.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.1f, 0f);
+                go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
+            });
             Scene.Pool("StrikeEffect/投射打击效果", 8, go => go.AddComponent<UISprite>());
             player.SetManaValue(100f);
         }
 
-        /// <summary>A slot of the bar holding the player's spell, and its magic's pool.</summary>
-        NRunimeMenuSpellSlot Slot(string name, Type magic)
+        /// <summary>A slot of the bar holding the player's spell, and its magic's pool (the magic made as its prefab holds it).</summary>
+        NRunimeMenuSpellSlot Slot<T>(string name, Action<T> prefab = null) where T : MagicActor
         {
-            Scene.Pool(MagicActor.POOL_FOLDER + name, 2, go => go.AddComponent(magic));
+            T magic = Scene.Make<T>(name);
+            if (prefab != null) prefab(magic);
+            PoolKit.ResPool(MagicActor.POOL_FOLDER + name).Return(magic.gameObject);
             NRunimeMenuSpellSlot slot = Scene.Make<NRunimeMenuSpellSlot>("slot", menu.transform);
             slot.spell = player.spellPackage.CreateSpell(name);
             menu.spellSlots.Add(slot);
             return slot;
         }
 
-        /// <summary>A floor put under the stack, sturdier than the shipped one (life 20) to count its hits.</summary>
-        Tower Floor(float y)
+        /// <summary>
+        /// A floor of the shipped data put under the stack at the point; given a life, sturdier than
+        /// the shipped one (耐久 3) to count its hits.
+        /// </summary>
+        Tower Floor(float x, float y, float life = 0f)
         {
-            Scene.PoolActorParts(1);
-            GameObject go = new GameObject("普通楼层");
-            go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
-            go.transform.position = new Vector3(0f, y, 0f);
-            Tower tower = go.AddComponent<Tower_Normal>();
-            tower.sprites = new UISprite[0];
-            tower.cachePoolKey = "普通楼层";
+            Tower tower = PoolKit.ResPool("Tower/普通楼层").SpawnMono<Tower>();
             tower.cacheConfigID = GameManager.IN.towerConfig.FindIndex(c => c.name == "普通楼层");
-            tower.Active();
-            tower.SetMaxLife(20f);
-            tower.SetLife(20f);
+            tower.cachePoolKey = "普通楼层";
+            tower.MoveTo(x, y);
             tower.SetBaseTowerOnQueue();
+            tower.Active();
+            if (life > 0f)
+            {
+                tower.SetMaxLife(life);
+                tower.SetLife(life);
+            }
             return tower;
         }
 
@@ -80,7 +94,7 @@ namespace Game.Tests
         }
 
         /// <summary>The finger on the slot drags the spell to the point and lets go there.</summary>
-        void Drag(NRunimeMenuSpellSlot slot, Vector3 to)
+        BaseSpell Drag(NRunimeMenuSpellSlot slot, Vector3 to)
         {
             Vector3 screen = camera.WorldToScreenPoint(to);
             EngineHost.SetTouches(new Touch() { position = screen, phase = TouchPhase.Moved });
@@ -89,6 +103,7 @@ namespace Game.Tests
             EngineHost.SetTouches();
             EngineHost.SetMouse(screen, false);
             EngineHost.Step();
+            return slot.spell;
         }
 
         /// <summary>The weather picker of the slot: a tap opens it, the weather's button casts.</summary>
@@ -101,9 +116,9 @@ namespace Game.Tests
         [Fact]
         public void TheSlotCoolsDownFromTheLaunchNotFromACancelledCast()
         {
-            NRunimeMenuSpellSlot bird = Slot("愤怒的小鸟", typeof(MagicActor_T_FenNuXiaoNiao));
-            NRunimeMenuSpellSlot weather = Slot("变天", typeof(MagicActor_Wind_ChangeOfWeather));
-            Tower floor = Floor(0f);
+            NRunimeMenuSpellSlot bird = Slot<MagicActor_T_FenNuXiaoNiao>("愤怒的小鸟");
+            NRunimeMenuSpellSlot weather = Slot<MagicActor_Wind_ChangeOfWeather>("变天");
+            Tower floor = Floor(0f, 0f, 20f);
 
             // Let go where no floor is: the cast is cancelled, its mana given back, the slot ready.
             Drag(bird, new Vector3(0.8f, 0.8f, 0f));
@@ -126,10 +141,10 @@ namespace Game.Tests
         [Fact]
         public void AnchorThrowsAtTheTopFloorAndWithTheEndlessRuneKeepsThrowingUntilTappedAgain()
         {
-            NRunimeMenuSpellSlot slot = Slot("抛锚", typeof(MagicActor_T_ChuiZi));
+            NRunimeMenuSpellSlot slot = Slot<MagicActor_T_ChuiZi>("抛锚");
             BaseSpell spell = slot.spell;
-            Tower top = Floor(0.1f);
-            Tower bottom = Floor(0f);
+            Tower top = Floor(0f, 0.1f, 20f);
+            Tower bottom = Floor(0f, 0f, 20f);
 
             // A tap throws at once at the floor nearest the sky town, with the hit effect.
             Tap(slot);
@@ -163,10 +178,10 @@ namespace Game.Tests
         [Fact]
         public void AngryBirdDraggedOntoAFloorHitsItAndTheFuriousRuneMultipliesTheHit()
         {
-            NRunimeMenuSpellSlot slot = Slot("愤怒的小鸟", typeof(MagicActor_T_FenNuXiaoNiao));
+            NRunimeMenuSpellSlot slot = Slot<MagicActor_T_FenNuXiaoNiao>("愤怒的小鸟");
             BaseSpell spell = slot.spell;
-            Tower top = Floor(0.1f);
-            Tower bottom = Floor(0f);
+            Tower top = Floor(0f, 0.1f, 20f);
+            Tower bottom = Floor(0f, 0f, 20f);
 
             Drag(slot, bottom.position);
             Assert.Equal(20f - spell.damage, bottom.life);
@@ -185,7 +200,7 @@ namespace Game.Tests
         [Fact]
         public void FloatingCrystalStandsWhereTheFingerLetsGoUntilHitsTakeItsLife()
         {
-            NRunimeMenuSpellSlot slot = Slot("浮空结晶", typeof(MagicActor_Wind_FloatingCrystal));
+            NRunimeMenuSpellSlot slot = Slot<MagicActor_Wind_FloatingCrystal>("浮空结晶");
             Sacrifice rune = (Sacrifice)(slot.spell.rune = Rune.CreateRune("牺牲", false));
             Scene.Pool("Other/魔法_浮空结晶_爆炸", 1, go => go.AddComponent<CrystalBombHelper>().sprite = go.AddComponent<UISprite>());
 
@@ -212,7 +227,7 @@ namespace Game.Tests
         [Fact]
         public void ChangeOfWeatherHoldsThePickedWeatherForItsDurationThenTakesItBack()
         {
-            NRunimeMenuSpellSlot slot = Slot("变天", typeof(MagicActor_Wind_ChangeOfWeather));
+            NRunimeMenuSpellSlot slot = Slot<MagicActor_Wind_ChangeOfWeather>("变天");
 
             PickWeather(slot, "魔法_雪 ");
             Assert.Equal(WeatherType.Snow, game.environment.current);
@@ -236,14 +251,153 @@ namespace Game.Tests
                 bar.cacheGameObject = go;
                 bar.cacheTransform = go.transform;
             });
-            NRunimeMenuSpellSlot soul = Slot("燃烧之魂", typeof(MagicActor_F_BurningSoul));
-            NRunimeMenuSpellSlot anchor = Slot("抛锚", typeof(MagicActor_T_ChuiZi));
-            Tower floor = Floor(0f);
+            NRunimeMenuSpellSlot soul = Slot<MagicActor_F_BurningSoul>("燃烧之魂");
+            NRunimeMenuSpellSlot anchor = Slot<MagicActor_T_ChuiZi>("抛锚");
+            Tower floor = Floor(0f, 0f, 20f);
 
             Tap(soul);
             EngineHost.Step();
             Tap(anchor);
             Assert.Equal(20f - anchor.spell.damage - soul.spell.damage, floor.life);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void IgniteDraggedOntoAFloorBurnsItForTheSpellsDuration()
+        {
+            Scene.Pool(BurningState.POOL_KEY, 1, go => Scene.Wire(go.AddComponent<BurningStateController>().data = new BurningStateController.Data(), go.transform));
+            Scene.Pool("StrikeEffect/火焰打击效果", 1, go => go.AddComponent<UISprite>());
+            Scene.Pool(GameTools.TOWER_BOMB, 1, go => Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform));
+            Tower floor = Floor(0f, 0f);
+
+            BaseSpell spell = Drag(Slot<MagicActor_F_DianRan>("点燃"), floor.position);
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            // The spell's damage at once, then 升级-每秒伤害 (0.5) a second for 升级-持续时间 (3 s).
+            Assert.Equal(3f - spell.damage, floor.life, 3);
+            EngineHost.Run(Scene.Frames(1.5f));
+            Assert.Equal(2.5f - spell.damage, floor.life, 3);
+            // The second second's burn takes the rest of its life (3): the floor blows up.
+            EngineHost.Run(Scene.Frames(2f));
+            Assert.False(floor.isLiving);
+            Assert.False(floor.actorStatement.Contains<BurningState>());
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void FreezeStrikesAndStopsTheFloorsInItsRangeForItsTime()
+        {
+            Scene.Pool(FreezeState.POOL_KEY, 1, go => Scene.Wire(go.AddComponent<FreezeStateHelper>(), go.transform));
+            Scene.Pool("StrikeEffect/冰冻打击效果", 1, go => go.AddComponent<UISprite>());
+            Tower near = Floor(0f, 0f);
+            Tower far = Floor(0f, -1f);
+
+            NRunimeMenuSpellSlot slot = Slot<MagicActor_I_DongJie>("冻结");
+            slot.spell.EquipRune(Rune.CreateRune("深度冻结", false));
+
+            BaseSpell spell = Drag(slot, new Vector3(0.2f, 0.2f, 0f));
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            // Within the range (冻结范围 0.3) only; stopped for 冻结时间 (3 s).
+            Assert.Equal(3f - spell.damage, near.life, 3);
+            Assert.True(near.actorStatement.Contains<FreezeState>());
+            Assert.Equal(3f, far.life);
+            Assert.False(far.actorStatement.Contains<FreezeState>());
+            // While frozen, a hit deals the deep freeze rune's extra damage.
+            near.HitTheActor(null, 0.1f, near.position, Vector3.down);
+            Assert.Equal(2.9f - spell.damage - 0.1f * spell.GetRune<DeepFreeze>().GetExtraDamage(), near.life, 3);
+            EngineHost.Run(Scene.Frames(3.1f));
+            Assert.False(near.actorStatement.Contains<FreezeState>());
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void IcicleHangsWithItsLifeThenFallsAndHitsTheFirstFloorOnceUnlessItIsIceProtected()
+        {
+            Scene.Pool("Other/魔法_冰锥_冰锥", 2, go =>
+            {
+                IcicleHelper icicle = go.AddComponent<IcicleHelper>();
+                icicle.sprite = go.AddComponent<UISprite>();
+                icicle.bounds = new Bounds(Vector3.zero, new Vector3(0.1f, 0.2f, 0f));
+            });
+            Tower top = Floor(0.5f, 0f);
+            Tower below = Floor(0.5f, -0.3f);
+            Tower warm = Floor(-0.5f, 0f);
+            warm.actorStatement.AddState<IceProtectState>(null, 100f);
+            // The icicle grows for a second before it falls.
+            MagicActor_I_BingZhui icicle = null;
+            NRunimeMenuSpellSlot slot = Slot<MagicActor_I_BingZhui>("冰锥", m => { icicle = m; m.SP_Icicle.SetAnimationDirect(new[] { "a", "b" }); m.SP_Icicle.length = 1f; });
+
+            BaseSpell spell = Drag(slot, new Vector3(0.5f, 0.8f, 0f));
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            // A sniper's shot of half its life (生命 1) leaves it hanging.
+            Assert.False(icicle.HitTheMagicActor(null, 0.5f));
+            Assert.True(icicle.isPlaying);
+            EngineHost.Run(Scene.Frames(2f));
+            Assert.False(icicle.isPlaying);
+            Assert.Equal(3f - spell.damage, top.life, 3);
+            Assert.Equal(3f, below.life);
+
+            player.SetManaValue(100f);
+            slot.Cooldown(0f);
+            Drag(slot, new Vector3(-0.5f, 0.8f, 0f));
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            EngineHost.Run(Scene.Frames(2f));
+            Assert.Equal(3f, warm.life);
+            Assert.Equal(2, PoolKit.ResPool("Other/魔法_冰锥_冰锥").poolNum);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void ChainLightningJumpsToTheNearestFloorsItsJumpCount()
+        {
+            Scene.Pool("Other/电链", 3, go => { go.AddComponent<UISprite>(); go.AddComponent<ChainLightingHelper>(); });
+            Scene.Pool(MagicActor_L_ShanDianLian.BOLT_POOL, 4, go =>
+            {
+                ChainLightningBolt bolt = go.AddComponent<ChainLightningBolt>();
+                bolt.sprite = go.AddComponent<UISprite>();
+                bolt.poolKey = MagicActor_L_ShanDianLian.BOLT_POOL;
+            });
+            List<Tower> floors = new List<Tower>();
+            for (int i = 0; i < 5; i++)
+            {
+                floors.Add(Floor(0f, -0.3f * i));
+            }
+
+            BaseSpell spell = Drag(Slot<MagicActor_L_ShanDianLian>("闪电链"), floors[0].position);
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            EngineHost.Run(Scene.Frames(1.5f));
+            // The struck floor and 跳跃次数 (3) jumps, each to the nearest floor not struck yet.
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(3f - spell.damage, floors[i].life, 3);
+            }
+            Assert.Equal(3f, floors[4].life);
+            Assert.Equal(0, game.magicCollection.count);
+            Assert.Equal(3, PoolKit.ResPool("Other/电链").poolNum);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void FirePillarBurnsItsLengthUpTheStackButNotAFireProtectedFloor()
+        {
+            Scene.Pool("StrikeEffect/火焰打击效果", 4, go => go.AddComponent<UISprite>());
+            // A stack of six floors, the lowest at 0.
+            List<Tower> floors = new List<Tower>();
+            for (int i = 5; i >= 0; i--)
+            {
+                floors.Insert(0, Floor(0f, 0.1f * i));
+            }
+            floors[3].actorStatement.AddState<FireProtectState>(null, 100f);
+
+            BaseSpell spell = Drag(Slot<MagicActor_F_HuoZhu>("火柱"), floors[1].position);
+            Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
+            EngineHost.Run(Scene.Frames(1f));
+            // 基础长度 (4) floors from the chosen one up.
+            float[] lives = { 3f, 3f - spell.damage, 3f - spell.damage, 3f, 3f - spell.damage, 3f };
+            for (int i = 0; i < 6; i++)
+            {
+                Assert.Equal(lives[i], floors[i].life, 3);
+            }
+            Assert.Equal(0, game.magicCollection.count);
             Assert.Empty(EngineHost.exceptions);
         }
     }
