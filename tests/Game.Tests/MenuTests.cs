@@ -199,10 +199,9 @@ namespace Game.Tests
             Assert.True(player.spellPackage.isContainSpell(spell.name));
         }
 
-        [Fact]
-        public void PoetStoreItemBoughtWithTheButtonTakesItsPriceAndGoesToThePlayer()
+        /// <summary>The poet store opened on spells only, for the started player.</summary>
+        static GameStoreMenuUI OpenPoetStore()
         {
-            Player player = Scene.StartPlayer();
             // The store offers spells only here.
             Singleton<GameManager>.IN.runeConfig.Clear();
             new GameObject("camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
@@ -211,6 +210,14 @@ namespace Game.Tests
             store.gameObject.SetActive(true);
             store.Play();
             EngineHost.Run(60);
+            return store;
+        }
+
+        [Fact]
+        public void PoetStoreItemBoughtWithTheButtonTakesItsPriceAndGoesToThePlayer()
+        {
+            Player player = Scene.StartPlayer();
+            GameStoreMenuUI store = OpenPoetStore();
             GameStoreElement item = store.selectedElement;
             player.money = item.price + 5;
 
@@ -224,13 +231,7 @@ namespace Game.Tests
         public void PoetStoreSpellThePlayerHoldsIsNotBought()
         {
             Player player = Scene.StartPlayer();
-            // The store offers spells only here.
-            Singleton<GameManager>.IN.runeConfig.Clear();
-            GameStoreMenuUI store = Scene.Make<GameStoreMenuUI>("poet store");
-            store.POS_STORE_SLOT = new Vector3[7];
-            store.gameObject.SetActive(true);
-            store.Play();
-            EngineHost.Run(60);
+            GameStoreMenuUI store = OpenPoetStore();
             GameStoreElement item = store.selectedElement;
             player.spellPackage.CreateSpell(item.spell.name);
             player.money = item.price;
