@@ -218,6 +218,8 @@ public class NRuntimeMenuTutorial
                     mTutorialPanelDraging = false;
                     GameObjectReference.IN.cameraController.ScrollToYAnimation(BaseGame.runtimeGame.skyTown.position.y, 2f, () =>
                     {
+                        // A level that ended during the scroll has stopped the tutorial.
+                        if (!mIsPlaying) return;
                         BaseGame.runtimeGame.dialogueUI.Next();
                         mFlag = Flag.DragSunShine;
                     });

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Code.Actor;
 using Com.Data.Database;
 using Com.Game;
@@ -76,7 +77,7 @@ namespace Game.Tests
             // The floors and balloons of levels 1 and 8 in their pools.
             foreach (string name in new string[] { "普通楼层", "导弹楼层", "工程楼层", "结晶楼层" })
             {
-                Scene.Pool("Tower/" + name, 8, go =>
+                Scene.Pool("Tower/" + name, 16, go =>
                 {
                     go.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.1f, 0f);
                     go.AddComponent<Tower_Normal>().sprites = new UISprite[0];
@@ -327,7 +328,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelOneLostIsReplayedAndTheReplayIsWon()
+        public void LevelOneLostAsItsTutorialScrollsToTheSkyTownIsReplayedAndTheReplayIsWon()
         {
             NRuntimeSpellBook book = null;
             NGameLoseEndingUI lose = null;
@@ -342,9 +343,21 @@ namespace Game.Tests
                 UICameraController camera = Scene.Make<UICameraController>("camera");
                 camera.cacheTransform = camera.transform;
                 Singleton<GameObjectReference>.IN.cameraController = camera;
+                Singleton<GameObjectReference>.IN.mainUICamera = Scene.Make<Camera>("UICamera");
+                Singleton<GameObjectReference>.IN.mainUICamera.transform.position = new Vector3(0f, 0f, -10f);
+                game.magicSingleSprite = Scene.Make<UISprite>("Selector");
+                game.skyTown = Scene.Make<SkyTownActor>("SkyTown");
+                game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
+                game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
+                game.skyTown.gameObject.SetActive(true);
                 Scene.Part(typeof(NLoading));
                 GameManager.IN.root = new GameObject("UI Root").AddComponent<UIRoot>();
                 Singleton<GameObjectReference>.IN.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");
+                Singleton<GameObjectReference>.IN.DragTargetSpellTutorialPanel = Scene.Make<UIPanel>("hand");
+                // The spell book's own tutorial, its guide spell and hand as the scene holds them.
+                object bookTutorial = typeof(NRuntimeSpellBook).GetField("mBookTutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(book);
+                typeof(NRuntimeSpellBookTutorial).GetField("mDragSpell", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bookTutorial, Scene.Make<NRuntimeSpellBookDragSpell>("guide", book.transform));
+                Scene.Wire(bookTutorial, book.transform);
             });
             // A player who holds the level's reward spells (抛锚、愤怒的小鸟) and loaded them last time.
             string[] spells = { "抛锚", "愤怒的小鸟" };
@@ -353,11 +366,24 @@ namespace Game.Tests
                 GameManager.IN.player.spellPackage.CreateSpell(spells[i]);
                 GameManager.IN.player.spellPackage.SetLoadedSpellConfigID(i, GameManager.IN.magicConfig.FindIndex(c => c.name == spells[i]));
             }
+            Scene.Pool(MagicActor.POOL_FOLDER + "抛锚", 2, go => go.AddComponent<MagicActor_T_ChuiZi>());
+            Scene.Pool(MagicActor.POOL_FOLDER + "愤怒的小鸟", 2, go => go.AddComponent<MagicActor_T_FenNuXiaoNiao>());
+            Scene.Pool("StrikeEffect/投射打击效果", 4, go => go.AddComponent<UISprite>());
             TapIntoPlay(() => book);
 
-            // The sky town is reached: the lose screen pauses the game clock; the player taps
-            // through its dialogue and replays.
+            // The tutorial scrolls down to its floors; the player throws the anchor, then drags
+            // the bird onto the top floor, and the tutorial scrolls up to the sky town.
+            NRuntimeMenuUI menu = SingletonBehavirour.GetInstance<NRuntimeMenuUI>();
+            EngineHost.Run(Scene.Frames(2.5f));
+            Scene.Tap(menu.spellSlots[0]);
+            EngineHost.Run(Scene.Frames(1.5f));
+            Scene.Drag(menu.spellSlots[1], Tower.baseTower.toppest.position);
+            EngineHost.Run(Scene.Frames(3.3f));
+
+            // The sky town is reached during the scroll: the lose screen pauses the game clock and
+            // has its line out as the scroll ends; the player taps through it and replays.
             m_game.Lose();
+            EngineHost.Run(Scene.Frames(2f));
             for (int i = 0; i < 100 && !Singleton<UIToken>.IN.HasToken(GameToken.Ending); i++)
             {
                 EngineHost.SetTouches(new Touch());
@@ -374,6 +400,7 @@ namespace Game.Tests
             TapIntoPlay(() => book);
             DestroyUntilTheLevelEnds();
             Assert.True(BaseGame.runtimeGame.gameFinishUI.isWin);
+            Assert.Empty(EngineHost.exceptions);
         }
     }
 }

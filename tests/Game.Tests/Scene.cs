@@ -3,6 +3,7 @@ using System.Reflection;
 using Code.Actor;
 using Com.Data.Database;
 using Com.Game;
+using Com.Game.Spell;
 using UnityEngine;
 
 namespace Game.Tests
@@ -107,6 +108,27 @@ namespace Game.Tests
                 dust.cacheGameObject = go;
                 dust.sprite = go.AddComponent<UISprite>();
             });
+        }
+
+        static readonly MethodInfo SlotClick = typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>A tap on a slot of the level's spell bar.</summary>
+        public static void Tap(NRunimeMenuSpellSlot slot)
+        {
+            SlotClick.Invoke(SingletonBehavirour.GetInstance<NRuntimeMenuUI>(), new object[] { slot.gameObject });
+        }
+
+        /// <summary>The finger on the slot drags the spell to the point and lets go there.</summary>
+        public static BaseSpell Drag(NRunimeMenuSpellSlot slot, Vector3 to)
+        {
+            Vector3 screen = GameObjectReference.IN.mainUICamera.WorldToScreenPoint(to);
+            EngineHost.SetTouches(new Touch() { position = screen, phase = TouchPhase.Moved });
+            Tap(slot);
+            EngineHost.Step();
+            EngineHost.SetTouches();
+            EngineHost.SetMouse(screen, false);
+            EngineHost.Step();
+            return slot.spell;
         }
 
         /// <summary>The frames that make up the given seconds.</summary>

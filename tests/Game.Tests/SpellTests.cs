@@ -17,12 +17,10 @@ namespace Game.Tests
     /// </summary>
     public class SpellTests : EngineTest
     {
-        static readonly MethodInfo SlotClick = typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly MethodInfo WeatherClick = typeof(NRunimeMenuSpellSlot).GetMethod("OnWeatherClick", BindingFlags.NonPublic | BindingFlags.Instance);
 
         readonly NormalGame game;
         readonly Player player;
-        readonly Camera camera;
         readonly NRuntimeMenuUI menu;
 
         public SpellTests()
@@ -35,7 +33,7 @@ namespace Game.Tests
             {
                 UIPanelManager.IN.AddPanel(name);
             }
-            camera = Scene.Make<Camera>("UICamera");
+            Camera camera = Scene.Make<Camera>("UICamera");
             camera.transform.position = new Vector3(0f, 0f, -10f);
             GameObjectReference.IN.mainUICamera = camera;
             game.magicSingleSprite = Scene.Make<UISprite>("Selector");
@@ -88,28 +86,10 @@ namespace Game.Tests
             return tower;
         }
 
-        void Tap(NRunimeMenuSpellSlot slot)
-        {
-            SlotClick.Invoke(menu, new object[] { slot.gameObject });
-        }
-
-        /// <summary>The finger on the slot drags the spell to the point and lets go there.</summary>
-        BaseSpell Drag(NRunimeMenuSpellSlot slot, Vector3 to)
-        {
-            Vector3 screen = camera.WorldToScreenPoint(to);
-            EngineHost.SetTouches(new Touch() { position = screen, phase = TouchPhase.Moved });
-            Tap(slot);
-            EngineHost.Step();
-            EngineHost.SetTouches();
-            EngineHost.SetMouse(screen, false);
-            EngineHost.Step();
-            return slot.spell;
-        }
-
         /// <summary>The weather picker of the slot: a tap opens it, the weather's button casts.</summary>
         void PickWeather(NRunimeMenuSpellSlot slot, string button)
         {
-            Tap(slot);
+            Scene.Tap(slot);
             WeatherClick.Invoke(slot, new object[] { new GameObject(button) });
         }
 
@@ -121,11 +101,11 @@ namespace Game.Tests
             Tower floor = Floor(0f, 0f, 20f);
 
             // Let go where no floor is: the cast is cancelled, its mana given back, the slot ready.
-            Drag(bird, new Vector3(0.8f, 0.8f, 0f));
+            Scene.Drag(bird, new Vector3(0.8f, 0.8f, 0f));
             Assert.Equal(100f, player.GetManaValue());
             Assert.False(bird.isCooldown);
 
-            Drag(bird, floor.position);
+            Scene.Drag(bird, floor.position);
             Assert.True(floor.life < 20f);
             Assert.Equal(bird.spell.cooldown, bird.cooldownDuration);
 
@@ -147,7 +127,7 @@ namespace Game.Tests
             Tower bottom = Floor(0f, 0f, 20f);
 
             // A tap throws at once at the floor nearest the sky town, with the hit effect.
-            Tap(slot);
+            Scene.Tap(slot);
             Assert.Equal(20f - spell.damage, top.life);
             Assert.Equal(20f, bottom.life);
             Assert.Equal(100f - spell.cost, player.GetManaValue());
@@ -159,7 +139,7 @@ namespace Game.Tests
             HammerInAnEndlessStream rune = (HammerInAnEndlessStream)(spell.rune = Rune.CreateRune("永无休止", false));
             player.SetManaValue(1000f);
             slot.selectedSprite.enabled = false;
-            Tap(slot);
+            Scene.Tap(slot);
             EngineHost.Run(Scene.Frames(spell.cooldown) + 1);
             int throws = 1 + rune.GetSpawnNumber();
             Assert.Equal(20f - spell.damage * (1 + throws), top.life, 3);
@@ -167,7 +147,7 @@ namespace Game.Tests
             Assert.True(slot.autoSpawnMode);
             Assert.True(slot.selectedSprite.enabled);
 
-            Tap(slot);
+            Scene.Tap(slot);
             EngineHost.Run(Scene.Frames(spell.cooldown));
             Assert.False(slot.autoSpawnMode);
             Assert.Equal(0, game.magicCollection.count);
@@ -183,7 +163,7 @@ namespace Game.Tests
             Tower top = Floor(0f, 0.1f, 20f);
             Tower bottom = Floor(0f, 0f, 20f);
 
-            Drag(slot, bottom.position);
+            Scene.Drag(slot, bottom.position);
             Assert.Equal(20f - spell.damage, bottom.life);
             Assert.Equal(20f, top.life);
 
@@ -191,7 +171,7 @@ namespace Game.Tests
             Furious rune = (Furious)(spell.rune = Rune.CreateRune("怒不可遏", false));
             rune.chanceRate = 1f;
             slot.Cooldown(0f);
-            Drag(slot, top.position);
+            Scene.Drag(slot, top.position);
             Assert.Equal(20f - spell.damage * rune.GetDamageMul(), top.life);
             Assert.Equal(0, game.magicCollection.count);
             Assert.Empty(EngineHost.exceptions);
@@ -204,7 +184,7 @@ namespace Game.Tests
             Sacrifice rune = (Sacrifice)(slot.spell.rune = Rune.CreateRune("牺牲", false));
             Scene.Pool("Other/魔法_浮空结晶_爆炸", 1, go => go.AddComponent<CrystalBombHelper>().sprite = go.AddComponent<UISprite>());
 
-            Drag(slot, new Vector3(-0.5f, 0.3f, 0f));
+            Scene.Drag(slot, new Vector3(-0.5f, 0.3f, 0f));
             MagicActor crystal;
             Assert.True(GameTools.FindFloatingCrystal(true, out crystal));
             Assert.Equal(-0.5f, crystal.position.x, 3);
@@ -255,9 +235,9 @@ namespace Game.Tests
             NRunimeMenuSpellSlot anchor = Slot<MagicActor_T_ChuiZi>("抛锚");
             Tower floor = Floor(0f, 0f, 20f);
 
-            Tap(soul);
+            Scene.Tap(soul);
             EngineHost.Step();
-            Tap(anchor);
+            Scene.Tap(anchor);
             Assert.Equal(20f - anchor.spell.damage - soul.spell.damage, floor.life);
             Assert.Empty(EngineHost.exceptions);
         }
@@ -270,7 +250,7 @@ namespace Game.Tests
             Scene.Pool(GameTools.TOWER_BOMB, 1, go => Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform));
             Tower floor = Floor(0f, 0f);
 
-            BaseSpell spell = Drag(Slot<MagicActor_F_DianRan>("点燃"), floor.position);
+            BaseSpell spell = Scene.Drag(Slot<MagicActor_F_DianRan>("点燃"), floor.position);
             Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
             // The spell's damage at once, then 升级-每秒伤害 (0.5) a second for 升级-持续时间 (3 s).
             Assert.Equal(3f - spell.damage, floor.life, 3);
@@ -294,7 +274,7 @@ namespace Game.Tests
             NRunimeMenuSpellSlot slot = Slot<MagicActor_I_DongJie>("冻结");
             slot.spell.EquipRune(Rune.CreateRune("深度冻结", false));
 
-            BaseSpell spell = Drag(slot, new Vector3(0.2f, 0.2f, 0f));
+            BaseSpell spell = Scene.Drag(slot, new Vector3(0.2f, 0.2f, 0f));
             Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
             // Within the range (冻结范围 0.3) only; stopped for 冻结时间 (3 s).
             Assert.Equal(3f - spell.damage, near.life, 3);
@@ -306,6 +286,34 @@ namespace Game.Tests
             Assert.Equal(2.9f - spell.damage - 0.1f * spell.GetRune<DeepFreeze>().GetExtraDamage(), near.life, 3);
             EngineHost.Run(Scene.Frames(3.1f));
             Assert.False(near.actorStatement.Contains<FreezeState>());
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void IgniteBurnsAndFreezeStopsAFloorTakenAgainFromItsPool()
+        {
+            Scene.Pool(BurningState.POOL_KEY, 1, go => Scene.Wire(go.AddComponent<BurningStateController>().data = new BurningStateController.Data(), go.transform));
+            Scene.Pool(FreezeState.POOL_KEY, 1, go => Scene.Wire(go.AddComponent<FreezeStateHelper>(), go.transform));
+            Scene.Pool("StrikeEffect/火焰打击效果", 1, go => go.AddComponent<UISprite>());
+            Scene.Pool("StrikeEffect/冰冻打击效果", 1, go => go.AddComponent<UISprite>());
+            Scene.Pool(GameTools.TOWER_BOMB, 7, go => Scene.Wire(go.AddComponent<TowerBombHelper>(), go.transform));
+            // Every floor of the pool dies and goes back to it; the two taken next have lived before.
+            for (int i = 0; i < 6; i++)
+            {
+                Floor(0f, -0.3f * i).Hit(null, 100f);
+            }
+            EngineHost.Run(Scene.Frames(3f));
+            Tower burnt = Floor(-0.5f, 0f);
+            Tower frozen = Floor(0.5f, 0f);
+
+            BaseSpell ignite = Scene.Drag(Slot<MagicActor_F_DianRan>("点燃"), burnt.position);
+            EngineHost.Run(Scene.Frames(1.5f));
+            Assert.Equal(2.5f - ignite.damage, burnt.life, 3);
+
+            BaseSpell freeze = Scene.Drag(Slot<MagicActor_I_DongJie>("冻结"), frozen.position);
+            EngineHost.Run(Scene.Frames(2.5f));
+            Assert.True(frozen.actorStatement.Contains<FreezeState>());
+            Assert.Equal(3f - freeze.damage, frozen.life, 3);
             Assert.Empty(EngineHost.exceptions);
         }
 
@@ -326,7 +334,7 @@ namespace Game.Tests
             MagicActor_I_BingZhui icicle = null;
             NRunimeMenuSpellSlot slot = Slot<MagicActor_I_BingZhui>("冰锥", m => { icicle = m; m.SP_Icicle.SetAnimationDirect(new[] { "a", "b" }); m.SP_Icicle.length = 1f; });
 
-            BaseSpell spell = Drag(slot, new Vector3(0.5f, 0.8f, 0f));
+            BaseSpell spell = Scene.Drag(slot, new Vector3(0.5f, 0.8f, 0f));
             Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
             // A sniper's shot of half its life (生命 1) leaves it hanging.
             Assert.False(icicle.HitTheMagicActor(null, 0.5f));
@@ -338,7 +346,7 @@ namespace Game.Tests
 
             player.SetManaValue(100f);
             slot.Cooldown(0f);
-            Drag(slot, new Vector3(-0.5f, 0.8f, 0f));
+            Scene.Drag(slot, new Vector3(-0.5f, 0.8f, 0f));
             Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
             EngineHost.Run(Scene.Frames(2f));
             Assert.Equal(3f, warm.life);
@@ -362,7 +370,7 @@ namespace Game.Tests
                 floors.Add(Floor(0f, -0.3f * i));
             }
 
-            BaseSpell spell = Drag(Slot<MagicActor_L_ShanDianLian>("闪电链"), floors[0].position);
+            BaseSpell spell = Scene.Drag(Slot<MagicActor_L_ShanDianLian>("闪电链"), floors[0].position);
             Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
             EngineHost.Run(Scene.Frames(1.5f));
             // The struck floor and 跳跃次数 (3) jumps, each to the nearest floor not struck yet.
@@ -388,7 +396,7 @@ namespace Game.Tests
             }
             floors[3].actorStatement.AddState<FireProtectState>(null, 100f);
 
-            BaseSpell spell = Drag(Slot<MagicActor_F_HuoZhu>("火柱"), floors[1].position);
+            BaseSpell spell = Scene.Drag(Slot<MagicActor_F_HuoZhu>("火柱"), floors[1].position);
             Assert.Equal(100f - spell.cost, player.GetManaValue(), 3);
             EngineHost.Run(Scene.Frames(1f));
             // 基础长度 (4) floors from the chosen one up.

@@ -390,6 +390,11 @@ namespace Com.Game
                 return;
             isFinished = true;
             this.isWin = isWin;
+            // The level is over: so is its tutorial.
+            if (m_game.runtimeMenuTutorial != null && m_game.runtimeMenuTutorial.isPlaying)
+            {
+                m_game.runtimeMenuTutorial.Stop();
+            }
             m_game.gameStatistics.UpdateFinal();
             if (isWin)
             {
