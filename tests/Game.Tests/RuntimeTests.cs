@@ -343,13 +343,7 @@ namespace Game.Tests
                 UICameraController camera = Scene.Make<UICameraController>("camera");
                 camera.cacheTransform = camera.transform;
                 Singleton<GameObjectReference>.IN.cameraController = camera;
-                Singleton<GameObjectReference>.IN.mainUICamera = Scene.Make<Camera>("UICamera");
-                Singleton<GameObjectReference>.IN.mainUICamera.transform.position = new Vector3(0f, 0f, -10f);
-                game.magicSingleSprite = Scene.Make<UISprite>("Selector");
-                game.skyTown = Scene.Make<SkyTownActor>("SkyTown");
-                game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
-                game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
-                game.skyTown.gameObject.SetActive(true);
+                Scene.SpellScene(game);
                 Scene.Part(typeof(NLoading));
                 GameManager.IN.root = new GameObject("UI Root").AddComponent<UIRoot>();
                 Singleton<GameObjectReference>.IN.SpellPointerTutorialPanel = Scene.Make<UIPanel>("pointer");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Code.Actor;
 using Com.Data.Database;
@@ -108,6 +109,18 @@ namespace Game.Tests
                 dust.cacheGameObject = go;
                 dust.sprite = go.AddComponent<UISprite>();
             });
+        }
+
+        /// <summary>What the spells of a level reach: the UI camera, the target selector and the sky town above the floors.</summary>
+        public static void SpellScene(BaseGame game)
+        {
+            GameObjectReference.IN.mainUICamera = Make<Camera>("UICamera");
+            GameObjectReference.IN.mainUICamera.transform.position = new Vector3(0f, 0f, -10f);
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            game.skyTown = Make<SkyTownActor>("SkyTown");
+            game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
+            game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
+            game.skyTown.gameObject.SetActive(true);
         }
 
         static readonly MethodInfo SlotClick = typeof(NRuntimeMenuUI).GetMethod("OnSpellSlotClick", BindingFlags.NonPublic | BindingFlags.Instance);

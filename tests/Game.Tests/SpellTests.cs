@@ -33,14 +33,7 @@ namespace Game.Tests
             {
                 UIPanelManager.IN.AddPanel(name);
             }
-            Camera camera = Scene.Make<Camera>("UICamera");
-            camera.transform.position = new Vector3(0f, 0f, -10f);
-            GameObjectReference.IN.mainUICamera = camera;
-            game.magicSingleSprite = Scene.Make<UISprite>("Selector");
-            game.skyTown = Scene.Make<SkyTownActor>("SkyTown");
-            game.skyTown.cacheCrystal = new List<SkyTownCrystal>();
-            game.skyTown.transform.position = new Vector3(0f, 1.8f, 0f);
-            game.skyTown.gameObject.SetActive(true);
+            Scene.SpellScene(game);
             menu = (NRuntimeMenuUI)Scene.Part(typeof(NRuntimeMenuUI));
             menu.spellSlots = new List<NRunimeMenuSpellSlot>();
             Scene.Part(typeof(NActorInfoUI));
