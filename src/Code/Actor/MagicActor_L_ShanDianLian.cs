@@ -116,26 +116,18 @@ namespace Code.Actor
 		{
 			float _dis = float.MaxValue;
 			Actor _nearest = null;
-			cacheTowerInfo.DoAllHitable(delegate(Tower tw)
+			System.Func<Actor, bool> _nearer = delegate(Actor actor)
 			{
-				float _tmpDis = (tw.position - pos).sqrMagnitude;
-				if (!struck.Contains(tw) && _tmpDis < _dis)
+				float _tmpDis = (actor.position - pos).sqrMagnitude;
+				if (!struck.Contains(actor) && _tmpDis < _dis)
 				{
 					_dis = _tmpDis;
-					_nearest = tw;
+					_nearest = actor;
 				}
 				return false;
-			});
-			cacheBalloonInfo.DoAllHitable(delegate(Balloon b)
-			{
-				float _tmpDis = (b.position - pos).sqrMagnitude;
-				if (!struck.Contains(b) && _tmpDis < _dis)
-				{
-					_dis = _tmpDis;
-					_nearest = b;
-				}
-				return false;
-			});
+			};
+			cacheTowerInfo.DoAllHitable(tw => _nearer(tw));
+			cacheBalloonInfo.DoAllHitable(b => _nearer(b));
 			return _nearest;
 		}
 	}
