@@ -15,6 +15,6 @@ public class AnimatedColor : MonoBehaviour
     void Update()
     {
         // Writes color to the label every frame, also in edit mode.
-        mLabel.color = color;
+        if (mLabel != null) mLabel.color = color;
     }
 }
