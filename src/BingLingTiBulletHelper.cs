@@ -62,7 +62,7 @@ public class BingLingTiBulletHelper : MonoBehaviour {
 
         // Direction is fixed at launch and flattened to the XY plane; the target balloon reference
         // is dropped right after.
-        mVector = mBalloon.position - transform.position;
+        mVector = mBalloon.position - wpos;
 
         mVector.z = 0;
         mVector.Normalize();
