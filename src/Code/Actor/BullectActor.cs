@@ -37,8 +37,8 @@ namespace Code.Actor
             if (mState == State.Playing)
             {
                 base.Update();
-                Vector3 vect = cacheTransform.up;
-                // Moves along transform.up, so the direction comes from the rotation rather than a
+                Vector3 vect = sprite.cachedTransform.up;
+                // Moves along the sprite's transform.up, so the direction comes from the rotation rather than a
                 // stored vector.
                 GameTools.Move(cacheTransform, cacheTransform.position + vect * speed * Timer.deltaTime);
 
