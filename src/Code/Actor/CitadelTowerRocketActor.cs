@@ -34,8 +34,8 @@ namespace Code.Actor
         /// <param name="up">导弹的朝向</param>
         public void Enter(bool isLeft, float speed, float forwardDelay, MagicActor magic, Vector3 wpos, Vector3 up)
         {
-            // Unlike the other rockets, this sets speed from its argument, but Enter() runs last
-            // and reloads mSpeed from data, which replaces it.
+            // Unlike the other rockets, this sets speed from its argument; it is applied again
+            // after Enter(), which reloads mSpeed from data.
             this.isLeft = isLeft;
             mTargetActor = magic;
             mIsBomb = false;
@@ -50,6 +50,7 @@ namespace Code.Actor
             mFireForwardDelay = forwardDelay;
 
             Enter();
+            mSpeed = speed;
         }
 
         protected override void UpdateFireState()
