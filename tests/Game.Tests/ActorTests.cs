@@ -385,6 +385,14 @@ namespace Game.Tests
             Assert.Equal(0, game.magicCollection.count);
             Assert.Equal(1, PoolKit.ResPool("Magic/球形雷").poolNum);
             Assert.Equal(20f, game.gameStatistics.totalCost);
+
+            // Let go where it touches no balloon, the ball waits out its time and then bursts
+            // over what its range covers.
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(0.2f, -0.9f, 0f)), false);
+            spell.Spawn();
+            EngineHost.Run(Scene.Frames(8f));
+            Assert.Equal(3f - spell.damage, far.life, 4);
+            Assert.Equal(1, PoolKit.ResPool("Magic/球形雷").poolNum);
         }
 
         [Fact]

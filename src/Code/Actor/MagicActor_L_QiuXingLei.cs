@@ -182,13 +182,16 @@ namespace Code.Actor
 			{
 				mTime += Timer.deltaTime;
 
-				// On timeout the explosion animation starts but the loop exits at once, so no area
-				// damage is dealt.
+				// On timeout the ball explodes as if it had touched an enemy, so area damage is
+				// dealt below.
 				if (!_isBreak && mTime > PARAM_Duration)
 				{
 					_isBreak = true;
-					SP_Ball.GotoAndPlay(45);
-					break;
+					if (!mIsHit)
+					{
+						mIsHit = true;
+						SP_Ball.GotoAndPlay(45);
+					}
 				}
 
 				if (!mIsHit)
