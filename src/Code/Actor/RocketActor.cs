@@ -128,6 +128,11 @@ namespace Code.Actor
 
             if (GameTools.IsOutOfWorld(wpos, new Vector3(0.3f, 0.3f, 0)))
             {
+                if (m_audioObject)
+                {
+                    m_audioObject.Stop(0.2f);
+                    m_audioObject = null;
+                }
                 Dispose();
                 return;
             }
