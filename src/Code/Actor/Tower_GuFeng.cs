@@ -121,10 +121,6 @@ namespace Code.Actor
             {
                 outletAir[1].enabled = false;
             }
-            // This starts a new instance of the loop sound that is not stored, so Pause and
-            // Dispose below do not control it.
-            GameAudioManager.PlaySound("鼓风层-循环");
-
             base.OnPauseState();
             if (m_audioObject)
             {
