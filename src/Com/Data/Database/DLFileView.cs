@@ -167,6 +167,10 @@ namespace Com.Data.Database
                             GUI.color = Color.white;
                             mDragTouchIndex = i;
                         }
+                        else if (mDragTouchIndex == i)
+                        {
+                            mDragTouchIndex = -1;
+                        }
 
                         GUILayout.FlexibleSpace();
 
