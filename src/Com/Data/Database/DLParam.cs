@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 using UnityEngine;
 using O = System.Object;
@@ -51,9 +52,8 @@ namespace Com.Data.Database
         /// </summary>
         public int intValue
         {
-            // int.Parse throws on an empty or non-numeric value, so a blank parameter read this
-            // way fails rather than giving zero.
-            get { return int.Parse(stringValue); }
+            // An empty value reads as zero, like floatValue.
+            get { return string.IsNullOrEmpty(stringValue) ? 0 : int.Parse(stringValue); }
         }
 
         /// <summary>
@@ -63,14 +63,14 @@ namespace Com.Data.Database
         {
             get
             {
-                // An empty value reads as zero here, unlike intValue, which throws.
+                // An empty value reads as zero here, as in intValue.
                 if (string.IsNullOrEmpty(stringValue))
                 {
                     return 0;
                 }
                 else
                 {
-                    return float.Parse(stringValue);
+                    return ParseFloat(stringValue);
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace Com.Data.Database
                 float[] val = new float[tmp.Length];
                 for (int i = 0, max = val.Length; i < max; i++)
                 {
-                    val[i] = float.Parse(tmp[i]);
+                    val[i] = ParseFloat(tmp[i]);
                 }
                 return val;
             }
@@ -202,9 +202,21 @@ namespace Com.Data.Database
         /// <param name="val"></param>
         public void Write(float val)
         {
-            // Uses the current culture's number format, so the text may not parse back under a
-            // different culture.
-            stringValue = val.ToString();
+            // Uses the invariant number format, so the text parses back under any culture.
+            stringValue = val.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads invariant text first, then text in the current culture's format.
+        /// </summary>
+        private static float ParseFloat(string text)
+        {
+            float val;
+            if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
+            {
+                return val;
+            }
+            return float.Parse(text);
         }
 
         /// <summary>
@@ -271,8 +283,8 @@ namespace Com.Data.Database
         /// </summary>
         public void CopyTo(DLParam param)
         {
-            // The localization flag is left unchanged on the target; only the name and a fresh
-            // copy of the value array are given.
+            // The target gets the localization flag, the name and a fresh copy of the value array.
+            param.m_isLocalizationEnable = m_isLocalizationEnable;
             param.mName = mName;
             param.m_context = new string[m_context.Length];
             Array.Copy(m_context, param.m_context, m_context.Length);
