@@ -316,9 +316,8 @@ namespace Com.Data.Database
         {
             get
             {
-                // The upper bound is the count, not count - 1, so an index equal to the count
-                // passes the clamp and then throws when used as a list index.
-                activeLocalizationLanguage = Mathf.Clamp(activeLocalizationLanguage, 0, languageCount);
+                // The upper bound is count - 1, so the index always names an existing language.
+                activeLocalizationLanguage = Mathf.Clamp(activeLocalizationLanguage, 0, languageCount - 1);
                 int index = activeLocalizationLanguage;
                 if (setting.localizations.Count > 0)
                     return setting.localizations[index];
@@ -363,6 +362,8 @@ namespace Com.Data.Database
             if (File.Exists(path) == false)
             {
                 // A missing file is first written from the current data, then read back.
+                if (m_file == null)
+                    m_file = new DLFile();
                 Save();
             }
             this.file = LoadFile(path);
