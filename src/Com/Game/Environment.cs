@@ -172,6 +172,7 @@ namespace Com.Game
                         if (m_audioObject != null)
                         {
                             GameAudioManager.StopSound(m_audioObject);
+                            m_audioObject = null;
                         }
                         break;
                     case WeatherType.Snow:
@@ -253,6 +254,14 @@ namespace Com.Game
                     other.enabled = true;
                     other.depth = 1;
                     main.depth = 0;
+                }
+                else
+                {
+                    mTargetTexture = null;
+                    other.enabled = false;
+                    main.enabled = true;
+                    isDay = mTarChange.dayTime;
+                    weather = mTarChange.type;
                 }
             }
         }
