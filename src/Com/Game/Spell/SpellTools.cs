@@ -282,7 +282,7 @@ namespace Com.Game.Spell
         /// <param name="runeName"></param>
         /// <param name="isGold"></param>
         /// <returns></returns>
-        private static bool _GetSpellRuneType(BaseSpell spell, string runeName, out bool isGold)
+        private static bool _GetSpellRuneType(BaseSpell spell, string runeName, ref bool isGold)
         {
             // A rune counts as equipped for any state other than None. Only the Gold state sets
             // isGold.
@@ -295,10 +295,8 @@ namespace Com.Game.Spell
                 return true;
             }
 
-            // The out value must be assigned on every path. When the rune is absent it is always
-            // false.
-            isGold = false;
-
+            // When the rune is absent isGold is left as it was, so a rune found by an earlier call
+            // keeps its gold state.
             return false;
         }
 
@@ -356,7 +354,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "永无休止", out isGold))
+                            if (_GetSpellRuneType(spell, "永无休止", ref isGold))
                             {
                                 runeType = 0;
                             } 
@@ -368,7 +366,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "陨石爆炸", out isGold))
+                            if (_GetSpellRuneType(spell, "陨石爆炸", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -380,7 +378,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "怒不可遏", out isGold))
+                            if (_GetSpellRuneType(spell, "怒不可遏", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -392,7 +390,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "冲击波", out isGold))
+                            if (_GetSpellRuneType(spell, "冲击波", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -404,7 +402,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "再来一锤", out isGold))
+                            if (_GetSpellRuneType(spell, "再来一锤", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -415,7 +413,7 @@ namespace Com.Game.Spell
                         case "回旋镖":
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "十字回旋镖", out isGold))
+                            if (_GetSpellRuneType(spell, "十字回旋镖", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -427,7 +425,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "强拆", out isGold))
+                            if (_GetSpellRuneType(spell, "强拆", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -452,15 +450,14 @@ namespace Com.Game.Spell
                             // For spells with two runes, both checks run in order. If both are
                             // equipped, the second wins: runeType becomes 1, and isGold comes from
                             // the last call.
-                            if (_GetSpellRuneType(spell, "降级", out isGold))
+                            if (_GetSpellRuneType(spell, "降级", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            // This second call overwrites isGold even when it returns false. If
-                            // only the first rune is equipped, isGold therefore ends up false
-                            // while runeType stays 0.
-                            if (_GetSpellRuneType(spell, "燃烧余烬", out isGold))
+                            // This second call changes isGold only when it returns true. If only
+                            // the first rune is equipped, isGold keeps that rune's gold state.
+                            if (_GetSpellRuneType(spell, "燃烧余烬", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -472,12 +469,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "火焰长矛", out isGold))
+                            if (_GetSpellRuneType(spell, "火焰长矛", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "灼烧", out isGold))
+                            if (_GetSpellRuneType(spell, "灼烧", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -489,12 +486,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
                             
-                            if (_GetSpellRuneType(spell, "炎爆术", out isGold))
+                            if (_GetSpellRuneType(spell, "炎爆术", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "灼热烈焰", out isGold))
+                            if (_GetSpellRuneType(spell, "灼热烈焰", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -506,12 +503,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "烈焰打击", out isGold))
+                            if (_GetSpellRuneType(spell, "烈焰打击", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "火焰之息", out isGold))
+                            if (_GetSpellRuneType(spell, "火焰之息", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -523,12 +520,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "火焰冲击", out isGold))
+                            if (_GetSpellRuneType(spell, "火焰冲击", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "纵火狂人", out isGold))
+                            if (_GetSpellRuneType(spell, "纵火狂人", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -540,12 +537,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "燃烧之怒", out isGold))
+                            if (_GetSpellRuneType(spell, "燃烧之怒", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "振奋", out isGold))
+                            if (_GetSpellRuneType(spell, "振奋", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -566,12 +563,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "雷霆释放", out isGold))
+                            if (_GetSpellRuneType(spell, "雷霆释放", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "热能追踪", out isGold))
+                            if (_GetSpellRuneType(spell, "热能追踪", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -583,12 +580,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "折射", out isGold))
+                            if (_GetSpellRuneType(spell, "折射", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "闪光冲击", out isGold))
+                            if (_GetSpellRuneType(spell, "闪光冲击", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -600,12 +597,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "连锁", out isGold))
+                            if (_GetSpellRuneType(spell, "连锁", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "传导", out isGold))
+                            if (_GetSpellRuneType(spell, "传导", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -617,12 +614,12 @@ namespace Com.Game.Spell
                             
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "滚雷", out isGold))
+                            if (_GetSpellRuneType(spell, "滚雷", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "充能", out isGold))
+                            if (_GetSpellRuneType(spell, "充能", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -634,12 +631,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "闪电分叉", out isGold))
+                            if (_GetSpellRuneType(spell, "闪电分叉", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "蔓延", out isGold))
+                            if (_GetSpellRuneType(spell, "蔓延", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -651,12 +648,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "静电力场", out isGold))
+                            if (_GetSpellRuneType(spell, "静电力场", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "风暴之力", out isGold))
+                            if (_GetSpellRuneType(spell, "风暴之力", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -668,12 +665,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "雷霆召唤", out isGold))
+                            if (_GetSpellRuneType(spell, "雷霆召唤", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "静电回音", out isGold))
+                            if (_GetSpellRuneType(spell, "静电回音", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -694,12 +691,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "冰霜冲击", out isGold))
+                            if (_GetSpellRuneType(spell, "冰霜冲击", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "深度冻结", out isGold))
+                            if (_GetSpellRuneType(spell, "深度冻结", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -711,12 +708,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "绝对零度", out isGold))
+                            if (_GetSpellRuneType(spell, "绝对零度", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "刺骨寒意", out isGold))
+                            if (_GetSpellRuneType(spell, "刺骨寒意", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -728,12 +725,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "穿透", out isGold))
+                            if (_GetSpellRuneType(spell, "穿透", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "霜之祝福", out isGold))
+                            if (_GetSpellRuneType(spell, "霜之祝福", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -750,12 +747,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "寒霜", out isGold))
+                            if (_GetSpellRuneType(spell, "寒霜", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "冰霜之力", out isGold))
+                            if (_GetSpellRuneType(spell, "冰霜之力", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -767,12 +764,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "冰锥下落", out isGold))
+                            if (_GetSpellRuneType(spell, "冰锥下落", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "冰柱", out isGold))
+                            if (_GetSpellRuneType(spell, "冰柱", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -784,12 +781,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "冰冷血脉", out isGold))
+                            if (_GetSpellRuneType(spell, "冰冷血脉", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "霜冻之心", out isGold))
+                            if (_GetSpellRuneType(spell, "霜冻之心", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -801,12 +798,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "快速冷却", out isGold))
+                            if (_GetSpellRuneType(spell, "快速冷却", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "法力冻结", out isGold))
+                            if (_GetSpellRuneType(spell, "法力冻结", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -818,12 +815,12 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "冰霜灵气", out isGold))
+                            if (_GetSpellRuneType(spell, "冰霜灵气", ref isGold))
                             {
                                 runeType = 0;
                             }
 
-                            if (_GetSpellRuneType(spell, "冰冷智慧", out isGold))
+                            if (_GetSpellRuneType(spell, "冰冷智慧", ref isGold))
                             {
                                 runeType = 1;
                             }
@@ -844,7 +841,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "风之恩赐", out isGold))
+                            if (_GetSpellRuneType(spell, "风之恩赐", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -856,7 +853,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "牺牲", out isGold))
+                            if (_GetSpellRuneType(spell, "牺牲", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -868,7 +865,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "气候主宰", out isGold))
+                            if (_GetSpellRuneType(spell, "气候主宰", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -880,7 +877,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "心灵惊骇", out isGold))
+                            if (_GetSpellRuneType(spell, "心灵惊骇", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -892,7 +889,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "神秘领域", out isGold))
+                            if (_GetSpellRuneType(spell, "神秘领域", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -904,7 +901,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "元素集中", out isGold))
+                            if (_GetSpellRuneType(spell, "元素集中", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -916,7 +913,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "祈愿", out isGold))
+                            if (_GetSpellRuneType(spell, "祈愿", ref isGold))
                             {
                                 runeType = 0;
                             }
@@ -928,7 +925,7 @@ namespace Com.Game.Spell
 
                             #region 符文激活
 
-                            if (_GetSpellRuneType(spell, "气流", out isGold))
+                            if (_GetSpellRuneType(spell, "气流", ref isGold))
                             {
                                 runeType = 0;
                             }
