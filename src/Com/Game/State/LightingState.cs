@@ -121,7 +121,7 @@ namespace Com.Game.State
                         Vector3  pivot = mActor.cacheTransform.position;
 
                         // Callbacks return false for every actor, which presumably means iteration
-                        // continues over all of them. Only actors beyond the squared XY distance
+                        // continues over all of them. Only actors within the squared XY distance
                         // limit are hit.
                         game.balloonCollection.DoAllHitable((Balloon b) =>
                         {
@@ -130,7 +130,7 @@ namespace Com.Game.State
                                 var pos = b.cacheTransform.position;
                                 var offset = pos - pivot;
                                 offset.z = 0;
-                                if(disLimit < offset.sqrMagnitude)
+                                if(offset.sqrMagnitude < disLimit)
                                 {
                                     b.HitTheActor(this, mDamagePerSecond, pos, Vector3.down);    
                                 }
@@ -144,7 +144,7 @@ namespace Com.Game.State
                                 var pos = tw.cacheTransform.position;
                                 var offset = pos - pivot;
                                 offset.z = 0;
-                                if (disLimit < offset.sqrMagnitude)
+                                if (offset.sqrMagnitude < disLimit)
                                 {
                                     tw.HitTheActor(this, mDamagePerSecond, pos, Vector3.down);
                                 }
