@@ -73,13 +73,14 @@ namespace Com.Game.State
 
                 if (list.Count > 0)
                     return list[Random.Range(0, list.Count)];
+
+                list.AddRange(towerConfigs);
             }
             else
                 list.AddRange(towerConfigs);
 
 
-            // In the 30% branch this filters an already filtered list. When that list was empty,
-            // the fallback pool is empty too.
+            // In the 30% branch this filters all floors again after no level-0 floor passed.
             LimitTower(list);
 
             if (list.Count > 0)
