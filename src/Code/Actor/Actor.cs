@@ -484,13 +484,9 @@ namespace Code.Actor
             isPool = false;
             isLiving = true;
             mIsActorPaused = false;
-            // An actor used again from its pool finds the statement killed as it left: it lives again, empty.
+            // An actor used again from its pool finds the statement killed as it left: CreateState
+            // makes it live again, empty.
             mActorStatement = ActorStateController.CreateState(this);
-            if (!mActorStatement.isAvailable)
-            {
-                mActorStatement.Dispose();
-                mActorStatement.InitOnStart(this);
-            }
             mGhostAlpha = 1f;
             hitOffset = Vector3.zero;
             position = cacheTransform.position;

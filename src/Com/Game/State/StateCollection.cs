@@ -40,6 +40,11 @@ namespace Com.Game.State
 
                     Singleton<ActorStateController>.IN.mStatements.Add(statement);
                 }
+                else if (!statement.isAvailable)
+                {
+                    statement.Dispose();
+                    statement.InitOnStart(actor);
+                }
                 return statement;
             }
             else
