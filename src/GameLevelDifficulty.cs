@@ -54,8 +54,8 @@ public class GameLevelDifficulty
 				{
 					values = valueString.Split(':');
 					var towerControll = new TowerContoll();
-					towerControll.startTime = float.Parse(values[0]);
-					towerControll.towerClimbSpeed = float.Parse(values[1]);
+					towerControll.startTime = float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture);
+					towerControll.towerClimbSpeed = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
 					m_towerContolls.Add(towerControll);
 					
 					valueString = null;
@@ -91,8 +91,8 @@ public class GameLevelDifficulty
 				{
 					values = valueString.Split(':');
 					var balloonContoll = new BalloonContoll();
-					balloonContoll.startTime = float.Parse(values[0]);
-					balloonContoll.spawnNumberPs = float.Parse(values[1]);
+					balloonContoll.startTime = float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture);
+					balloonContoll.spawnNumberPs = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
 					m_balloonContolls.Add(balloonContoll);
 					
 					valueString = null;

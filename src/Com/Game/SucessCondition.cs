@@ -233,7 +233,7 @@ namespace Com.Game
                     // duration with its last character removed.
                     if (temp.Contains("s"))
                     {
-                        DurationCondition d = new DurationCondition(float.Parse(temp.Substring(0, temp.Length - 1)));
+                        DurationCondition d = new DurationCondition(float.Parse(temp.Substring(0, temp.Length - 1), System.Globalization.CultureInfo.InvariantCulture));
                         list.Add(d);
                     }
                     else if (temp.Contains("x"))
