@@ -95,6 +95,7 @@ namespace Com.Game
 
 		private Action onAnimationComplete;
 		private bool mLastMouseEnable;
+		private bool mIsAnimating;
 		Vector3 m_worldBoundsMax;
 		Vector3 m_worldBoundsSize;
 
@@ -207,7 +208,9 @@ namespace Com.Game
 		public void ScrollToPercentAnimation(float p,float duration, Action onComplete){
 			// Drag is disabled during the tween and the previous mouseEnable is restored on
 			// completion.
-			mLastMouseEnable = mouseEnable;
+			if (!mIsAnimating)
+				mLastMouseEnable = mouseEnable;
+			mIsAnimating = true;
 			mouseEnable = false;
 			onAnimationComplete = onComplete;
 			// Tweens the percent property by name, so renaming percent breaks this call.
@@ -220,6 +223,7 @@ namespace Com.Game
 		}
 
 		private void OnAnimationComplete(){
+			mIsAnimating = false;
 			mouseEnable = mLastMouseEnable;
 			if(onAnimationComplete != null)
 				onAnimationComplete ();
