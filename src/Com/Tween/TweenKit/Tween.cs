@@ -382,8 +382,9 @@ namespace Com.Tween.TweenKit
 
                                 if (mRepeat == 0)
                                 {
-                                    // This path stops without writing a final frame, unlike the
-                                    // loop branch, so the last value is the previous tick's.
+                                    // Like the loop branch, this path writes the final frame
+                                    // before stopping.
+                                    UpdateTime(mDuration);
                                     Stop();
                                     return;
                                 }
@@ -472,9 +473,8 @@ namespace Com.Tween.TweenKit
         protected void UpdateTime(float time)
         {
             // Progress is clamped to 0 to 1, so overshoot in a long frame never extrapolates the
-            // ease. With duration zero the division gives infinity or NaN, so that case depends on
-            // the comparisons below.
-            mProgress = time / duration;
+            // ease. With duration zero the progress is taken as complete.
+            mProgress = duration > 0 ? time / duration : 1;
 
             if (mProgress > 1)
                 mProgress = 1;
@@ -576,7 +576,7 @@ namespace Com.Tween.TweenKit
         /// Seeks to an absolute time that includes the delay, writes that frame, and leaves the
         /// tween paused. For loop or ping-pong the time is folded into one cycle: duration 2,
         /// repeat delay 0 and time 5 give cycle 2 and local time 1. Odd cycles are mirrored for
-        /// both wrap modes.
+        /// ping-pong only.
         /// </summary>
         public void GotoAndStop(float time)
         {
@@ -590,7 +590,7 @@ namespace Com.Tween.TweenKit
                     int repeat = Mathf.FloorToInt(t / (this.mDuration + this.mRepeatDelay));
                     t -= repeat * (this.mDuration + this.mRepeatDelay);
 
-                    if (repeat % 2 == 1)
+                    if (this.mWrap == WrapMode.PingPong && repeat % 2 == 1)
                         t = this.mDuration - t;
                 }
                 else
