@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Com.Tween.TweenKit
@@ -74,7 +75,7 @@ namespace Com.Tween.TweenKit
             var deltaTime = Timer.deltaTime;
             // Empty groups are disposed here but removed only after the loop, because removing
             // from the dictionary while enumerating it throws.
-            foreach (var keyPair in tweens.data)
+            foreach (var keyPair in tweens.data.ToList())
             {
                 var group = keyPair.Value;
                 if (!group.isCanDestory)
