@@ -62,6 +62,14 @@ namespace Game.Tests
             EngineHost.Run(10);
             Assert.Equal(1f, sprite.alpha);
             Assert.Same(tween, completed);
+
+            // A fade shorter than one long frame still ends on its value and completes.
+            EngineHost.frameTime = 0.5f;
+            LeapTween quick = Leap.Move<UIWidgetResolver>(sprite, "alpha", 0.1f, 1f, 0f, new Ease.Easing(Ease.linear));
+            quick.CompleteEvent(t => completed = t);
+            EngineHost.Run(2);
+            Assert.Equal(0f, sprite.alpha);
+            Assert.Same(quick, completed);
         }
 
         [Fact]

@@ -133,7 +133,7 @@ namespace Com.Tween.eTween
 		/// </summary>
 		public bool isDestoryed
 		{
-			get{ return m_target == null; }
+			get{ return m_target == null || ( m_target is UnityEngine.Object && (UnityEngine.Object)m_target == null ); }
 		}
 
 		/// <summary>
@@ -248,12 +248,13 @@ namespace Com.Tween.eTween
 
 				m_filter.Return( m_target, m_property, m_output );
 			}
-			else if( m_isPlaying )
+			else if( m_isPlaying || ( time > et && m_timeline == null ) )
 			{
 				m_isPlaying = false;
 
 				if( time > et )
 				{
+					ParsePropertyValue();
 					for( int i = 0; i < m_startValue.Length; i++ )
 					{
 						m_output[i] = m_ease( m_startValue[i], m_endValue[i], 1.0f );
