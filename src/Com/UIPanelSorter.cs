@@ -26,7 +26,7 @@ namespace Com
             mPanels.Add(panel);
             // New panels are spaced one unit apart in z until sort() respaces them by 10.
             panel.panel.cachedTransform.localPosition = new Vector3(0, 0, -(mPanels.Count - 1));
-            panel.panel.cachedTransform.localScale = Vector3.zero;
+            panel.panel.cachedTransform.localScale = Vector3.one;
         }
 
         /// <summary>
