@@ -76,6 +76,9 @@ public class FPSWatcher : MonoBehaviour
 			m_frames++;
 			if (m_time > m_updateInterval) {
 				m_time = 0;
+				if (m_content == null) {
+					m_content = new GUIContent ();
+				}
 				m_content.text = string.Format ("<size=50>FPS : {0:F2} ms</size>", m_accum / m_frames);
 				m_accum = 0;
 				m_frames = 0;

@@ -32,6 +32,8 @@ namespace UnityEngine
     {
         public string text { get; set; }
 
+        public GUIContent() { }
+
         public GUIContent(string text) { this.text = text; }
     }
 
