@@ -41,9 +41,9 @@ public static class GameSetting
         info.spellStoreMenuNodeSpeed = 1 * scale;
         info.spellBookMenuScrollSpeed = 1.4f * scale;
         info.spellBookMenuSmoothSpeed = 3 * scale;
-        // This writes spellStoreMenuNodeSpeed again, so spellBookMenuNodeSpeed is never set here
-        // and keeps its default.
-        info.spellStoreMenuNodeSpeed = 1 * scale;
+        // This writes spellBookMenuNodeSpeed, so the spell-book menu nodes move
+        // at the same rate as the spell-store ones.
+        info.spellBookMenuNodeSpeed = 1 * scale;
         info.enemyInfoMenuScrollSpeed = 1.4f * scale;
         info.enemyInfoMenuSmoothSpeed = 3 * scale;
         info.runtimeSpellBookMenuScrollSpeed = 1.55f * scale;
