@@ -857,9 +857,13 @@ public static class GameTools
 		float radius2 = radius * radius;
 		// Horizontal half-chord of the circle at the bounds' bottom edge. Example: radius 5 and a
 		// centre 3 above the edge give sqrt(25 - 9) = 4. If the circle does not reach that edge,
-		// the root is of a negative number and gives NaN, every comparison with NaN is false, and
-		// the method returns true.
-		float distance = Mathf.Sqrt( radius2 - ( p0.y - wpos.y ) * ( p0.y - wpos.y ) );
+		// the method returns false.
+		float chord2 = radius2 - ( p0.y - wpos.y ) * ( p0.y - wpos.y );
+		if( chord2 < 0f )
+		{
+			return false;
+		}
+		float distance = Mathf.Sqrt( chord2 );
 		
 		float x = -distance + wpos.x;
 		float x2 = distance + wpos.x;
