@@ -595,7 +595,13 @@ public class MagicBookMenuUI : MenuUI
             {
                 if (mEditSpell.isContainRune) {
                     Leap.Move<UIWidgetResolver> (SP_MagicProperty_Spell [1], "alpha", 0.1f, SP_MagicProperty_Spell [1].alpha, 0, ease);
-                    Leap.Move<UIWidgetResolver> (SP_MagicProperty_Spell [2], "alpha", 0.1f, SP_MagicProperty_Spell [2].alpha, 0, ease);
+                    Leap.Move<UIWidgetResolver> (SP_MagicProperty_Spell [2], "alpha", 0.1f, SP_MagicProperty_Spell [2].alpha, 0, ease).CompleteEvent (tween => {
+                        mIsReady = true;
+                    });
+                }
+                else
+                {
+                    mIsReady = true;
                 }
             }
 		}
