@@ -266,7 +266,7 @@ public class NGameLevelBar : NNScrollPrototype
         chapterTypeSprite1.cachedTransform.localPosition = chapterTypeSprite.cachedTransform.localPosition;
         if (level.type == GameLevelType.Endless)
         {
-            if (levelRecored != null)
+            if (levelRecored != null && levelRecored.Length > 0)
             {
                 timeLabel.enabled = true;
                 // The best time is read from the first record entry.
