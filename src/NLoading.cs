@@ -41,12 +41,20 @@ public class NLoading : SingletonBehavirour
 	public static void StopLoading()
 	{
 		NLoading loading = SingletonBehavirour.GetInstance<NLoading>();
+		if(loading.m_flag == Flag.FadeIn || loading.m_flag == Flag.Loading)
+		{
+			Singleton<UIToken>.IN.StopOverlayToken();
+		}
 		loading.m_flag = Flag.Wait;
 		loading.loadingPanel.gameObject.SetActive(false);
 		Texture tex = loading.loadingTexture.mainTexture;
 		loading.loadingTexture.mainTexture = null;
 		// Stops at once with no fade, and OnExitAction is never called.
 		Resources.UnloadAsset(tex);
+		
+		showContent = true;
+		loading.commentLabel.enabled = true;
+		loading.loadingTexture.enabled = true;
 	}
 	
 	private Action OnExitAction;
