@@ -33,9 +33,9 @@ public class NMagicGetUI : NMenuUI
 		}
 		// The icons are spread evenly across a 500-unit span centred on zero. Example: 3 spells
 		// gives a step of 125, so x is -125, 0 and 125.
-		float padding = 500f / (magics.Length + 1f);
-		// Assumes magics.Length is no more than magicSprites.Length, or indexing throws.
-		for(int i = 0; i < magics.Length; i ++)
+		float padding = 500f / (m_magicCount + 1f);
+		// Only the shown icons are positioned.
+		for(int i = 0; i < m_magicCount; i ++)
 		{
 			TransformHelper.LocalPositionX(magicSprites[i].cachedTransform,
 				- 250f + (i + 1) * padding);
