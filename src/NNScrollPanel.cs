@@ -537,6 +537,7 @@ public class NNScrollPanel : MonoBehaviour
             m_prototypePools.RemoveAt(m_prototypePools.Count - 1);
             tProto.node = node;
             node.prototype = tProto;
+            tProto.cacheGameObject.SetActive(true);
             tProto.AddToPanel(panel);
             return tProto;
         }
