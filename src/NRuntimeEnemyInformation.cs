@@ -141,10 +141,11 @@ public class NRuntimeEnemyInformation : NMenuUI
         {
             ActorInfo actorInfo = player.balloonInfos[i];
             BalloonConfig config = GameManager.IN.balloonConfig.Find(con => con.name == actorInfo.name);
-            // Only logged; a null config still reaches the constructor below and throws there.
+            // A null config is logged and that entry is skipped.
             if (config == null)
             {
                 Debug.Log(actorInfo.name);
+                continue;
             }
             // Unlike TowerNode, the display name comes before the sprite name here.
             BalloonNode node = new BalloonNode(this, config.localizationName, config.name,config.localizationLife, ParseComment(config.localizationComment), actorInfo);
