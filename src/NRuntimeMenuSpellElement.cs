@@ -74,6 +74,7 @@ public class NRuntimeMenuSpellElement : MonoBehaviour
         if (cacheTransform.localScale.x != 1)
         {
             HOTween.Kill(cacheTransform);
+            cacheTransform.localScale = Vector3.one;
         }
 
         if (!cacheGameObject.activeSelf)
