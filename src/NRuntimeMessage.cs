@@ -208,6 +208,7 @@ public class NRuntimeMessage : MonoBehaviour
             if (msg.context == context && msg.messageLabel.text == messageStr)
             {
                 msg.m_flag = Flag.Update;
+                msg.m_time = 0f;
                 msg.timeLimit = true;
                 msg.duration = duration;
                 return;
