@@ -61,7 +61,7 @@ public partial class ObjectStatusGroup : System.IDisposable
             // its target dies still reports success.
             if (s.duration <= 0f)
             {
-                s.Dispose(true);
+                s.Dispose();
                 m_status.RemoveAt(i);
                 --i;
             }
