@@ -56,13 +56,14 @@ public class ObjectStatusMaster : SingletonBehavirour
 
     private void Update()
     {
+        m_rootGroup.Update();
         for (int i = 0; i < m_status.Count; ++i)
         {
             var g = m_status[i];
             g.Update();
             // A group is dropped after its own Update has already failed its statuses, so none is
             // left undisposed.
-            if (!g.isAvailable)
+            if (!g.isAvailable || (g.target is UnityEngine.Object && (UnityEngine.Object)g.target == null))
             {
                 g.Dispose();
                 m_status.RemoveAt(i);
