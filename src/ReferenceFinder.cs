@@ -455,7 +455,7 @@ public class ReferenceFinder : MonoBehaviour
                 for (int j = 0, max2 = array.Length ; j < max2; j++)
                 {
                     object childObject = array.GetValue(j);
-                    if (childObject != null)
+                    if (childObject != null && !(childObject is UnityEngine.Object))
                     {
                         DestoryObject(childObject);
                     }
