@@ -58,7 +58,7 @@ public class RocketTowerGunHelper : MonoBehaviour
     }
 
     public void Resume() {
-        isPause = true;
+        isPause = false;
         sprite.GotoAndStop(0);
         isFire = false;
     }
