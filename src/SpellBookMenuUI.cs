@@ -268,6 +268,14 @@ public class SpellBookMenuUI : MenuUI
 
         // Sized to the slot count, so any runes beyond the number of slots are never shown.
         // Entries become null once a rune is socketed.
+        if (mPlayerRuneList != null)
+        {
+            for (int i = 0; i < mPlayerRuneList.Length; ++i)
+            {
+                if (mPlayerRuneList[i] != null)
+                    mPlayerRuneList[i].Dispose();
+            }
+        }
         mPlayerRuneList = new DragSpriteHelper[SP_SlotSprite.Length];
 
         for (int i = 0; i < mPlayer.spellPackage.runeCount; ++i)
@@ -612,12 +620,12 @@ public class SpellBookMenuUI : MenuUI
                     SP_SpellUpgrade_Spell[2].gameObject.SetActive(true);
                     SP_SpellUpgrade_Spell[1].spriteName = mCurrentEditSpell.rune.spriteName + (mCurrentEditSpell.rune.config.isGold ? "（镶）" :  "（镶-金）");
         			SP_SpellUpgrade_Spell[2].spriteName = mCurrentEditSpell.rune.spriteName;
-					// The decline path only re-enables control. It does not call
-					// PlayAllSpriteHelper.
+					// Both paths re-enable control and resume the helpers.
 					PlayAllSpriteHelper();
 					mIsCanControl = true;
                 }, () =>
                 {
+					PlayAllSpriteHelper();
 					mIsCanControl = true;
                 });
             }
@@ -689,7 +697,10 @@ public class SpellBookMenuUI : MenuUI
 
 		// The index of the clicked background sprite selects the spell. It must be below the
 		// number of spells currently listed.
-		GotoSpellEdit(SP_SpellBookBG.IndexOf(go.GetComponent<UISprite>()));
+		int idx = SP_SpellBookBG.IndexOf(go.GetComponent<UISprite>());
+		if (idx < 0 || idx >= mCurrentSpellList.Count)
+			return;
+		GotoSpellEdit(idx);
 	}
 
     private void OnSpellUpgrade(GameObject go)
