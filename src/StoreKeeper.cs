@@ -38,10 +38,14 @@ public static class StoreKeeper
                 all.Add(runeConfigs[i]);
             }
         }
-        // Random comparer used as a shuffle. It does not give a uniform order.
-        all.Sort((x, y) => { 
-            return UnityEngine.Random.value > 0.5f?1:-1;
-        });
+        // Uniform in-place shuffle of the candidates.
+        for (int i = all.Count - 1; i > 0; i--)
+        {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            object tmp = all[i];
+            all[i] = all[j];
+            all[j] = tmp;
+        }
 
         int maxCount = 2;
         object[] products = new object[count];
