@@ -136,12 +136,13 @@ public class Timer : MonoBehaviour
 
         if (mTimer != null && mTimer != this)
         {
-            Destroy(mTimer.gameObject);
+            Destroy(gameObject);
             return;
         }
 
         // The real elapsed time ignores timeScale. With 0.016 s real and a scale of 0.5, deltaTime
         // is 0.008.
+        if (mFrameCount == 0) mAppTime = realtimeSinceStartup;
         mAppDeltaTime = realtimeSinceStartup - mAppTime;
 
         mAppTime = realtimeSinceStartup;
