@@ -24,9 +24,8 @@ public static class UIMotion
     public static void AlphaTo(float startTime, UIWidget target, float duration, float start, float end)
     {
 
-        // Alpha is set to 0 whatever the start value is, so the widget is hidden until the delay
-        // runs out.
-        target.alpha = 0;
+        // The start value is applied at once, so the widget shows its start alpha during the delay.
+        target.alpha = start;
 
         TweenKit.NewTween(target, "alpha").Move(start, end).ConfigProperty(duration).Delay(startTime);
 
