@@ -82,8 +82,8 @@ public class UISettingInfo : NMenuUI
 			}
 			// A file saved from persistentDataPath is used as is and is not copied into
 			// GameSetting until Stop runs.
-			scrollLabel.text = inputParams[0] + string.Empty;
-			smoothLabel.text = inputParams[1] + string.Empty;
+			scrollLabel.text = inputParams[_index * 2 + 0] + string.Empty;
+			smoothLabel.text = inputParams[_index * 2 + 1] + string.Empty;
 		}
 		else
 		{
@@ -104,8 +104,8 @@ public class UISettingInfo : NMenuUI
 				GameSetting.info.badgeStoreScrollSpeed,
 				GameSetting.info.badgeStoreSmoothSpeed,
 			};
-			scrollLabel.text = inputParams[0] + string.Empty;
-			smoothLabel.text = inputParams[1] + string.Empty;
+			scrollLabel.text = inputParams[_index * 2 + 0] + string.Empty;
+			smoothLabel.text = inputParams[_index * 2 + 1] + string.Empty;
 
 		}
 
