@@ -115,6 +115,7 @@ public class UITTFLabel : UIWidget
 		get { return mFont; }
 		set
 		{
+			if (mFont != value) base.material = null;
 			mFont = value;
 			// Reading material makes sure a cached material exists for the new font.
 			Material temp = material;
@@ -134,10 +135,9 @@ public class UITTFLabel : UIWidget
 
 	public override bool OnUpdate()
 	{
-		if (font.textureRebuildCallback == null)
+		if (mFont == null)
 		{
-			MarkAsChanged();
-			return true;
+			return false;
 		}
 
 		// Removing before adding keeps exactly one subscription, however often this runs.
@@ -337,7 +337,8 @@ public class UITTFLabel : UIWidget
 						mArea.x = width;
 					// A trailing tag skips the end-of-text step below because of the continue, so
 					// the last line's size is added here.
-					mArea.y += data.maxSize;
+					if (data != null)
+						mArea.y += data.maxSize;
 				}
 				continue;
 			} 
