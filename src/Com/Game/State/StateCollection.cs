@@ -26,7 +26,8 @@ namespace Com.Game.State
 
         /// <summary>
         /// Returns the existing statement for this actor if there is one, so calling this twice
-        /// never makes a duplicate. Returns null for a null actor.
+        /// never makes a duplicate; one that KillState marked is made live again, empty. Returns
+        /// null for a null actor.
         /// </summary>
         public static ActorStatement CreateState(Actor actor)
         {
