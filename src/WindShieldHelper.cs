@@ -19,10 +19,10 @@ using UnityEngine;
             cacheGameObject.SetActive(true);
 			mMagic = actor;
 			Vector3 pos = actor.position;
-			UIPanelManager.AddWidgetToPanel("MagicBomb",SP_Sheild);
-			GameTools.Move(cacheTransform, pos.x, pos.y);
 			if (SP_Sheild == null)
 				SP_Sheild = GetComponent<UISprite>();
+			UIPanelManager.AddWidgetToPanel("MagicBomb",SP_Sheild);
+			GameTools.Move(cacheTransform, pos.x, pos.y);
 			SP_Sheild.alpha = 0;
 			SP_Sheild.GotoAndPlay(0);
 			SP_Sheild.wrap = UnityEngine.WrapMode.Loop;

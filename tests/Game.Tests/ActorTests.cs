@@ -23,7 +23,7 @@ namespace Game.Tests
             DataLibrary.IN.Load();
             Assert.NotNull(GameManager.IN.player);
             UIPanelManager panels = new GameObject("Panels").AddComponent<UIPanelManager>();
-            foreach (string name in new[] { "Tower", "Balloon", "TowerEffect", "Other", "SunShine", "TowerRocket", "FlyTower" })
+            foreach (string name in new[] { "Tower", "Balloon", "TowerEffect", "Other", "SunShine", "TowerRocket", "FlyTower", "MagicBomb" })
             {
                 panels.AddPanel(name);
             }
@@ -532,6 +532,58 @@ namespace Game.Tests
             Assert.Equal(2, game.magicCollection.count);
             Assert.True(GameTools.FindFloatingCrystal(false, out found));
             Assert.Same(right, found);
+        }
+
+        [Fact]
+        public void SniperGunAimedAtACrystalAboveItShootsItDown()
+        {
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            Fill<MagicActor_Wind_FloatingCrystal>("Magic/浮空结晶", 1, m => { });
+            Fill<CrystalBombHelper>("Other/魔法_浮空结晶_爆炸", 1, b => b.sprite = Make<UISprite>("Burst", b.transform));
+            Fill<SniperBullectActor>("Other/楼层_狙击楼层_子弹", 1, b =>
+            {
+                b.sprite = Make<UISprite>("Bullet", b.transform);
+                b.cacheBounds = new Bounds(Vector3.zero, new Vector3(0.05f, 0.05f, 0f));
+            });
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(-0.5f, 0.5f, 0f)), false);
+            MagicActor crystal = new Com.Game.Spell.BaseSpell("浮空结晶").Spawn();
+            EngineHost.Run(2);
+            Assert.True(crystal.isPlaying);
+
+            // The left gun right below the crystal: once aimed, its next turn fires upward.
+            Code.Actor.Helper.SniperGunHelper gun = Make<Code.Actor.Helper.SniperGunHelper>("Gun", g =>
+            {
+                g.sprite = Make<UISprite>("Barrel", g.transform);
+                g.transform.position = new Vector3(-0.5f, 0f, 0f);
+            });
+            gun.Play();
+            for (int i = 0; i < 60; i++)
+            {
+                EngineHost.Step();
+                gun.UpdateGun();
+            }
+            Assert.Empty(EngineHost.exceptions);
+            Assert.False(crystal.isPlaying);
+        }
+
+        [Fact]
+        public void WindShieldWithoutItsSpriteSetTakesItsOwnAndFadesIn()
+        {
+            game.magicSingleSprite = Make<UISprite>("Selector");
+            Fill<MagicActor_Wind_FloatingCrystal>("Magic/浮空结晶", 1, m => { });
+            EngineHost.SetMouse(camera.WorldToScreenPoint(new Vector3(0.5f, 0f, 0f)), false);
+            MagicActor crystal = new Com.Game.Spell.BaseSpell("浮空结晶").Spawn();
+            EngineHost.Run(2);
+
+            GameObject go = new GameObject("Shield");
+            go.SetActive(false);
+            go.AddComponent<UISprite>();
+            WindShieldHelper shield = go.AddComponent<WindShieldHelper>();
+            shield.play(crystal, true);
+            Assert.Same(UIPanelManager.IN.FindPanel("MagicBomb").cachedTransform, go.transform.parent);
+            EngineHost.Run(12);
+            Assert.Equal(1f, shield.SP_Sheild.alpha, 4);
+            Assert.Equal(0.5f, go.transform.position.x, 3);
         }
     }
 }

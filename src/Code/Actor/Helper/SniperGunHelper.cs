@@ -82,6 +82,7 @@ namespace Code.Actor.Helper
             else
             {
                 SniperBullectActor actor = PoolKit.ResPool("Other/楼层_狙击楼层_子弹").SpawnMono<SniperBullectActor>();
+                actor.Enter(mFireType, null, mFireDamage, firePosition, fireVector);
                 isFire = false;
                 mTime = 0f;
             }
