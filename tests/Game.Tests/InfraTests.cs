@@ -73,6 +73,35 @@ namespace Game.Tests
 
             EngineHost.Run(30);
             Assert.Equal(10f, target.localPosition.x, 4);
+
+            // The one-float scale and the single-axis world angle reach the transform too.
+            TweenKit.NewTween(target, "localScaleAll").Move(1f, 3f).ConfigProperty(0.5f);
+            TweenKit.NewTween(target, "eulerAnglesZ").Move(0f, 90f).ConfigProperty(0.5f);
+            EngineHost.Run(20);
+            Assert.Equal(3f, target.localScale.y, 4);
+            Assert.Equal(90f, target.eulerAngles.z, 3);
+        }
+
+        [Fact]
+        public void TimelineKitLastsALoopsRepeatsAndPlaysOnFromWhereItIsSent()
+        {
+            Transform target = new GameObject("target").transform;
+            Com.Tween.TweenKit.TimelineKit timeline = new Com.Tween.TweenKit.TimelineKit();
+            timeline.Append(timeline.NewTween(target, "localPositionX").Move(0f, 10f).ConfigProperty(1f));
+            timeline.GotoAndPlay(0.5f);
+            EngineHost.Run(3);
+            Assert.InRange(target.localPosition.x, 5.5f, 6.5f);
+
+            // Repeated twice with a half second between, a loop plays two cycles and one wait.
+            Com.Tween.TweenKit.Tween loop = TweenKit.NewTween(target, "localPositionY").Move(0f, 1f).ConfigProperty(1f, WrapMode.Loop).Repeat(2, 0.5f);
+            float length = loop.totalDuration;
+            float done = 0f;
+            loop.OnComplete += t => done = Time.time;
+            float start = Time.time;
+            EngineHost.Run(120);
+            Assert.InRange(done - start, length, length + 0.2f);
+            // An endless loop takes one cycle of a timeline.
+            Assert.Equal(1f, timeline.NewTween(target, "localPositionY").Move(0f, 1f).ConfigProperty(1f, WrapMode.Loop).Repeat(-1, 0.5f).totalDuration);
         }
 
         [Fact]

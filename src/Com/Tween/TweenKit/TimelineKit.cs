@@ -358,7 +358,6 @@ namespace Com.Tween.TweenKit {
             GotoAndStop(time);
             mIsPlaying = true;
             mIsPaused = false;
-            mTime = 0;
             mSpeed = Mathf.Abs(mSpeed);
             mIsStart = false;
         }

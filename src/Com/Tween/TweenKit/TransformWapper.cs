@@ -178,8 +178,7 @@ namespace Com.Tween.TweenKit
 		/// <summary>
 		/// Writes a tweened array back. With isRelative, vectors are added to the current value and
 		/// rotations are multiplied onto it, so a relative rotation is applied in the object's own
-		/// frame. Names with no case here, such as the single-axis Euler, scale and world position
-		/// names and localScaleAll, are read and parsed but never written.
+		/// frame. localScaleAll writes its one value to all three axes.
 		/// </summary>
 		public override void ParseResult (UnityEngine.Object target, string propertyName, bool isRelative, float[] result)
 		{
@@ -225,6 +224,69 @@ namespace Com.Tween.TweenKit
 				case rotation:
 					trans.rotation = WapperTools.ArrayToQuaternion (result);
 					break;
+				case localEulerAnglesX:
+					var eulerLocalX = trans.localEulerAngles;
+					eulerLocalX.x = WapperTools.ArrayToFloat (result);
+					trans.localEulerAngles = eulerLocalX;
+					break;
+				case localEulerAnglesY:
+					var eulerLocalY = trans.localEulerAngles;
+					eulerLocalY.y = WapperTools.ArrayToFloat (result);
+					trans.localEulerAngles = eulerLocalY;
+					break;
+				case localEulerAnglesZ:
+					var eulerLocalZ = trans.localEulerAngles;
+					eulerLocalZ.z = WapperTools.ArrayToFloat (result);
+					trans.localEulerAngles = eulerLocalZ;
+					break;
+				case localScaleX:
+					var scaleX = trans.localScale;
+					scaleX.x = WapperTools.ArrayToFloat (result);
+					trans.localScale = scaleX;
+					break;
+				case localScaleY:
+					var scaleY = trans.localScale;
+					scaleY.y = WapperTools.ArrayToFloat (result);
+					trans.localScale = scaleY;
+					break;
+				case localScaleZ:
+					var scaleZ = trans.localScale;
+					scaleZ.z = WapperTools.ArrayToFloat (result);
+					trans.localScale = scaleZ;
+					break;
+				case positionX:
+					var worldPosX = trans.position;
+					worldPosX.x = WapperTools.ArrayToFloat (result);
+					trans.position = worldPosX;
+					break;
+				case positionY:
+					var worldPosY = trans.position;
+					worldPosY.y = WapperTools.ArrayToFloat (result);
+					trans.position = worldPosY;
+					break;
+				case positionZ:
+					var worldPosZ = trans.position;
+					worldPosZ.z = WapperTools.ArrayToFloat (result);
+					trans.position = worldPosZ;
+					break;
+				case eulerAnglesX:
+					var eulerX = trans.eulerAngles;
+					eulerX.x = WapperTools.ArrayToFloat (result);
+					trans.eulerAngles = eulerX;
+					break;
+				case eulerAnglesY:
+					var eulerY = trans.eulerAngles;
+					eulerY.y = WapperTools.ArrayToFloat (result);
+					trans.eulerAngles = eulerY;
+					break;
+				case eulerAnglesZ:
+					var eulerZ = trans.eulerAngles;
+					eulerZ.z = WapperTools.ArrayToFloat (result);
+					trans.eulerAngles = eulerZ;
+					break;
+				case localScaleAll:
+					trans.localScale = Vector3.one * WapperTools.ArrayToFloat (result);
+					break;
 				}
 			} else {
 				switch (propertyName) {
@@ -265,6 +327,69 @@ namespace Com.Tween.TweenKit
 					break;
 				case rotation:
 					trans.rotation *= WapperTools.ArrayToQuaternion (result);
+					break;
+				case localEulerAnglesX:
+					var eulerLocalX = trans.localEulerAngles;
+					eulerLocalX.x += WapperTools.ArrayToFloat (result);
+					trans.localEulerAngles = eulerLocalX;
+					break;
+				case localEulerAnglesY:
+					var eulerLocalY = trans.localEulerAngles;
+					eulerLocalY.y += WapperTools.ArrayToFloat (result);
+					trans.localEulerAngles = eulerLocalY;
+					break;
+				case localEulerAnglesZ:
+					var eulerLocalZ = trans.localEulerAngles;
+					eulerLocalZ.z += WapperTools.ArrayToFloat (result);
+					trans.localEulerAngles = eulerLocalZ;
+					break;
+				case localScaleX:
+					var scaleX = trans.localScale;
+					scaleX.x += WapperTools.ArrayToFloat (result);
+					trans.localScale = scaleX;
+					break;
+				case localScaleY:
+					var scaleY = trans.localScale;
+					scaleY.y += WapperTools.ArrayToFloat (result);
+					trans.localScale = scaleY;
+					break;
+				case localScaleZ:
+					var scaleZ = trans.localScale;
+					scaleZ.z += WapperTools.ArrayToFloat (result);
+					trans.localScale = scaleZ;
+					break;
+				case positionX:
+					var worldPosX = trans.position;
+					worldPosX.x += WapperTools.ArrayToFloat (result);
+					trans.position = worldPosX;
+					break;
+				case positionY:
+					var worldPosY = trans.position;
+					worldPosY.y += WapperTools.ArrayToFloat (result);
+					trans.position = worldPosY;
+					break;
+				case positionZ:
+					var worldPosZ = trans.position;
+					worldPosZ.z += WapperTools.ArrayToFloat (result);
+					trans.position = worldPosZ;
+					break;
+				case eulerAnglesX:
+					var eulerX = trans.eulerAngles;
+					eulerX.x += WapperTools.ArrayToFloat (result);
+					trans.eulerAngles = eulerX;
+					break;
+				case eulerAnglesY:
+					var eulerY = trans.eulerAngles;
+					eulerY.y += WapperTools.ArrayToFloat (result);
+					trans.eulerAngles = eulerY;
+					break;
+				case eulerAnglesZ:
+					var eulerZ = trans.eulerAngles;
+					eulerZ.z += WapperTools.ArrayToFloat (result);
+					trans.eulerAngles = eulerZ;
+					break;
+				case localScaleAll:
+					trans.localScale += Vector3.one * WapperTools.ArrayToFloat (result);
 					break;
 				}
 			}

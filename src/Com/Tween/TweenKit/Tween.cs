@@ -159,15 +159,14 @@ namespace Com.Tween.TweenKit
 
 		public float totalDuration
 		{
-			// Example: duration 2, repeat 3, repeat delay 0.5 gives 2 * 4 + 0.5 * 3 = 9.5. A
-			// negative repeat counts as one play for the duration term but still multiplies the
-			// repeat delay.
-			get { return mDuration * ((mRepeat < 0 ? 0 : mRepeat) + 1)  + mRepeatDelay * mRepeat; }
+			// Example: duration 2, repeat 3, repeat delay 0.5 gives 2 * 3 + 0.5 * 2 = 7. A repeat of
+			// 0 or less loops without end and counts as one play with no repeat delay.
+			get { return mDuration * (mRepeat > 0 ? mRepeat : 1) + mRepeatDelay * (mRepeat > 0 ? mRepeat - 1 : 0); }
 		}
 
         public float totalTime
         {
-            get { return mDelay + mDuration * ((mRepeat < 0 ? 0 : mRepeat) + 1) + mRepeatDelay * mRepeat; }
+            get { return mDelay + totalDuration; }
         }
 
         /// <summary>
