@@ -181,6 +181,11 @@ public class NScrollPanel : MonoBehaviour
     {
         if (m_nodes.Contains(node))
         {
+            if (node.item != null)
+            {
+                ReturnItem(node.item);
+                node.item = null;
+            }
             m_nodes.Remove(node);
         }
     }

@@ -134,6 +134,13 @@ namespace Game.Tests
             Assert.Equal(-200f, nodes[4].item.transform.localPosition.y);
             Assert.True(first == nodes[3].item || first == nodes[4].item);
             Assert.Equal(4, go.GetComponentsInChildren<NScrollItem>().Length);
+
+            // A shown node taken out gives its item back; the rest move up into view.
+            NScrollItem removed = nodes[1].item;
+            panel.RemoveNode(nodes[1]);
+            EngineHost.Step();
+            Assert.Equal(3, go.GetComponentsInChildren<NScrollItem>().Length);
+            Assert.NotSame(removed, nodes[1].item);
         }
 
         [Fact]
