@@ -506,7 +506,7 @@ public class SpellBookMenuUI : MenuUI
 			SP_RuneLogo.spriteName = rune.spriteName;
 			TL_RuneProperty[0].text = rune.name + string.Empty;
 			TL_RuneProperty[1].text = rune.config.type + string.Empty;
-			TL_RuneProperty[2].text = (rune.config.isGold ? string.Empty : "金符文") + string.Empty;
+			TL_RuneProperty[2].text = (rune.config.isGold ? "金符文" : string.Empty) + string.Empty;
 			TL_RuneProperty[3].text = rune.commentText + string.Empty;
 		}
 		else

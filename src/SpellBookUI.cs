@@ -587,7 +587,7 @@ public class SpellBookUI : MenuUI
 
                     SP_SeletedBadge_Content[0].text = rune.name + string.Empty;
                     SP_SeletedBadge_Content[1].text = rune.config.type + string.Empty;
-                    SP_SeletedBadge_Content[2].text = (rune.config.isGold ? string.Empty : "金符文") + string.Empty;
+                    SP_SeletedBadge_Content[2].text = (rune.config.isGold ? "金符文" : string.Empty) + string.Empty;
                     SP_SeletedBadge_Content[3].text = rune.commentText + string.Empty;
                 }
             };

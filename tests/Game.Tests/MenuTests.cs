@@ -257,6 +257,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SpellBookBadgeTellsAGoldRuneFromANormalOne()
+        {
+            Scene.StartPlayer();
+            SpellBookUI book = Scene.Make<SpellBookUI>("spell book");
+            book.gameObject.SetActive(true);
+            EngineHost.Step();
+            // The book's own player gets two runes: 炎爆术 is a gold rune in the data file, 永无休止 is not.
+            book.mPlayer.spellPackage.AddRune(Rune.CreateRune("炎爆术", false));
+            book.mPlayer.spellPackage.AddRune(Rune.CreateRune("永无休止", false));
+            book.Play();
+
+            foreach (UIButtonMessage badge in book.GetComponentsInChildren<UIButtonMessage>())
+            {
+                if (badge.functionName != "OnBadgeClick") continue;
+                book.SendMessage("OnBadgeClick", badge.gameObject);
+                string rune = book.SP_SeletedBadge_Content[0].text;
+                Assert.Equal(rune == "炎爆术" ? "金符文" : string.Empty, book.SP_SeletedBadge_Content[2].text);
+            }
+            Assert.Equal("永无休止", book.SP_SeletedBadge_Content[0].text);
+        }
+
+        [Fact]
         public void EveryRunesNameAndTextShowInBothLanguages()
         {
             Scene.StartPlayer();
